@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Media;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using Microsoft.Win32.SafeHandles;
+using RFCommon;
+using TetrFramework;
+
+namespace RF_CORE_MANAGEMENT.UI
+{
+    /// <summary>
+    /// Interaction logic for CardCampaign.xaml
+    /// </summary>
+    public partial class CardCampaign : UserControl
+    {
+        #region Fields
+        private object originalInstance;
+        public Dictionary<string, (object oldValue, object newValue)> mObjectDifferences;
+
+        /// <summary>
+        /// Gets or sets the object differences.
+        /// </summary>
+        /// <value>
+        /// The object differences.
+        /// </value>
+        public Dictionary<string, (object oldValue, object newValue)> ObjectDifferences
+        {
+            get { return mObjectDifferences; }
+            set { mObjectDifferences = value; }
+        }
+        Point initalPlace = new Point() { X = 0, Y = 0 };
+        #endregion
+        #region Constructors
+        public CardCampaign()
+        {
+            InitializeComponent();
+            this.Loaded += OnLoad;
+        }
+        #endregion
+        #region Methods
+        private void OnLoad(object sender, RoutedEventArgs e)
+        {
+            originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
+        }
+        /// <summary>
+        /// Gets or sets the Dependency Property for binding/identifying of the Campaign_ID property
+        /// </summary>
+        public int? Campaign_ID
+        {
+            get { return (int?)GetValue(IDCampaignProperty); }
+            set { SetValue(IDCampaignProperty, value); }
+        }
+
+        public static readonly DependencyProperty IDCampaignProperty =
+            DependencyProperty.Register(nameof(Campaign_ID), typeof(int?), typeof(CardCampaign), new FrameworkPropertyMetadata(null, OnFirstPropertyChanged));
+       
+
+        public Visibility DeleteIsVisible
+        {
+            get { return (Visibility)GetValue(DeleteIsVisibleProperty); }
+            set { SetValue(DeleteIsVisibleProperty, value); }
+        }
+        public static readonly DependencyProperty DeleteIsVisibleProperty =
+          DependencyProperty.Register(nameof(DeleteIsVisible), typeof(Visibility), typeof(CardCampaign), new FrameworkPropertyMetadata(Visibility.Visible));
+
+     
+
+        private static void OnFirstPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue == null) return;
+            CardCampaign l_cf = sender as CardCampaign;
+            int ii = (int)e.NewValue;
+            if (l_cf != null && (ii>0))
+            {
+                int nObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[TagsLog] WHERE IDCampaign={ii}").ToString());
+                int oObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[StatusLog] WHERE IDCampaign={ii}").ToString());
+                if ((nObjects + oObjects) == 0)
+                {
+                    l_cf.DeleteIsVisible = Visibility.Visible;
+                }
+                else
+                {
+                    l_cf.DeleteIsVisible = Visibility.Collapsed;
+                }
+            }
+        }
+
+        private void CardCampaign_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            
+        }
+
+        private void __CURRENT_CAMPAIGN_IDChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void GoBackCampaign_Click(object sender, RoutedEventArgs e)
+        {
+            GM.gm.__CURRENT_CAMPAIGN = null;
+            GM.gm.OnRemoveAControlFromDrawer(this);
+        }
+
+        private async void SaveCampaign_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(GM.gm.__CURRENT_CAMPAIGN.CampaignName)) { StatusZone.Foreground = new SolidColorBrush(Colors.Red); StatusZone.Text = TryFindResource("C_NOT_SAVED") as string; StatusZone.Visibility = Visibility.Visible; GM.gm.OnToast(new RFAlert() { MessageResource = "C_NAME_CANNOT_BE_EMPTY", Color = ColorEnum.Error }); return; }
+            ObjectDifferences = ClassComparer.GetDifferenceOfClassInstances(originalInstance, GM.gm.__CURRENT_CAMPAIGN);
+
+            if (GM.gm.__CURRENT_CAMPAIGN.ID == 0)
+            {
+                if (GM.gm.__CAMPAIGNS.FirstOrDefault(c => c.CampaignName.ToLower() == GM.gm.__CURRENT_CAMPAIGN.CampaignName?.ToLower()) is null) {
+                    DateTime sDate = GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now;
+                    DateTime eDate = GM.gm.__CURRENT_CAMPAIGN.EndDate ?? DateTime.Now;
+                    #region Insert the campaign
+                    string x = $@"BEGIN TRAN CAMP2
+                        INSERT INTO [{GM.DBSettings.DB}].[dbo].[Campaigns] (IDParent, CampaignName, StartDate, EndDate, Created) 
+                            VALUES  ({GM.gm.__CURRENT_CAMPAIGN.IDParent?.ToString() ?? "NULL"}, N'{GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''")}', 
+                            { (GM.gm.__CURRENT_CAMPAIGN.StartDate is null ? "NULL" : (" CONVERT(datetime,'" + sDate.ToString("yyyy-MM-dd HH:mm:ss") + "',120)"))}, 
+                            {( GM.gm.__CURRENT_CAMPAIGN.EndDate is null ? "NULL" : (" CONVERT(datetime, '" + eDate.ToString("yyyy-MM-dd HH:mm:ss") + "', 120)"))}, CURRENT_TIMESTAMP);
+                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Campaigns] ORDER BY ID DESC;   
+                     COMMIT TRAN CAMP2";
+                    GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(Actions.PopulateSCALAR(x)?.ToString() ?? "-1");
+                    #endregion
+                    //ADD TO SERVER!
+                    await TetrServerActions.SaveLog(GM.gm.__CURRENT_CAMPAIGN.GetType(), GM.gm.__CURRENT_CAMPAIGN.ID, GM.gm.__CURRENT_USER.ID, OperationNature.NewEntry, TetrDocTypes.Campaign, GM._DB_, ObjectDifferences);
+                    StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
+                    StatusZone.Text = TryFindResource("C_SAVED") as string;
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Done });
+                    GM.gm.__CAMPAIGNS.Add(GM.gm.__CURRENT_CAMPAIGN.XmlSerializeToString().XmlDeserializeFromString<Campaign>());
+                    originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
+                }
+                else
+                {
+                    StatusZone.Visibility = Visibility.Visible;
+                    StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                    StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_GUYQAGRUMY_ARDEN_KA", Color = ColorEnum.Alert });
+                }
+            }
+            else if (GM.gm.__CAMPAIGNS.FirstOrDefault(c => c.CampaignName.ToLower() == GM.gm.__CURRENT_CAMPAIGN.CampaignName?.ToLower() && c.ID!= GM.gm.__CURRENT_CAMPAIGN.ID) is null)
+            {
+                string xx = @"UPDATE [{0}].[dbo].[Campaigns]  
+                      SET CampaignName=N'{1}'
+                        ,StartDate={2} 
+                        ,EndDate={3} 
+                         WHERE ID={4}";
+
+                if (Actions.PopulateNonQuery(
+                    string.Format(xx,
+                        GM.DBSettings.DB,
+                        GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''"),
+                        (GM.gm.__CURRENT_CAMPAIGN.StartDate == null ? "NULL" : "CONVERT(datetime,'" + (GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now).ToString("yyyy-MM-dd") + "',120)"),
+                        (GM.gm.__CURRENT_CAMPAIGN.EndDate == null ? "NULL" : "CONVERT(datetime,'" + (GM.gm.__CURRENT_CAMPAIGN.EndDate ?? DateTime.Now).ToString("yyyy-MM-dd") + "',120)"),
+                        GM.gm.__CURRENT_CAMPAIGN.ID
+                        )
+                    ))
+                {
+                    await TetrServerActions.SaveLog(GM.gm.__CURRENT_CAMPAIGN.GetType(), GM.gm.__CURRENT_CAMPAIGN.ID, GM.gm.__CURRENT_USER.ID, OperationNature.Edit, TetrDocTypes.Campaign, GM._DB_, ObjectDifferences);
+                    StatusZone.Visibility = Visibility.Visible;
+                    StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
+                    StatusZone.Text = TryFindResource("C_SAVED") as string;
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Done });
+                    originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
+                }
+                else 
+                {
+                    StatusZone.Visibility = Visibility.Visible;
+                    StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                    StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Done });
+                } 
+            }
+            else
+            {
+                StatusZone.Visibility = Visibility.Visible;
+                StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                GM.gm.OnToast(new RFAlert() { MessageResource = "C_GUYQAGRUMY_ARDEN_KA", Color = ColorEnum.Alert });
+            }
+        }
+        #endregion
+
+        private void UserControl_MouseMove(object sender, MouseEventArgs e)
+        {
+            Point currentP = e.GetPosition(System.Windows.Application.Current.MainWindow);
+            if (initalPlace.X == 0 && initalPlace.Y == 0)
+            {
+                initalPlace = currentP;
+                return;
+            }
+
+            if ((Math.Abs(currentP.X - initalPlace.X) + Math.Abs(currentP.Y - initalPlace.Y)) > 150)
+            {
+                StatusZone.Text = null;
+            }
+        }
+
+        private void UserControl_MouseLeave(object sender, MouseEventArgs e)
+        {
+            StatusZone.Text = null;
+        }
+
+        private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            StatusZone.Text = null;
+        }
+
+        private void NAV_BizDELETE_Clicked(object sender, RoutedEventArgs e)
+        {
+            if (Actions.PopulateNonQuery($"DELETE [{GM._DB_}].[dbo].[Campaigns] WHERE ID={GM.gm.__CURRENT_CAMPAIGN.ID}"))
+            {
+                MessageBox.Show("Deleted");
+                var c = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.__CURRENT_CAMPAIGN.ID);
+                if (c != null) GM.gm.__CAMPAIGNS.Remove(c);
+                GM.gm.__CURRENT_CAMPAIGN = null;
+            }
+            else { 
+                MessageBox.Show("Somethjing gone wrong. Didn't deleted."); 
+            }
+        }
+
+        private void NAV_BizCLEAN_Clicked(object sender, RoutedEventArgs e)
+        {
+            if (Actions.PopulateNonQuery($"DELETE FROM [{GM._DB_}].[dbo].[StatusLog] WHERE IDCampaign={GM.gm.__CURRENT_CAMPAIGN.ID}"))
+            {
+                MessageBox.Show("This campaign action log was cleared.");
+            }
+            else
+            {
+                MessageBox.Show("Couldn't clear this campaign action log.");
+            }
+        }
+    }
+}

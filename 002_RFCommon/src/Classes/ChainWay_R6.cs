@@ -1,0 +1,13 @@
+using Windows.Devices.Bluetooth;
+using Windows.Devices.Enumeration;
+using CSLibrary;
+
+namespace RFCommon.Classes
+{
+    /// <summary>
+    /// An empty class with no members or behaviour.
+    /// </summary>
+    public class ChainWay_R6
+    {
+    }
+}
