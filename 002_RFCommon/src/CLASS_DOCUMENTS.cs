@@ -1,9 +1,8 @@
-using LLRP;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {    

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Xml.Schema;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {

@@ -3,7 +3,7 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data.SqlClient;
-using QuaberexFramework;
+using TetrFramework;
 
 
 
@@ -13,7 +13,7 @@ namespace RFCommon
     /// Describes an image type: size limits, and the query strings used to find and save images of
     /// that type.
     /// </summary>
-    public class CLASS_IMAGE_TYPE : BaseViewModel
+    public class CLASS_IMAGE_TYPE : BaseViewModel, IImageType
     {
         /// <summary>Պատկերի տեսակի նույնականացուցիչ</summary>
         public int ID { get; set; }

@@ -9,7 +9,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
-using QuaberexFramework;
+using TetrFramework;
 using System.Xml.Serialization;
 
 

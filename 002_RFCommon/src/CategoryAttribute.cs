@@ -8,7 +8,7 @@ namespace RFCommon
 
         public string AttributeName { get; set; }
 
-        public List<QuaberexFramework.XMLLangString> AttributeNameXML { get; set; }
+        public List<TetrFramework.XMLLangString> AttributeNameXML { get; set; }
          
         public AttributeNature AttributeNature { get; set; }
 

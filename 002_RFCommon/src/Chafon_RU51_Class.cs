@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Text.Json.Serialization;
 using System.Runtime.Remoting.Contexts;
 using TetrFramework;
-using SnmpSharpNet;
 
 namespace RFCommon
 {

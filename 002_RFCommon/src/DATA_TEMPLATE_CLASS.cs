@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
-using QuaberexFramework;
+using TetrFramework;
 using System.Windows;
 
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using QuaberexFramework;
+using TetrFramework;
 using static RFCommon.GM;
 namespace RFCommon
 {
@@ -51,7 +51,7 @@ namespace RFCommon
                 {
                     // Built from an empty string on the first read, so callers never get null.
                     // Setting null rebuilds it on the next read.
-                    mUnitNameXML = "".Quaberex_XMLToListFromStringApp();
+                    mUnitNameXML = "".Tetr_XMLToListFromStringApp();
                 }
                 return mUnitNameXML;
             }

@@ -1,4 +1,3 @@
-using CSLibrary;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Collections.Generic;

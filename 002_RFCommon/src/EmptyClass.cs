@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 using System.Windows;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {

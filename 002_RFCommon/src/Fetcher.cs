@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Collections.ObjectModel;
 
-using UHF;
 using System.Windows;
 
 namespace RFCommon

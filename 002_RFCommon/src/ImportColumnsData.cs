@@ -1,4 +1,4 @@
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 { 

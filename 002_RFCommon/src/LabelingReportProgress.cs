@@ -1,4 +1,4 @@
-using QuaberexFramework;
+using TetrFramework;
 using static RFCommon.GM;
 
 namespace RFCommon

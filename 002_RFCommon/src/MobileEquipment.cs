@@ -1,6 +1,3 @@
-using CSLibrary;
-using CSLibrary.Constants;
-using LLRP.Impinj;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

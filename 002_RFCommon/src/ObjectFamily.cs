@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using QuaberexFramework;
+using TetrFramework;
 using static RFCommon.GM;
 namespace RFCommon
 {

@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using System.Runtime.Serialization;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using QuaberexFramework;
+using TetrFramework;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using static RFCommon.GM; 

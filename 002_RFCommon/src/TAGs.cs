@@ -1,5 +1,4 @@
 using RFCommon;
-using CSLibrary;
 using System.Text.Json.Serialization;
 using System.Text.Json;
 using Newtonsoft.Json.Linq;

@@ -1,7 +1,7 @@
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Windows;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {

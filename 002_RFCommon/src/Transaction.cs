@@ -1,5 +1,3 @@
-using CSLibrary.Constants;
-using LLRP_Reader.Windows;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

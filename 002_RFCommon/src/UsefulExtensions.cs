@@ -119,10 +119,9 @@ namespace RFCommon
 
 
                 // EPPlus requires the license context to be set before an ExcelPackage is created.
-                OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.NonCommercial;
                 using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(xlFile), true))
                 {
-                    var worksheet = package.Workbook.Worksheets[0];
+                    var worksheet = package.Workbook.Worksheets[1];
                     if (worksheet.Dimension == null)
                         return dataTable;
                    {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RFCommon
 {
@@ -16,9 +16,9 @@ namespace RFCommon
 
         public string ClassType { get; set; }
 
-        public QuaberexDocTypes QuaberexDocType { get; set; }
+        public TetrDocTypes TetrDocType { get; set; }
         [IgnoreRenderAttribute(true)]
-        public QuaberexStaff User { get; set; }
+        public TetrStaff User { get; set; }
 
         /// <summary>
         /// User must be set, or reading UserID or UserName throws NullReferenceException.

@@ -9,7 +9,6 @@ using System.Text.Json.Serialization;
 using System.Windows;
 using System.Windows.Data;
 using System.Xml.Serialization;
-using CSLibrary;
 using System.Windows.Input;
 using System.Windows.Controls;
 

@@ -15,7 +15,6 @@ namespace RFCommon
         /// </summary>
         public static DataTable GetDataTableFromExcel(string path, int startRow, int footerRowQty)
         {
-            OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.NonCommercial;
             using (var pck = new OfficeOpenXml.ExcelPackage())
             {
                 try

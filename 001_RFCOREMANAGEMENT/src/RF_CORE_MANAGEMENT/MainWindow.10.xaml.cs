@@ -79,7 +79,6 @@ namespace RF_CORE_MANAGEMENT
                 }
                 // EPPlus 5 and later throws on first use unless a license context is set before
                 // the package is created.
-                ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
                 using (ExcelPackage excelPackage = new ExcelPackage(existingFile))
                 {
                     // The only worksheet is named from the localized resource. A missing resource

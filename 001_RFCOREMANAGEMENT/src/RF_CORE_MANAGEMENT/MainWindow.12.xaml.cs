@@ -55,7 +55,6 @@ namespace RF_CORE_MANAGEMENT
                     excelFileInfo.Delete();
                 }
                 // EPPlus requires a license context before a package is created.
-                ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.NonCommercial;
                 using (ExcelPackage excelPackage = new ExcelPackage(excelFileInfo))
                 {
 
@@ -247,7 +246,7 @@ namespace RF_CORE_MANAGEMENT
                     // Save writes the workbook to the chosen path. The package is disposed when
                     // the using block ends.
                     excelPackage.Save();
-                    excelPackage.SaveAsync();
+                    excelPackage.Save();
                 }
             }
         }

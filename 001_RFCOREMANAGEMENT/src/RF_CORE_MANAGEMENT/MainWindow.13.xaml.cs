@@ -62,7 +62,6 @@ namespace RF_CORE_MANAGEMENT
                          .OrderBy(property => ((DataMemberAttribute)property.GetCustomAttributes(typeof(DataMemberAttribute), false).Single()).Order);
                 // EPPlus requires the license context to be set before any ExcelPackage is
                 // created, and throws otherwise.
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 string CampName = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.ProcessIDCampaign)?.CampaignName;
                 using (ExcelPackage excelPacakage = new ExcelPackage(newFile))
                 {
@@ -230,7 +229,7 @@ namespace RF_CORE_MANAGEMENT
                     excelPacakage.Save();
                     #endregion
                     #endregion
-                    excelPacakage.SaveAsync();
+                    excelPacakage.Save();
                 }
             }
         }

@@ -92,7 +92,6 @@ namespace RF_CORE_MANAGEMENT
                         }
                         // EPPlus requires the license context to be set before the first
                         // ExcelPackage is created. Otherwise the constructor throws.
-                        ExcelPackage.LicenseContext = LicenseContext.Commercial;
                         using (var package = new ExcelPackage(excelFile))
                         {
                             // The sheet name comes from the C_ALL application resource.
@@ -310,7 +309,7 @@ namespace RF_CORE_MANAGEMENT
                             customerWorksheet.Cells[objectsEndRow + 26, 5].Value = "անունը, ազգանունը";
 
                             package.Save();
-                            package.SaveAsync();
+                            package.Save();
                         }
                     }
 

@@ -2,7 +2,6 @@ namespace RF_CORE_MANAGEMENT
 {
     using AForge.Video.DirectShow;
     using AutoGrid;
-    using CaptureManagerToCSharpProxy;
     using System.Data.SqlClient;
     using Microsoft.Win32;
     using MobileDevice;

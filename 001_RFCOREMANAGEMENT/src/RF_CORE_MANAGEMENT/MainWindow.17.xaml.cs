@@ -185,7 +185,7 @@ namespace RF_CORE_MANAGEMENT
             string btnT = ((System.Windows.Controls.Button)sender).Name;
             if (string.IsNullOrWhiteSpace(btnT))
             {
-                GM.gm.OnPlaceAControlIntoDrawer(new CardBulkOperationsOnInventoryList());
+                GM.gm.OnPlaceAControlIntoDrawer(new CardBulkOperationOnInventoryProcess());
                 return;
             }
 

@@ -1,4 +1,5 @@
 using CSLibrary.Net;
+using CS203_CALLBACK_API_DEMO;
 
 using Microsoft.Win32;
 

@@ -22,7 +22,7 @@ using System.Xml.Serialization;
 using System.Text.RegularExpressions;
 using System.Deployment.Application;
 using RFCommon;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RF_CORE_MANAGEMENT
 {

@@ -99,7 +99,6 @@ namespace RF_CORE_MANAGEMENT
 
 
                 // EPPlus throws on first use of a package unless a license context has been set.
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 // Uses "---" when no loaded campaign has the current process campaign ID.
                 string campaignName = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.ProcessIDCampaign)?.CampaignName ?? "---";
 
@@ -121,7 +120,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetAll.Cells["C:C"].Style.Font.Bold = true;
                     // Widths are fitted before TranslateHeader runs, so they follow the header
                     // text as loaded.
-                    worksheetAll.Columns.AutoFit();
+                    worksheetAll.Cells.AutoFitColumns();
                     TranslateHeader(worksheetAll);
 
                     ExcelWorksheet worksheetInPlace = package.Workbook.Worksheets.Add(Application.Current.TryFindResource("FoundInPlace") as string);
@@ -132,7 +131,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetInPlace.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => inventoryFoundIDs.Contains(o.InventoryStatus ==null?(byte)0: o.InventoryStatus.ID)).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light10, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
                     worksheetInPlace.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheetInPlace.Cells["C:C"].Style.Font.Bold = true;
-                    worksheetInPlace.Columns.AutoFit();
+                    worksheetInPlace.Cells.AutoFitColumns();
                     TranslateHeader(worksheetInPlace);
 
                     ExcelWorksheet worksheetFoundNotInPlace = package.Workbook.Worksheets.Add(Application.Current.TryFindResource("FoundNotInPlace") as string);
@@ -143,7 +142,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetFoundNotInPlace.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => inventoryFoundNotInPlaceIDs.Contains(o.InventoryStatus == null ? (byte)0 : o.InventoryStatus.ID)).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light11, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
                     worksheetFoundNotInPlace.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheetFoundNotInPlace.Cells["C:C"].Style.Font.Bold = true;
-                    worksheetFoundNotInPlace.Columns.AutoFit();
+                    worksheetFoundNotInPlace.Cells.AutoFitColumns();
                     TranslateHeader(worksheetFoundNotInPlace);
 
                     ExcelWorksheet worksheetMissing = package.Workbook.Worksheets.Add(Application.Current.TryFindResource("Missing") as string);
@@ -154,7 +153,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetMissing.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => inventoryMissingIDs.Contains(o.InventoryStatus == null ? (byte)0 : o.InventoryStatus.ID)).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light12, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
                     worksheetMissing.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheetMissing.Cells["C:C"].Style.Font.Bold = true;
-                    worksheetMissing.Columns.AutoFit();
+                    worksheetMissing.Cells.AutoFitColumns();
                     TranslateHeader(worksheetMissing);
 
                     ExcelWorksheet worksheetUndefined = package.Workbook.Worksheets.Add(Application.Current.TryFindResource("C_UNDEFINED") as string);
@@ -167,7 +166,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetUndefined.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.Status == StatusOfInventory.Undefined).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light7, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
                     worksheetUndefined.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheetUndefined.Cells["C:C"].Style.Font.Bold = true;
-                    worksheetUndefined.Columns.AutoFit();
+                    worksheetUndefined.Cells.AutoFitColumns();
 
                     package.Save();
                 }

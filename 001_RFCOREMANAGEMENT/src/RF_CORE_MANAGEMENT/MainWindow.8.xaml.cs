@@ -80,7 +80,6 @@ namespace RF_CORE_MANAGEMENT
                 }
 
                 // License context is required for working with excel package
-                OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
                 #region ALL
 
@@ -110,7 +109,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheet1.Cells["D:E"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheet1.Cells["C:C"].Style.Font.Bold = true;
                     // AutoFit runs last so the widths reflect the date format and the bold font.
-                    worksheet1.Columns.AutoFit();
+                    worksheet1.Cells.AutoFitColumns();
 
                     // Nothing reaches disk until Save. An exception before this leaves no ALL
                     // file, because any earlier one was already deleted.
@@ -151,7 +150,7 @@ namespace RF_CORE_MANAGEMENT
                         );
                     worksheet2.Cells["D:E"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheet2.Cells["C:C"].Style.Font.Bold = true;
-                    worksheet2.Columns.AutoFit();
+                    worksheet2.Cells.AutoFitColumns();
 
                     package2.Save();
                 }
@@ -186,7 +185,7 @@ namespace RF_CORE_MANAGEMENT
                         );
                     worksheet3.Cells["D:E"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheet3.Cells["C:C"].Style.Font.Bold = true;
-                    worksheet3.Columns.AutoFit();
+                    worksheet3.Cells.AutoFitColumns();
 
                     package3.Save();
                 }
@@ -221,7 +220,7 @@ namespace RF_CORE_MANAGEMENT
                         );
                     worksheet4.Cells["D:E"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheet4.Cells["C:C"].Style.Font.Bold = true;
-                    worksheet4.Columns.AutoFit();
+                    worksheet4.Cells.AutoFitColumns();
 
                     package4.Save();
                 }
@@ -259,7 +258,7 @@ namespace RF_CORE_MANAGEMENT
                         );
                     worksheet5.Cells["D:E"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheet5.Cells["C:C"].Style.Font.Bold = true;
-                    worksheet5.Columns.AutoFit();
+                    worksheet5.Cells.AutoFitColumns();
 
                     package5.Save();
                 }

@@ -74,7 +74,6 @@ namespace RF_CORE_MANAGEMENT
 
                 // EPPlus requires LicenseContext to be set before the first ExcelPackage is
                 // created.
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                 using (var pak = new ExcelPackage(excelFile))
                 {
@@ -308,7 +307,7 @@ namespace RF_CORE_MANAGEMENT
                     // a second time.
                     pak.Save();
 
-                    await pak.SaveAsync();
+                    pak.Save();
 
                 }
             }

@@ -21,9 +21,7 @@ using System.Windows.Interop;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using CSLibraryDemo;
 using TetrFramework;
-using Windows.UI.Popups;
 using ZebraPrinterDemo;
 using MessageBox = System.Windows.MessageBox;
 

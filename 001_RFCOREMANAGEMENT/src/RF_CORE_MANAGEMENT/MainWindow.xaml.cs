@@ -2,7 +2,6 @@ namespace RF_CORE_MANAGEMENT
 {
     using AForge.Video.DirectShow;
     using CS203_CALLBACK_API_DEMO;
-    using CSLibrary;
     using CSLibrary.Net;    
     using MaterialDesignThemes.Wpf;
     using Microsoft.Win32;

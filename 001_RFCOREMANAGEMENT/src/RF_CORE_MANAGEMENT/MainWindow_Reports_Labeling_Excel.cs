@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MaterialDesignThemes.Wpf;
 using AForge.Video.DirectShow;
-using Zen.Barcode;
 using System.IO;
 using Microsoft.Win32;
 using AForge.Video;
@@ -61,7 +60,6 @@ namespace RF_CORE_MANAGEMENT
 
                 // EPPlus from version 5 throws when an ExcelPackage is created before
                 // LicenseContext is set.
-                ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
                 using (ExcelPackage excel = new ExcelPackage(excelFile))
                 {
@@ -109,7 +107,7 @@ namespace RF_CORE_MANAGEMENT
                     summarysheet.Cells[11, 2].Value = $"{GM.gm.LabelingReportProgress.TotalAmount:N0}";
 
                     // Autofit the worksheet columns
-                    summarysheet.Columns.AutoFit();
+                    summarysheet.Cells.AutoFitColumns();
 
                     // FULLY TAGGED REPORT
                     var sheet = excel.Workbook.Worksheets.Add(Application.Current.TryFindResource("C_FULLY_TAGGED") as string);
@@ -130,7 +128,7 @@ namespace RF_CORE_MANAGEMENT
                     // the properties moves the date to another column.
                     sheet.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet.Cells["C:C"].Style.Font.Bold = true;
-                    sheet.Columns.AutoFit();
+                    sheet.Cells.AutoFitColumns();
                     // Must run after LoadFromCollection, because it overwrites the header row that
                     // the load writes.
                     TranslateHeader(sheet);
@@ -152,7 +150,7 @@ namespace RF_CORE_MANAGEMENT
                     sheet1.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet1.Cells["A:A"].Style.Font.Bold = true;
                     sheet1.Cells["C:E"].Style.Font.Bold = true;
-                    sheet1.Columns.AutoFit();
+                    sheet1.Cells.AutoFitColumns();
                     TranslateHeader(sheet1);
 
 
@@ -172,7 +170,7 @@ namespace RF_CORE_MANAGEMENT
                     sheet2.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet2.Cells["A:A"].Style.Font.Bold = true;
                     sheet2.Cells["C:E"].Style.Font.Bold = true;
-                    sheet2.Columns.AutoFit();
+                    sheet2.Cells.AutoFitColumns();
                     TranslateHeader(sheet2);
 
 
@@ -194,7 +192,7 @@ namespace RF_CORE_MANAGEMENT
                     sheet3.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet3.Cells["A:A"].Style.Font.Bold = true;
                     sheet3.Cells["C:E"].Style.Font.Bold = true;
-                    sheet3.Columns.AutoFit();
+                    sheet3.Cells.AutoFitColumns();
                     TranslateHeader(sheet3);
 
 
@@ -214,7 +212,7 @@ namespace RF_CORE_MANAGEMENT
                     sheet4.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet4.Cells["A:A"].Style.Font.Bold = true;
                     sheet4.Cells["C:E"].Style.Font.Bold = true;
-                    sheet4.Columns.AutoFit();
+                    sheet4.Cells.AutoFitColumns();
                     TranslateHeader(sheet4);
 
                     // ADDED MANUALLY
@@ -233,10 +231,10 @@ namespace RF_CORE_MANAGEMENT
                     sheet5.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     sheet5.Cells["A:A"].Style.Font.Bold = true;
                     sheet5.Cells["C:E"].Style.Font.Bold = true;
-                    sheet5.Columns.AutoFit();
+                    sheet5.Cells.AutoFitColumns();
                     TranslateHeader(sheet5);
                     // result save
-                    excel.SaveAsync();
+                    excel.Save();
                 }
 
             }

@@ -6,14 +6,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using AForge.Video.DirectShow;
-using DebugQuaberex;
 using MaterialDesignThemes.Wpf;
 using Rf_core_management;
 using RFCommon;
 using RFCommon.model;
 using RFCommon.Properties;
 using RFCommon.UI;
-using QuaberexFramework;
+using TetrFramework;
 
 namespace RF_CORE_MANAGEMENT
 {
@@ -124,7 +123,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void TakeThisTagToTagBox(object sender, RoutedEventArgs e)
         {
-            var row = QuaberexVisualHelper.FindParent<DataGridRow>(sender as Button);
+            var row = TetrVisualHelper.FindParent<DataGridRow>(sender as Button);
             if (row == null)
                 return;
             // This line is only reached with a non-null row, so serialID is set before the
@@ -271,7 +270,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void RemoveThisTempTag(object sender, RoutedEventArgs e)
         {
-            var row = QuaberexVisualHelper.FindParent<DataGridRow>(sender as Button);
+            var row = TetrVisualHelper.FindParent<DataGridRow>(sender as Button);
 
             var item = row.Item as ITag;
             GM.gm.__CURRENT_MOBILE_EQUIPMENT_TAGGED.RemoveFromTemp(item);
@@ -279,7 +278,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void RemoveThisTagFromAssignedTagsBox(object sender, RoutedEventArgs e)
         {
-            var row = QuaberexVisualHelper.FindParent<DataGridRow>(sender as Button);
+            var row = TetrVisualHelper.FindParent<DataGridRow>(sender as Button);
 
             var item = row.Item as ITag;
             GM.gm.__CURRENT_MOBILE_EQUIPMENT_TAGGED.RemoveFromTagsBox(item);
@@ -299,7 +298,7 @@ namespace RF_CORE_MANAGEMENT
         private void StackPanel_MouseDown(object sender, MouseButtonEventArgs e)
         {
             var item = ((FrameworkElement)(AutoGrid.StackPanel)sender).DataContext as RFCommon.CLASS_IMAGE_EDITABLE;
-            RFCommon.QuaberexWindowZoomImage www = new RFCommon.QuaberexWindowZoomImage(item.ImageBinSource, 600d);
+            RFCommon.TetrWindowZoomImage www = new RFCommon.TetrWindowZoomImage(item.ImageBinSource, 600d);
             www.Show();
         }
     }

@@ -1,5 +1,4 @@
 using AForge.Video;
-using CaptureManagerToCSharpProxy;
 using Microsoft.Win32;
 using RFCommon;
 using RFCommon.Properties;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using OfficeOpenXml;
-using OfficeOpenXml.LoadFunctions.Params;
 using RFCommon;
 using RFCommon.ApiConnectors;
 using RFCommon.BinaryObjects;
@@ -23,11 +22,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using TetrFramework;
 using TetrFramework.Views;
-using static OfficeOpenXml.LoadFunctions.Params.CellFormatSetting;
 using static QuickType4.ApiResponseItem;
 using static RFCommon.GM;
-using static Zen.Barcode.UpcAWriter;
-using static Zen.Barcode.UpcEWriter;
 
 namespace RFCommon.ApiConnectors
 {

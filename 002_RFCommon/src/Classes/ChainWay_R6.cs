@@ -1,6 +1,3 @@
-using Windows.Devices.Bluetooth;
-using Windows.Devices.Enumeration;
-using CSLibrary;
 
 namespace RFCommon.Classes
 {

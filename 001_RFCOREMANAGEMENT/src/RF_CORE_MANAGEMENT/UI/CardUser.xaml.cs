@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
+using TetrFramework;
 
 namespace RF_CORE_MANAGEMENT.UI
 {
