@@ -724,7 +724,7 @@ namespace RFCommon
                         }
                         else if (par is PARAM_ImpinjPeakRSSI)
                         {
-                            rssi = (int)((PARAM_ImpinjPeakRSSI)par).RSSI;
+                            rssi = ((PARAM_ImpinjPeakRSSI)par).RSSI / 100; // dBm x 100 on the wire
                         }
                     }
 

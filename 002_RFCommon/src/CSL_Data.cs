@@ -2127,4 +2127,82 @@ namespace RFCommon
             }
         }
     }
+
+    /// <summary>
+    /// Common part of the reply elements whose fields nothing reads: the element's attributes and
+    /// text are kept as the reader sent them.
+    /// </summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    public class CSLReplyElement
+    {
+        [XmlAnyAttributeAttribute()]
+        public System.Xml.XmlAttribute[] AnyAttr { get; set; }
+
+        [XmlTextAttribute()]
+        public string Value { get; set; }
+    }
+
+    /// <summary>
+    /// &lt;Model&gt;: the reader model is the element text. Converts to that text where a string is
+    /// expected (the Readers table's DeviceName).
+    /// </summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLModel : CSLReplyElement
+    {
+        public static implicit operator string(CSLModel model) => model?.Value;
+    }
+
+    /// <summary>Reply to getAccessMode.</summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLAccessMode : CSLReplyElement
+    {
+    }
+
+    /// <summary>Reply to getEventMode.</summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLEventMode : CSLReplyElement
+    {
+    }
+
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLAccess : CSLReplyElement
+    {
+    }
+
+    /// <summary>
+    /// &lt;ProfileList&gt;: one &lt;Profile&gt; child per operation profile.
+    /// </summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLProfileList
+    {
+        [XmlElementAttribute("Profile")]
+        public CSLProfileListProfile[] Profile { get; set; }
+    }
+
+    /// <summary>
+    /// One &lt;capturepoint&gt; of &lt;CapturePointList&gt;, with the same id and name attributes
+    /// that the tag reads carry.
+    /// </summary>
+    [SerializableAttribute]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(AnonymousType = true)]
+    public class CSLCapturepoint : CSLReplyElement
+    {
+        [XmlAttributeAttribute()]
+        public string capturepoint_id { get; set; }
+
+        [XmlAttributeAttribute()]
+        public string capturepoint_name { get; set; }
+    }
 }

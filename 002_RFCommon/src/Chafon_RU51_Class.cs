@@ -41,8 +41,8 @@ namespace RFCommon
 
         public void OnBuzzerAndLEDControlCommand(object obj)
         {
-             // Uses only ComAddr and runs whatever the last OpenNetPort result was.
-             i_Buzzer = StaticClassReaderB.BuzzerAndLEDControl(ref ComAddr, 5, 5, 20, 6001);
+             // Uses the ComAddr and port handle that OpenNetPort filled in.
+             i_Buzzer = StaticClassReaderB.BuzzerAndLEDControl(ref ComAddr, 5, 5, 20, ComPortHandle);
         }
 
         public int? i_OpenNetPort

@@ -355,4 +355,28 @@ namespace RFCommon
         /// </summary>
         public string LifeCycleMissing { get; set; } = Application.Current.TryFindResource("C_MISSING_FROM_LAST_LIST") as string;
     }
+
+    /// <summary>
+    /// Sheet columns of the simple Excel import, 1-based as in the column controls; 0 switches a
+    /// column off. The defaults follow the fixed import layout (inventory id, category id,
+    /// category, product id, product, zone id, zone, responsible id, responsible, tag, price).
+    /// </summary>
+    public class SimpleMapColumns
+    {
+        public int HeaderRowCount { get; set; } = 1;
+        public int IDInventory { get; set; } = 1;
+        public int IDCategory { get; set; } = 2;
+        public int Category { get; set; } = 3;
+        public int IDObject { get; set; } = 4;
+        public int Object { get; set; } = 5;
+        public int IDZone { get; set; } = 6;
+        public int Zone { get; set; } = 7;
+        public int IDResponsible { get; set; } = 8;
+        public int Responsible { get; set; } = 9;
+        public int Tag { get; set; } = 10;
+        public int Price { get; set; } = 11;
+        public int Comment { get; set; }
+        public int LifeCycle { get; set; }
+        public int SerialIMEI { get; set; }
+    }
 }

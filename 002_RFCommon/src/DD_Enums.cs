@@ -77,6 +77,8 @@ namespace RFCommon
     public enum LogAction
     {
         AttachNewTag = 104,
+        AddTag = 104,
+        ChangeproductAttributes = 108,
         DeactivateTag = 120
     }
 
@@ -113,7 +115,8 @@ namespace RFCommon
 
     public enum ObjectCreationSource
     {
-        Excel = 0, Manual = 1, SqlIntegration = 2
+        Excel = 0, Manual = 1, SqlIntegration = 2,
+        XL = Excel, FromExcel = Excel, Scanned = Manual, InventoryScanNew = 3
     }
 
 

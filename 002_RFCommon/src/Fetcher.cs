@@ -725,7 +725,7 @@ WHERE type IN (0,1);";
 
             mmm = d.AsEnumerable().Select(m => new InventoryStatus()
             {
-                ID = new ((m.Field<Byte>("ID"))),
+                ID = new byte?((m.Field<Byte>("ID"))),
                 StatusName = m.Field<string>("StatusName"),
                 StatusNameXML = m.Field<string>("StatusNameXML").Tetr_XMLToListFromStringApp(),
                 Color =

@@ -62,9 +62,10 @@ namespace RFCommon
         ObservableCollection<User> m__USERS;
         public ObservableCollection<User> __USERS { get => m__USERS ??= Fetcher.GetUsers(); set => Set(ref m__USERS, value); }
         ObservableCollection<TetrStaff> mStaffCollection;
-        public ObservableCollection<TetrStaff> StaffCollection { get => mStaffCollection; set { Set(ref mStaffCollection, value); RaisePropertyChanged(nameof(_d_STAFF)); } }
-        /// <summary>StaffCollection by ID (the log reader's user lookup).</summary>
-        public Dictionary<short, TetrStaff> _d_STAFF => (StaffCollection ?? new ObservableCollection<TetrStaff>()).GroupBy(s => (short)s.ID).ToDictionary(g => g.Key, g => g.First());
+        Dictionary<short, TetrStaff> m_d_STAFF;
+        public ObservableCollection<TetrStaff> StaffCollection { get => mStaffCollection; set { m_d_STAFF = null; Set(ref mStaffCollection, value); } }
+        /// <summary>StaffCollection by ID (the log reader's user lookup), rebuilt when StaffCollection is replaced.</summary>
+        public Dictionary<short, TetrStaff> _d_STAFF => m_d_STAFF ??= (StaffCollection ?? new ObservableCollection<TetrStaff>()).GroupBy(s => (short)s.ID).ToDictionary(g => g.Key, g => g.First());
         RFMessageInfo mRFMessageInfo;
         public RFMessageInfo RFMessageInfo { get => mRFMessageInfo; set => Set(ref mRFMessageInfo, value); }
         GMIntegrations m__GMIntegrations = new GMIntegrations();
@@ -85,15 +86,17 @@ namespace RFCommon
         public DEFSETTING_CLASS __DEFSETTINGS { get => m__DEFSETTINGS; set => Set(ref m__DEFSETTINGS, value); }
         ObservableCollection<DATA_CURRENCY_CLASS> m__CURRENCIES = new ObservableCollection<DATA_CURRENCY_CLASS>();
         public ObservableCollection<DATA_CURRENCY_CLASS> __CURRENCIES { get => m__CURRENCIES; set => Set(ref m__CURRENCIES, value); }
-        Attributes m__Attributes = new Attributes();
-        public Attributes __Attributes { get => m__Attributes; set { Set(ref m__Attributes, value); RaisePropertyChanged(nameof(__ATTRIBUTES)); } }
+        Attributes m__Attributes;
+        public Attributes __Attributes { get => m__Attributes ??= new Attributes(); set { Set(ref m__Attributes, value); RaisePropertyChanged(nameof(__ATTRIBUTES)); } }
         /// <summary>The attribute list of __Attributes.</summary>
         public ObservableCollection<DATA_ATTRIBUTE_CLASS> __ATTRIBUTES => __Attributes?.__ATTRIBUTES;
         ObservableCollection<DATA_UNIT_Class> m__UNITS;
         public ObservableCollection<DATA_UNIT_Class> __UNITS { get => m__UNITS ??= Fetcher.GetUnits().Result; set => Set(ref m__UNITS, value); }
         ObservableCollection<FONT_CLASS> m__SYSTEM_FONTS;
         public ObservableCollection<FONT_CLASS> __SYSTEM_FONTS { get => m__SYSTEM_FONTS ??= new ObservableCollection<FONT_CLASS>(new System.Drawing.Text.InstalledFontCollection().Families.Select(f => new FONT_CLASS { FontName = f.Name })); set => Set(ref m__SYSTEM_FONTS, value); }
-        public List<PackIconKind> packIconKinds { get; } = Enum.GetValues(typeof(PackIconKind)).Cast<PackIconKind>().Distinct().ToList();
+        List<PackIconKind> mpackIconKinds;
+        /// <summary>The icons a category can take.</summary>
+        public List<PackIconKind> packIconKinds => mpackIconKinds ??= Enum.GetValues(typeof(PackIconKind)).Cast<PackIconKind>().Distinct().ToList();
         ObservableCollection<WorkingDevice> mWorkingDevicesList = new ObservableCollection<WorkingDevice>();
         public ObservableCollection<WorkingDevice> WorkingDevicesList { get => mWorkingDevicesList; set => Set(ref mWorkingDevicesList, value); }
 

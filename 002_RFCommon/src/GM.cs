@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Input;
@@ -86,7 +85,8 @@ namespace RFCommon
         public static bool GetFilterPredicate(object item)
         {
             if (!(item is IndividualObject o) || gm == null) return true;
-            if (gm.ProcessIDZone > 0 && !(gm.All_Zone_Children_ID ?? new ObservableCollection<int> { gm.ProcessIDZone }).Contains(o.IDZone ?? 0)) return false;
+            var zones = gm.All_Zone_Children_ID?.Count > 0 ? gm.All_Zone_Children_ID : new ObservableCollection<int> { gm.ProcessIDZone };
+            if (gm.ProcessIDZone > 0 && !zones.Contains(o.IDZone ?? 0)) return false;
             if (gm.ProcessIDResponsible > 0 && o.IDResponsible != gm.ProcessIDResponsible) return false;
             return string.IsNullOrWhiteSpace(gm.search_in_objects) || o.ToString().ToLower().Contains(gm.search_in_objects.ToLower());
         }

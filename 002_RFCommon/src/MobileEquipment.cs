@@ -18,7 +18,7 @@ namespace RFCommon
     /// Mobile equipment holding read tags: TempTagsFound holds tags seen during a scan, and TagsBox
     /// holds tags assigned to the equipment.
     /// </summary>
-    public class MobileEquipment
+    public class MobileEquipment : INotifyPropertyChanged
     {
         public override string ToString()
         {
@@ -103,7 +103,7 @@ namespace RFCommon
             lock (_itemsLock)
             {
                 // A tag whose tagid already appears in TempTagsFound is skipped.
-                if (!TempTagsFound.Select(o => o.tagid?.ToUpper() ?? "dsf$$@@@").Contains(tempTag.tagid ?? "$@@@YYY")) TempTagsFound.Add(tempTag);
+                if (!TempTagsFound.Select(o => o.tagid?.ToUpper() ?? "dsf$$@@@").Contains(tempTag.tagid?.ToUpper() ?? "$@@@YYY")) TempTagsFound.Add(tempTag);
             }
         }
         public void AddToTagBox(ITag tag)

@@ -24,11 +24,11 @@ namespace RFCommon
 
         public override string ToString()
         {
-            // Translations are matched on the language code wrapped in brackets, so a setting of
-            // "EN" finds the entry whose LangNative is "[EN]". If no entry matches or its
+            // Translations are matched on the language code wrapped in brackets, so GM.Lang
+            // "EN" finds the entry whose LangCodeXX is "[EN]". If no entry matches or its
             // Translated is null, HeaderString is shown instead.
             return (from o in PossibleValueXML
-                    where o.LangNative == "[" + RFCommon.Properties.Settings.Default.Lng + "]"
+                    where o.LangCodeXX == "[" + GM.Lang + "]"
                     select o)?.FirstOrDefault()?.Translated ?? HeaderString;
         }
 

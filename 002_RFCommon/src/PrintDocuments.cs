@@ -49,16 +49,16 @@ namespace RFCommon
 
 
         /// <summary>
-        /// Static initializers run once, when the class is first used. This report therefore lists
-        /// the objects that were in GM.gm at that moment, not at print time. The second list keeps
-        /// objects that were added manually or are marked Missing.
+        /// Rebuilt from GM.gm on every read (once per printed page), so the report lists the
+        /// objects at print time. The second list keeps objects that were added manually or are
+        /// marked Missing.
         /// </summary>
-        static Document_AllReport current_AllReport = new() { IDCampaign = 1, Date = DateTime.Now, IndividualObjects = (GM.gm.__OBJECTS_INDIVIDUAL).ToList(), MissingAndAdditionalIndividualObjects = GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.ObjectCreationSource == ObjectCreationSource.Manual || o.Status == StatusOfInventory.Missing).ToList() };
+        static Document_AllReport current_AllReport => new() { IDCampaign = 1, Date = DateTime.Now, IndividualObjects = (GM.gm.__OBJECTS_INDIVIDUAL).ToList(), MissingAndAdditionalIndividualObjects = GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.ObjectCreationSource == ObjectCreationSource.Manual || o.Status == StatusOfInventory.Missing).ToList() };
         /// <summary>
         /// Families with ObjQuantity 0 are left out, so they never appear in the family totals
         /// report.
         /// </summary>
-        static Document_AllByObjectFamilyReport currentAllByObjectFamily = new() { ObjectFamilis = (GM.gm.__OBJECT_FAMILIES.Where(of => of.ObjQuantity != 0)).ToList(), IndividualObjects = (GM.gm.__OBJECTS_INDIVIDUAL).ToList() };
+        static Document_AllByObjectFamilyReport currentAllByObjectFamily => new() { ObjectFamilis = (GM.gm.__OBJECT_FAMILIES.Where(of => of.ObjQuantity != 0)).ToList(), IndividualObjects = (GM.gm.__OBJECTS_INDIVIDUAL).ToList() };
         /// <summary>
         /// Default transfer used until printTransfer replaces it. The campaign order page also
         /// reads its responsible names.
@@ -1011,7 +1011,7 @@ namespace RFCommon
                                 // here, unlike the "<=" in the first two. With exactly 28 rows
                                 // left, this counts as not yet the last page, so one more page is
                                 // requested.
-                                if (rowsLeft < lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -1220,7 +1220,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft < lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -1611,7 +1611,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft < lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;

@@ -594,4 +594,11 @@ namespace RFCommon
             }
         }
     }
+
+    /// <summary>One property the bulk sheet import can update (Name is what the save switches on).</summary>
+    public class RegistraObjectProperty
+    {
+        public string Name { get; set; }
+        public string LogTableName { get; set; }
+    }
 }

@@ -55,11 +55,10 @@ namespace RFCommon
 
         public override int GetHashCode()
         {
+            // Only tagid, which is all Equals compares: equal tags read with another rssi, serial
+            // or TagType must hash alike for Union/Distinct to drop them.
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ (int)this.serialID;
-            hashCode = (hashCode * 397) ^ (int)this.rssi;
             hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
-            hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
         }
@@ -130,11 +129,10 @@ namespace RFCommon
 
         public override int GetHashCode()
         {
+            // Only tagid, which is all Equals compares: equal tags read with another rssi, serial
+            // or TagType must hash alike for Union/Distinct to drop them.
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ (int)this.serialID;
-            hashCode = (hashCode * 397) ^ (int)this.rssi;
             hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
-            hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
         }

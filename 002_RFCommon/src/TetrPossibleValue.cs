@@ -38,11 +38,10 @@ namespace RFCommon
         
         public override string ToString()
         {
-            // Picks the translation whose LangNative equals the preferred-language setting in
-            // square brackets, otherwise HeaderString. Unlike attributes, it matches on LangNative
-            // and reads application settings rather than GM.Lang. PossibleValueXML must not be
+            // Picks the translation whose LangCodeXX equals the current language (GM.Lang) in
+            // square brackets, otherwise HeaderString, as attributes do. PossibleValueXML must not be
             // null here.
-            return PossibleValueXML.FirstOrDefault(o => o.LangNative == "[" + RFCommon.Properties.Settings.Default.PrefLanguagex + "]")?.Translated ?? HeaderString;
+            return PossibleValueXML.FirstOrDefault(o => o.LangCodeXX == "[" + GM.Lang + "]")?.Translated ?? HeaderString;
         }
 
 

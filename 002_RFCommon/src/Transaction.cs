@@ -12,7 +12,7 @@ namespace RFCommon
     /// Transfer of one serial-numbered object between zones and responsible staff, which can be
     /// printed as a transfer document.
     /// </summary>
-    public class Transaction
+    public class Transaction : INotifyPropertyChanged
     {
         private int? mPrintCount = null;
 

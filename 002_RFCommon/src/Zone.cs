@@ -19,7 +19,7 @@ namespace RFCommon
     /// from GM.gm's global lists rather than from stored state.
     /// </summary>
     [DisplayClassAs("C_ZONE", "Zones", "", "__ZONES", 3)]
-    public class Zone
+    public class Zone : INotifyPropertyChanged
     {
         public override string ToString()
         {
@@ -269,7 +269,7 @@ namespace RFCommon
         }
 
         [JsonPropertyName("Antennas")]
-        public ObservableCollection<Antenna> Antennas { get; set; }
+        public ObservableCollection<AGAntenna> Antennas { get; set; }
 
 
 
@@ -372,7 +372,7 @@ namespace RFCommon
             {
                 // A tag whose tagid is already in TempTagsFound is skipped, with the write made
                 // under the same lock used for binding.
-                if (!TempTagsFound.Select(o => o.tagid?.ToUpper() ?? "dsf$$@@@").Contains(tempTag.tagid ?? "$@@@YYY")) TempTagsFound.Add(tempTag);
+                if (!TempTagsFound.Select(o => o.tagid?.ToUpper() ?? "dsf$$@@@").Contains(tempTag.tagid?.ToUpper() ?? "$@@@YYY")) TempTagsFound.Add(tempTag);
             }
         }
         public void AddToTagBox(ITag tag)

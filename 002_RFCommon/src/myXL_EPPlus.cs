@@ -10,7 +10,8 @@ namespace RFCommon
     public class myXL_EPPlus
     {
         /// <summary>
-        /// Row startRow supplies the column names; data rows run from startRow + 1 to End.Row -
+        /// Row startRow supplies the column names (startRow 0: no header row, columns are named
+        /// "Column N" after row 1's cells); data rows run from startRow + 1 to End.Row -
         /// footerRowQty. For example, startRow 1, footer 2 and 10 rows read rows 2 to 8.
         /// </summary>
         public static DataTable GetDataTableFromExcel(string path, int startRow, int footerRowQty)
@@ -25,7 +26,7 @@ namespace RFCommon
                     }
                     var ws = pck.Workbook.Worksheets.First();
                     DataTable tbl = new DataTable();
-                    foreach (var firstRowCell in ws.Cells[startRow, 1, 1, ws.Dimension.End.Column])
+                    foreach (var firstRowCell in ws.Cells[Math.Max(startRow, 1), 1, Math.Max(startRow, 1), ws.Dimension.End.Column])
                     {
                         tbl.Columns.Add(startRow > 0 ? firstRowCell.Text : $"Column {firstRowCell.Start.Column}");
                     }

@@ -1,6 +1,7 @@
-// Stand-in for 32feet.NET (InTheHand.Net, InTheHand.Net.Sockets): Bluetooth addresses and a
-// client whose radio finds no device in range. Discovery returns nothing and a client that
-// never connected has no stream, so the callers' "no devices found" / error paths run.
+// Stand-in for 32feet.NET (InTheHand.Net, .Bluetooth, .Sockets): Bluetooth addresses, service
+// ids and a client whose radio finds no device in range. Discovery returns nothing, a connection
+// is refused and a client that never connected has no stream, so the callers' "no devices
+// found" / error paths run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -68,6 +69,16 @@ namespace InTheHand.Net
     }
 }
 
+namespace InTheHand.Net.Bluetooth
+{
+    /// <summary>Bluetooth service class ids.</summary>
+    public static class BluetoothService
+    {
+        /// <summary>Serial Port Profile (SPP).</summary>
+        public static readonly Guid SerialPort = new Guid("00001101-0000-1000-8000-00805F9B34FB");
+    }
+}
+
 namespace InTheHand.Net.Sockets
 {
     /// <summary>A device found by discovery.</summary>
@@ -90,6 +101,12 @@ namespace InTheHand.Net.Sockets
         public IReadOnlyCollection<BluetoothDeviceInfo> DiscoverDevices()
         {
             return new List<BluetoothDeviceInfo>();
+        }
+
+        /// <summary>No device answers: the connection is refused.</summary>
+        public void Connect(BluetoothAddress address, Guid service)
+        {
+            throw new SocketException((int)SocketError.ConnectionRefused);
         }
 
         /// <summary>The client never connected, so there is no stream: throws.</summary>

@@ -2,7 +2,7 @@ using Microsoft.Win32;
 using RFCommon;
 using RFCommon.Classes;
 using RFCommon.DeviceDetector;
-using RFCommon.GM;
+using static RFCommon.GM;
 using RFCommon.secondaryTags;
 using System;
 using System.Collections.Generic;

@@ -13,7 +13,7 @@ namespace RF_CORE_MANAGEMENT
     using RFClasses;
     using RFClasses.RFModels;
     using RFCommon;
-    using RFCommon.GM;
+    using static RFCommon.GM;
     using RFCommon.LOG;  
     using RFCommon.Properties;    
     using RFImport;

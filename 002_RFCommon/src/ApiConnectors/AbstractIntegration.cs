@@ -45,7 +45,7 @@ namespace RFCommon.ApiConnectors
 
             HashSet<KeyValue> responsibles = new HashSet<KeyValue>();
 
-            responsibles = new HashSet<KeyValue>(FetchedRawRows.DistinctBy(x => new { x.ResponsibleName, x.IDResponsibleExternal }).Select(x => new KeyValue { Key = Extensions.GetNotEmptyString(x.IDResponsibleExternal, RawProperty.ResponsibleCode), Value = Extensions.GetNotEmptyString(x.ResponsibleName, RawProperty.ResponsibleCode) }));
+            responsibles = new HashSet<KeyValue>(FetchedRawRows.DistinctBy(x => new { x.ResponsibleName, x.IDResponsibleExternal }).Select(x => new KeyValue { Key = Extensions.GetNotEmptyString(x.IDResponsibleExternal, RawProperty.ResponsibleCode), Value = Extensions.GetNotEmptyString(x.ResponsibleName, RawProperty.Responsible) }));
 
             var count = 0;
             foreach (var item in responsibles)
@@ -82,7 +82,7 @@ namespace RFCommon.ApiConnectors
                 {
                     Key = Extensions.GetNotEmptyString(x.IDObjectExternal, RawProperty.ObjectCode),
                     Value = Extensions.GetNotEmptyString(x.ObjectName, RawProperty.Object),
-                    IDPArent = GM.gm.__CATEGORIES?.FirstOrDefault(o => o.ObjectFamilyName == x.CategoryName)?.ID ?? 0,
+                    IDPArent = GM.gm.__CATEGORIES?.FirstOrDefault(o => o.ObjectFamilyName == Extensions.GetNotEmptyString(x.CategoryName, RawProperty.Category))?.ID ?? 0,
                     TagID = x.TagsExternal,
                     Price = x.PriceInitialExternal.GetValueOrDefault()
                 }));
@@ -263,7 +263,7 @@ namespace RFCommon.ApiConnectors
                     {
                         var _newID = RawRow?.IDInventory;
 
-                        var idObjectFamily = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(of => of.ObjectFamilyName.Replace("'", "`").ToUpper() == RawRow.ObjectName?.ToString().Replace("'", "`").ToUpper())?.ID ?? 0;
+                        var idObjectFamily = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(of => of.ObjectFamilyName.Replace("'", "`").ToUpper() == Extensions.GetNotEmptyString(RawRow.ObjectName, RawProperty.Object).ToUpper())?.ID ?? 0;
 
                         GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(_newID ?? "%%%%%Ж%%%%", out IndividualObject thisObject);
 
@@ -321,10 +321,10 @@ namespace RFCommon.ApiConnectors
                     foreach (var RawRow in FetchedRawRows)
                     {
                         string respIDExt = Extensions.GetNotEmptyString(RawRow.IDResponsibleExternal, RawProperty.ResponsibleCode);
-                        int newRespID = GM.gm.__RESPONSIBLES.FirstOrDefault(of => (of.IDext + of.Name).ToUpper() == (respIDExt + RawRow.ResponsibleName).ToUpper())?.ID ?? 0;
+                        int newRespID = GM.gm.__RESPONSIBLES.FirstOrDefault(of => (of.IDext + of.Name).ToUpper() == (respIDExt + Extensions.GetNotEmptyString(RawRow.ResponsibleName, RawProperty.Responsible)).ToUpper())?.ID ?? 0;
 
                         string zoneIDExt = Extensions.GetNotEmptyString(RawRow.IDZoneExternal, RawProperty.ZoneCode);
-                        int newZoneID = GM.gm.__ZONES.FirstOrDefault(of => (of.IDext + of.ZoneName).ToUpper() == (zoneIDExt + RawRow.ZoneName).ToUpper())?.ID ?? 0;
+                        int newZoneID = GM.gm.__ZONES.FirstOrDefault(of => (of.IDext + of.ZoneName).ToUpper() == (zoneIDExt + Extensions.GetNotEmptyString(RawRow.ZoneName, RawProperty.Zone)).ToUpper())?.ID ?? 0;
 
                         var obj = GM.gm.__OBJECTS_INDIVIDUAL.FirstOrDefault(of => of.IDInventory == RawRow.IDInventory);
 
@@ -409,7 +409,7 @@ namespace RFCommon.ApiConnectors
 
                         if (thisObject != null)
                         {
-                            if (thisLifeCycle != LifeCycle.None)
+                            if (thisLifeCycle != LifeCycle.NotDefined)
                                 if (thisObject.IDLifeCycle != thisLifeCycle)
                                 {
 

@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using OfficeOpenXml;
 using RFCommon;
 using RFCommon.ApiConnectors;
-using RFCommon.BinaryObjects;
-using RFCommon.Models;
-using RFCommon.ParPrint;
 using RFCommon.Properties;
 using System;
 using System.Collections.Generic;
@@ -21,8 +18,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using TetrFramework;
-using TetrFramework.Views;
-using static QuickType4.ApiResponseItem;
 using static RFCommon.GM;
 
 namespace RFCommon.ApiConnectors
@@ -587,16 +582,15 @@ namespace RFCommon.ApiConnectors
         }
 
         /// <summary>
-        /// humanColno is 1-based, as in the settings. A mapping of 0 or 1 returns null, so the
-        /// first sheet column is never read through this method. Columns past the end of the row
-        /// also give null, and values come back trimmed.
+        /// humanColno is 1-based, as in the settings. A mapping of 0 (not mapped) returns null.
+        /// Columns past the end of the row also give null, and values come back trimmed.
         /// </summary>
         public string GetValueFromField(int humanColno, DataRow row)
         {
             int indx = humanColno - 1;
 
-            if (indx < 1) { return null; }
-            if (row.ItemArray.Length < (indx + 1) | indx < 1) { return null; }
+            if (indx < 0) { return null; }
+            if (row.ItemArray.Length < (indx + 1) | indx < 0) { return null; }
             if (row[indx] == DBNull.Value || row[indx] == null) { return null; }
             return row[indx].ToString().Trim();
         }

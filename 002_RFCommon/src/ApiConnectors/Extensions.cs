@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 
 namespace RFCommon.ApiConnectors
@@ -72,6 +73,20 @@ namespace RFCommon.ApiConnectors
             }
 
             return true;
+        }
+    }
+
+    public static class IntegrationExtensions
+    {
+        /// <summary>
+        /// Price from sheet or service text: the current culture first (decimal.ToString() output),
+        /// then the invariant one; blank or unreadable text gives 0.
+        /// </summary>
+        public static decimal GetPrice(string text)
+        {
+            if (decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out decimal price))
+                return price;
+            return decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out price) ? price : 0;
         }
     }
 }

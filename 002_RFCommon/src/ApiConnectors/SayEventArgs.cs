@@ -17,10 +17,10 @@ namespace RFCommon.ApiConnectors
         /// By default a message is quiet and informational; callers pass false and a higher level
         /// to make it prominent.
         /// </summary>
-        public SayEventArgs(string callout, bool quiteMode = true,  SeverityLevel severityLevel = SeverityLevel.Inform)
+        public SayEventArgs(string callout, bool isFromIntegration = true,  SeverityLevel severityLevel = SeverityLevel.Inform)
         {
             _callout = callout;
-            _quiteMode = quiteMode;
+            _quiteMode = isFromIntegration;
             _severityLevel = severityLevel;
         }
 

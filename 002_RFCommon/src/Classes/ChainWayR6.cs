@@ -1,4 +1,5 @@
 using InTheHand.Net;
+using InTheHand.Net.Bluetooth;
 using InTheHand.Net.Sockets;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +53,7 @@ namespace RFCommon.Classes
             {
                 if (device.DeviceAddress == macAddress)
                 {
+                    _bluetoothClient.Connect(macAddress, BluetoothService.SerialPort);
                     // Get the stream for communication
                     using (NetworkStream stream = _bluetoothClient.GetStream())
                     {

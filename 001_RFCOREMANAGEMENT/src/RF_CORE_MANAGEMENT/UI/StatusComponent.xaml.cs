@@ -1,4 +1,4 @@
-using RFCommon.GM;
+using static RFCommon.GM;
 using RFCommon;
 using System;
 using System.Linq;
