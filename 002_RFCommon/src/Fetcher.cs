@@ -1012,8 +1012,8 @@ LIFECYCLES as
 
 								  WHERE TP.ID>0 AND ISNULL(TP.IsDeleted,0)=1
 ";
-            // With ShowReturnOff set, this query selects IsDeleted=0 rows without life cycle 3,
-            // not deleted rows. Any change to the query above must be mirrored here.
+            // With ShowReturnOff set, written-off objects (life cycle 3) are left out of the live list,
+            // so here they are listed with the deleted rows. Any change to the query above must be mirrored here.
             if (GM.gm.__COMPANYINFO.ShowReturnOff)
             {
                 deletedQuery = @";WITH 
@@ -1101,8 +1101,8 @@ LIFECYCLES as
 								  --LEFT JOIN ZONES ON ZONES.IDSerial = TP.ID
                                   LEFT JOIN LIFECYCLES ON LIFECYCLES.IDSerial = TP.ID
 
-								  WHERE TP.ID>0 AND ISNULL(TP.IsDeleted,0)=0
-                                  AND (LIFECYCLES.IDLifeCycle != 3 or LIFECYCLES.IDLifeCycle is null)
+								  WHERE TP.ID>0 AND (ISNULL(TP.IsDeleted,0)=1
+                                  OR LIFECYCLES.IDLifeCycle = 3)
 ";
             }
 

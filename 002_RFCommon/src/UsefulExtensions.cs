@@ -182,13 +182,12 @@ namespace RFCommon
                                 if(cellVal!=null)
                                     try
                                     {
-                                        // column - 1 lines up with the table column only when the
-                                        // used range starts in column A.
-                                        dataRow[column - 1] = cellVal;
+                                        // Table columns start at the used range's first column.
+                                        dataRow[column - worksheet.Dimension.Start.Column] = cellVal;
                                     }
                                     catch
                                     {
-                                        ErrorList = ErrorList + "Row " + (row - 1).ToString() + ", Column " + column.ToString() + ". Invalid " + dataTable.Columns[column - 1].DataType.ToString().Replace("System.", "") + " value:  " + cellVal.ToString() + "<br>";
+                                        ErrorList = ErrorList + "Row " + (row - 1).ToString() + ", Column " + column.ToString() + ". Invalid " + dataTable.Columns[column - worksheet.Dimension.Start.Column].DataType.ToString().Replace("System.", "") + " value:  " + cellVal.ToString() + "<br>";
                                     }
                             }
                             dataTable.Rows.Add(dataRow);

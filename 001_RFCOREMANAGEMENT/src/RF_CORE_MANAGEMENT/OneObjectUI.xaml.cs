@@ -701,7 +701,7 @@ namespace RF_CORE_MANAGEMENT {
             if(individuaal.AllImageClasses == null) {
                 // When photos were not loaded yet they are fetched here and the UI waits on
                 // .Result; this call passes ID, while the Loaded handler passes IDSerial.
-                individuaal.AllImageClasses = Fetcher.GetAllImagesOfIndividualObject(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ID, "0", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory + " " + GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ObjectFamilyName).Result;
+                individuaal.AllImageClasses = Fetcher.GetAllImagesOfIndividualObject(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, "0", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory + " " + GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ObjectFamilyName).Result;
             }
 
             // If the fetch yields null, the photo goes into a new collection that is not stored on
