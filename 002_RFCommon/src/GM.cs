@@ -23,8 +23,8 @@ namespace RFCommon
 
         public static GM gm { get; set; }
 
-        /// <summary>Main database name; the image and log databases are _DB_ + "_IM" and _DB_ + "_LOGS".</summary>
-        public static string _DB_ { get; set; } = Settings.Default.DB;
+        /// <summary>Main database name (the one held by DBSettings); the image and log databases are _DB_ + "_IM" and _DB_ + "_LOGS".</summary>
+        public static string _DB_ { get => DBSettings.DB; set => DBSettings.DB = value; }
 
         /// <summary>Schema versions this build expects; above 51 the images live in the _IM database.</summary>
         public const int DB_MIN_VERSION = 52;

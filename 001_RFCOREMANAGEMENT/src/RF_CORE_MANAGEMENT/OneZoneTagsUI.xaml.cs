@@ -1,8 +1,6 @@
-using AForge.Video;
 using Microsoft.Win32;
 using RFCommon;
 using RFCommon.Properties;
-using SpicyTaco.AutoGrid;
 using System;
 using System.Data;
 using System.Linq;
@@ -16,12 +14,10 @@ using System.Windows.Media.Effects;
 using TetrFramework;
 using ToastNotifications.Messages;
 using System.Windows;
-using ToastNotifications.Lifetime.Clear;
 using ToastNotifications.Lifetime;
 using ToastNotifications.Position;
 using System.Net.Http;
 using System.Runtime.Serialization.Json;
-using ToastNotifications.Lifetime.Clear.Conditions;
 
 
 namespace RF_CORE_MANAGEMENT
@@ -363,7 +359,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void StackPanel_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            var zoomwindow = new TetrWindowZoomImage(((sender as SpicyTaco.AutoGrid.StackPanel).DataContext as CLASS_IMAGE_EDITABLE).ImageBinSource, 600);
+            var zoomwindow = new TetrWindowZoomImage(((sender as AutoGrid.StackPanel).DataContext as CLASS_IMAGE_EDITABLE).ImageBinSource, 600);
             zoomwindow.Show();
         }
 

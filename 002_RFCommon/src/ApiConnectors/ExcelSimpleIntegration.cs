@@ -126,7 +126,7 @@ namespace RFCommon.ApiConnectors
           {
               Key = custommapcols.IDInventory > 0 ? m.Field<string>(gm.imp_t.Columns[3].ColumnName) : "-no ext id-",
               Value = custommapcols.Object > 0 ? m.Field<string>(gm.imp_t.Columns[4].ColumnName)?.Replace("'", "`") : "*** unknown product ***",
-              IDPArent = gm.__CATEGORIES.FirstOrDefault(o => o.ObjectFamilyName == (m.Field<string>(gm.imp_t.Columns[2].ColumnName) ?? "-no cat-"))?.ID ?? 0,
+              IDPArent = gm.__CATEGORIES.FirstOrDefault(o => o.ObjectFamilyName?.ToUpper() == (m.Field<string>(gm.imp_t.Columns[2].ColumnName) ?? "-no cat-").ToUpper())?.ID ?? 0,
               TagID = custommapcols.Tag > 0 ? m.Field<string>(gm.imp_t.Columns[9].ColumnName) : null,
               Price = custommapcols.Price > 0 ? IntegrationExtensions.GetPrice(m.Field<string>(gm.imp_t.Columns[10].ColumnName)) : 0.0M,
           }
@@ -396,12 +396,12 @@ namespace RFCommon.ApiConnectors
             foreach (DataRow r in gm.imp_t.Rows)
             {
                 string respIDExt = r[7].ToString();
-                // A responsible matches on external id or on exact name, and the first hit wins.
+                // A responsible matches on external id or on name (any case, as when created), and the first hit wins.
                 // An unknown one gives 0 and is written as NULL.
-                int idorespns = gm.__RESPONSIBLES.FirstOrDefault(of => of.IDext == respIDExt || of.Name == r[8].ToString())?.ID ?? 0;
+                int idorespns = gm.__RESPONSIBLES.FirstOrDefault(of => of.IDext == respIDExt || of.Name?.ToUpper() == r[8].ToString().ToUpper())?.ID ?? 0;
 
                 string zonIDExt = r[5].ToString();
-                int idozone = gm.__ZONES.FirstOrDefault(of => of.IDext == zonIDExt || of.ZoneName == r[6].ToString())?.ID ?? 0;
+                int idozone = gm.__ZONES.FirstOrDefault(of => of.IDext == zonIDExt || of.ZoneName?.ToUpper() == r[6].ToString().ToUpper())?.ID ?? 0;
                 // -1 is written when the inventory id is still unknown, for example a row that was
                 // counted as damaged.
                 long idoserial = gm.__OBJECTS_INDIVIDUAL.FirstOrDefault(of => of.IDInventory == r[0].ToString())?.IDSerial ?? -1;

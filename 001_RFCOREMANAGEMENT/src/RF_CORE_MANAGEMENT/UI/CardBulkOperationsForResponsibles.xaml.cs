@@ -1,11 +1,9 @@
 using RFCommon;
 using static RFCommon.GM;
-using RFCommon.Minifonts;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using TetrFramework;
-using static RF_CORE_MANAGEMENT.UI.CardAlert;
 
 namespace RF_CORE_MANAGEMENT.UI
 {

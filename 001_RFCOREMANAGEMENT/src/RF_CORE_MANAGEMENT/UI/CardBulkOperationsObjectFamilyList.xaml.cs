@@ -1,14 +1,11 @@
 using RFCommon;
 using static RFCommon.GM;
-using RFCommon.Minifonts;
 using System;
 using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TetrFramework;
-using static RF_CORE_MANAGEMENT.UI.CardAlert;
-using static RF_CORE_MANAGEMENT.UI.CardSale;
 
 namespace RF_CORE_MANAGEMENT.UI
 {

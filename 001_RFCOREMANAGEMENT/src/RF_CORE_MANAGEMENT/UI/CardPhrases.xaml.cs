@@ -1,6 +1,5 @@
 using MaterialDesignThemes.Wpf;
 
-using RF_CORE_MANAGEMENT.Classes.UI;
 using RFCommon;
 
 using System;

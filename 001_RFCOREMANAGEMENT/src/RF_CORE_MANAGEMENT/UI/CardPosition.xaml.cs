@@ -8,7 +8,6 @@ using System.Windows.Media;
 using RFCommon;
 using static RFCommon.GM;
 using TetrFramework;
-using TetrFramework.Core;
 using Application = System.Windows.Application;
 using Colors = System.Windows.Media.Colors;
 using UserControl = System.Windows.Controls.UserControl;

@@ -11,7 +11,6 @@ using RFCommon;
 using System.Drawing;
 using System.Windows.Media;
 using System.Runtime.CompilerServices;
-using RF_CORE_MANAGEMENT.Classes;
 using System.Windows.Threading;
 
 namespace RF_CORE_MANAGEMENT.UI

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using TetrFramework;
-using static RF_CORE_MANAGEMENT.UI.RecordUI;
 
 namespace RF_CORE_MANAGEMENT.UI
 {

@@ -1,10 +1,8 @@
-using Microsoft.Office.Interop.Excel;
 using RegistraUX.View;
 using RFCommon;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using TetrFramework;
-using Application = Microsoft.Office.Interop.Excel.Application;
 
 namespace RegistraUX.ViewModel
 {
