@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using MaterialDesignThemes.Wpf;
 using RFCommon;
 using TetrFramework;
-using DataObject = RFCommon.DataObject;
 using System.IO;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;

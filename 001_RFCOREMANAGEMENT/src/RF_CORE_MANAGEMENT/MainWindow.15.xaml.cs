@@ -1,15 +1,11 @@
 namespace RF_CORE_MANAGEMENT
 {
-    using AForge.Video.DirectShow;
     using AutoGrid;
     using System.Data.SqlClient;
     using Microsoft.Win32;
-    using MobileDevice;
-    using RCM.Data.Entity;
     using RFCommon;
     using RFCommon.Classes;
     using RFCommon.Properties;
-    using RFCommon.UI_Elements.CardsReport;
     using RF_CORE_MANAGEMENT.UI;
     using System;
     using System.Collections.Generic;
@@ -26,7 +22,6 @@ namespace RF_CORE_MANAGEMENT
     using System.Windows.Input;
     using System.Windows.Media;
     using TetrFramework;
-    using Xceed.Wpf.Toolkit.Primitives;
 
     /// <summary>
     /// Interaction logic for MainWindow.xaml

@@ -20,8 +20,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Xml;
 using TetrFramework;
-using TetrFramework.Classes;
-using TetrFramework.Classes.AppHelpers;
 using static RFCommon.GM;
 using Brushes = System.Windows.Media.Brushes;
 using MessageBox = System.Windows.MessageBox;

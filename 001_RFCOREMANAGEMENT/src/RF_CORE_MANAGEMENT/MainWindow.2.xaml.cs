@@ -32,7 +32,6 @@ using TetrFramework;
 
 using RF_CORE_MANAGEMENT.UI;
 
-using RF_CORE_MANAGEMENT.SharedProperties;
 
 using Zen.Barcode;
 

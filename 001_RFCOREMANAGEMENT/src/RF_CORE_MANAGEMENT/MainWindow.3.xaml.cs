@@ -1,8 +1,4 @@
-using AForge.Video;
-using AForge.Video.DirectShow;
-using CS_Lib;
 using RFCommon;
-using RFCommon.Barcode;
 using RFCommon.Properties;
 using System;
 using System.Collections.Generic;
@@ -21,7 +17,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using TetrFramework;
-using Microsoft.Office.Interop.Excel;
 using DataTable = System.Data.DataTable;
 using Window = System.Windows.Window;
 using RF_CORE_MANAGEMENT.UI;

@@ -21,7 +21,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using TetrFramework;
-using TetrFramework.Classes;
 using MessageBox = System.Windows.MessageBox;
 using Binding = System.Windows.Data.Binding;
 

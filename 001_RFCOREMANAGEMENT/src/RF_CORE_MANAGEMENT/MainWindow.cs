@@ -1,15 +1,12 @@
 using Microsoft.Win32;
 using RFCommon;
 using RFCommon.Classes;
-using RFCommon.DeviceDetector;
 using static RFCommon.GM;
-using RFCommon.secondaryTags;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
-using System.Printing;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
@@ -22,7 +19,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using TetrFramework;
-using ZebraPrinterDemo;
 using MessageBox = System.Windows.MessageBox;
 
 namespace RF_CORE_MANAGEMENT

@@ -1,23 +1,15 @@
 namespace RF_CORE_MANAGEMENT
 {
-    using AForge.Video.DirectShow;
     using CS203_CALLBACK_API_DEMO;
     using CSLibrary.Net;    
     using MaterialDesignThemes.Wpf;
     using Microsoft.Win32;
     using RF_CORE_MANAGEMENT;
-    using RF_CORE_MANAGEMENT.Import;
-    using RF_CORE_MANAGEMENT.LOGS;
     using RF_CORE_MANAGEMENT.R6_Main_System;
     using RF_CORE_MANAGEMENT.UI;
-    using RFClasses;
-    using RFClasses.RFModels;
     using RFCommon;
     using static RFCommon.GM;
-    using RFCommon.LOG;  
     using RFCommon.Properties;    
-    using RFImport;
-    using SpicyTaco.AutoGrid;
     using System;
     using System.Runtime.InteropServices;
     using System.Security.Policy;
@@ -35,15 +27,7 @@ namespace RF_CORE_MANAGEMENT
     using System.Net.Http.Headers;
     using System.Net.Security;
     using TetrFramework;
-    using TetrFramework.Classes;
-    using TetrFramework.Helpers;
-    using TetrFramework.Ptr;
-    using TetrFramework.Resources.Language;
-    using TetrFramework.Resources.StockSymbol.Helpers;
-    using TetrFramework.UI;
     using Xceed.Wpf.Toolkit;
-    using TetrFramework.Resources.Bcp47;
-    using TetrFramework.Resources.Bcp47.Converters;
     using System.Diagnostics;
     using System.Windows.Documents;
     using System.Windows.Interop;

@@ -404,7 +404,7 @@ namespace RFCommon.ApiConnectors
                 int idozone = gm.__ZONES.FirstOrDefault(of => of.IDext == zonIDExt || of.ZoneName?.ToUpper() == r[6].ToString().ToUpper())?.ID ?? 0;
                 // -1 is written when the inventory id is still unknown, for example a row that was
                 // counted as damaged.
-                long idoserial = gm.__OBJECTS_INDIVIDUAL.FirstOrDefault(of => of.IDInventory == r[0].ToString())?.IDSerial ?? -1;
+                long idoserial = gm.__OBJECTS_INDIVIDUAL.FirstOrDefault(of => of.IDInventory?.ToUpper() == r[0].ToString().ToUpper())?.IDSerial ?? -1;
 
                 string tagid = r[9].ToString();
                 // A log row is written when there is any of a zone, a responsible or a tag.
