@@ -134,7 +134,6 @@ namespace RF_CORE_MANAGEMENT
             return value?.Replace("'", "''");
         }
 
-        public static string IP, MAC;
         public void Button_Login_Click(object sender, RoutedEventArgs e)
         {
             AckText.Text = " searching ..";
