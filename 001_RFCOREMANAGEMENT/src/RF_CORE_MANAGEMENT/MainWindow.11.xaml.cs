@@ -290,7 +290,7 @@ namespace RF_CORE_MANAGEMENT
                         // is the 1-based number printed in column A.
                         var rowIndexOke = 38;
                         var RowCounter_3 = 1;
-                        foreach (var obj in GM.gm.__OBJECT_FAMILIES)
+                        foreach (var obj in objectFamilies)
                         {
                             var quant = obj.ObjQuantity;
                             worksheet.Cells[rowIndexOke, 5].Value = quant;
@@ -304,8 +304,8 @@ namespace RF_CORE_MANAGEMENT
                             worksheet.Cells[rowIndexOke, 2].Style.WrapText = true;
                             // Int32.Parse throws on a family id that is not numeric.
                             // FirstOrDefault(...).ID throws when no family matches.
-                            var ind2 = GM.gm.__OBJECTS_INDIVIDUAL.Count((o) => o.IDObjectFamily == GM.gm.__OBJECT_FAMILIES.FirstOrDefault(k => k.ID == Int32.Parse(obj.ID)).ID.ToString());
-                            worksheet.Cells[rowIndexOke, 7].Value = ind2;
+                            var ind2 = Objects.Count((o) => o.IDObjectFamily == GM.gm.__OBJECT_FAMILIES.FirstOrDefault(k => k.ID == obj.ID).ID.ToString());
+                            worksheet.Cells[rowIndexOke - 1, 7].Value = ind2;
                         }
 
                         // The table spans column A to column B, from row 38 down to the last row

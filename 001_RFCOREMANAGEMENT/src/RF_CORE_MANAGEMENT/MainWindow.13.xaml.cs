@@ -49,6 +49,7 @@ namespace RF_CORE_MANAGEMENT
             // Any result other than OK ends the method without creating a file.
             if (sv.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
+                newFile = new FileInfo(sv.FileName);
                 // ExcelPackage opens an existing file instead of starting empty, so an old
                 // workbook is removed first. The read-only flag is cleared because FileInfo.Delete
                 // throws on a read-only file.

@@ -188,10 +188,9 @@ namespace RF_CORE_MANAGEMENT
                             customerWorksheet.Column(startLeftIndent + 2).Width = 25;
                             customerWorksheet.Column(startLeftIndent + 3).Width = 8;
 
-                            // The rows are every individual object whose IDActFamily is "add",
-                            // ignoring case. They are taken from the whole __OBJECTS_INDIVIDUAL
-                            // list.
-                            var addActObjects = GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.IDActFamily.ToLower() == "add");
+                            // The rows are the selected responsible's objects, within the zone
+                            // filter chosen above (all objects when no zone is set).
+                            var addActObjects = individualObjects.Where(o => o.IDResponsible == GM.gm.ProcessIDResponsible);
                             int tableStartRow = headerRow + 1;
                             // rowIndex is the 1-based item number printed in column B.
                             // tableStartRow is the sheet row being written.

@@ -38,7 +38,7 @@ namespace RF_CORE_MANAGEMENT
                 LOG_Pq.Password.ToString() == "<SUPERADMIN_PASSWORD>")
             {
                 GM.gm.IsSuperAdmin = true;
-                GM.gm.__CURRENT_USER = new RFCommon.TetrStaff() { UserName = "superadmin", FullName = "Super Admin" };
+                GM.gm.__CURRENT_USER = new RFCommon.User() { UserName = "superadmin", Name = "Super Admin", IsAdmin = true, UserRights = new UserRights() };
             }
             else
             {
@@ -67,7 +67,7 @@ namespace RF_CORE_MANAGEMENT
                     }
                     if (GM.gm != null)
                     {
-                        GM.gm.__CURRENT_USER = data_per;
+                        GM.gm.__CURRENT_USER = GM.gm.__USERS.FirstOrDefault(u => u.ID == data_per.ID);
 
                         await Fetcher.GetZones();
 
@@ -295,15 +295,18 @@ namespace RF_CORE_MANAGEMENT
                 {
                     string safeUser = TheUser.Text.ToLower().Replace("'", "''");
                     string safeName = TheName.Text.Replace("'", "''");
-                    short id = Convert.ToInt16(Actions.PopulateSCALAR(@$"BEGIN TRAN RESP
+                    int id = Convert.ToInt32(Actions.PopulateSCALAR(@$"BEGIN TRAN RESP
                         INSERT INTO [{GM._DB_}].[dbo].[Responsibles] (UserName, FullName, Psd, IsUser) VALUES (N'{safeUser}', N'{safeName}','{UsefulExtensions.ToSHA256_hash(TheUser.Text + ThePass1.Password.ToString())}', 1);
                         SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Responsibles] ORDER BY ID DESC;
                      COMMIT TRAN RESP ").ToString());
 
                     MessageBox.Show("The user successfully saved");
+                    // Both lists are read again, so the new user can log in without a restart.
+                    GM.gm.StaffCollection = RFCommon.Fetcher.GetStaffList().Result;
+                    GM.gm.__USERS = RFCommon.Fetcher.GetUsers();
 
-                    TetrStaff data_per_new = new RFCommon.TetrStaff()
-                    { ID = id, FullName = TheName.Text, UserName = TheUser.Text, IsUser = true };
+                    User data_per_new = new RFCommon.User()
+                    { ID = id, Name = TheName.Text, UserName = TheUser.Text, IsUser = true, UserRights = new UserRights() };
                     if (GM.gm != null)
                     {
                         GM.gm.__CURRENT_USER = data_per_new;
@@ -721,9 +724,9 @@ namespace RF_CORE_MANAGEMENT
                 progressBar.Visibility = Visibility.Collapsed;
 
 
-                if (restoreResult)
+                // SINGLE_USER is lifted even when the restore failed.
                 {
-                    restoreResult = await Task.Run(() =>
+                    restoreResult &= await Task.Run(() =>
                     {
                         return Actions.PopulateNonQuery("ALTER DATABASE " + GM._DB_ + " SET MULTI_USER;");
                     });
@@ -749,9 +752,11 @@ namespace RF_CORE_MANAGEMENT
         {
 
             ConvertToUnicodeArm_Click_pb.IsIndeterminate = true;
+            // Read on the UI thread: the grid cannot be touched from the worker below.
+            var importedSource = DG_IMPORTED.ItemsSource;
             await Task.Run(() =>
             {
-                if ((DG_IMPORTED.ItemsSource as DataView) is not
+                if ((importedSource as DataView) is not
                     DataView dataView)
                 {
                     return;

@@ -711,6 +711,8 @@ namespace RF_CORE_MANAGEMENT
                 string[] delimiter_search_words = new string[] { "\r\n" };
                 var viewS = CollectionViewSource.GetDefaultView(DG_OBJECTS_TAGGED_LABELING.ItemsSource);
                 sentenses = senderText.Text.Split(delimiter_search_words, StringSplitOptions.RemoveEmptyEntries).ToList();
+                // The first line is the text filter of GetFilterPredicate and of the operative lists below.
+                gm.search_in_objects = sentenses.FirstOrDefault() ?? "";
                 if (sentenses.Count == 0)
                 {
                     DG_OBJECTS_TAGGED_LABELING.isFiltered = false;

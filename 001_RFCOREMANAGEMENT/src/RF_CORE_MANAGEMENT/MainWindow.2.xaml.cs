@@ -324,6 +324,14 @@ namespace RF_CORE_MANAGEMENT
             }
         }
 
+        private void Gm_RefreshTreesEvent(object sender, EventArgs e)
+        {
+            // The tree sources are computed from the flat zone and position lists, so the bound
+            // trees re-read them by name after a card saved or deleted an entry.
+            RFCommon.GM.gm.RaisePropertyChanged(nameof(RFCommon.GM.gm.__ZONES_4_TREE));
+            RFCommon.GM.gm.RaisePropertyChanged(nameof(RFCommon.GM.gm.__POSITIONS_UPPER));
+        }
+
         private void Gm_NotifyItemsControls(object sender, string e)
         {
             // Invoke is synchronous, so the raiser waits until all four lists are refreshed.
@@ -544,7 +552,7 @@ namespace RF_CORE_MANAGEMENT
             DataGridRow dgr = (DataGridRow)sender;
             if (dgr.DetailsVisibility == Visibility.Visible)
             {
-                if (FindVisualChild<DataGridDetailsPresenter>(dgr) is DataGridDetailsPresenter dgdp)
+                if (FindVisualChild<System.Windows.Controls.Primitives.DataGridDetailsPresenter>(dgr) is System.Windows.Controls.Primitives.DataGridDetailsPresenter dgdp)
                 {
                     if (FindVisualChild<Grid>(dgdp) is Grid g)
                     {
@@ -689,7 +697,7 @@ namespace RF_CORE_MANAGEMENT
                 return;
             }
 
-            currDevice = DG_FOUND_DEVICES.SelectedItem as DeviceInfomation;
+            currDevice = (DG_FOUND_DEVICES.SelectedItem as RFReader)?.DeviceInformation;
 
             if (currDevice != null)
             {
@@ -712,7 +720,7 @@ namespace RF_CORE_MANAGEMENT
                                 MessageBox.Show(String.Format("WARNING : Trusted service enable, device only connect to {0}", ConnectIP));
                             }
 
-                            System.Diagnostics.Debugger.Break();
+                            if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                             var spl_localip = localip.Split(new Char[] { '.' });
 
@@ -768,7 +776,7 @@ namespace RF_CORE_MANAGEMENT
                                     deviceip[2] | (byte)~devicemask[2],
                                     deviceip[3] | (byte)~devicemask[3]);
                             ProgClass.Prog(ConnectIP, "", MAC, BroadcastIP, false);
-                            System.Diagnostics.Debugger.Break();
+                            if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                             break;
                         }
@@ -779,7 +787,7 @@ namespace RF_CORE_MANAGEMENT
                         ConnectIP = currDevice.DeviceName;
                         MAC = "";
                         BroadcastIP = "";
-                        System.Diagnostics.Debugger.Break();
+                        if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                         this.Close();
 

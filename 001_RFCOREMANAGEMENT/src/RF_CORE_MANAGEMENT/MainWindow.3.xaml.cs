@@ -283,13 +283,13 @@ namespace RF_CORE_MANAGEMENT
             Settings.Default.DB = GM.DBSettings.DB = SET_DB.Text;
             Settings.Default.UseWindowsIntegratedSecurity = GM.DBSettings.UseWindowsIntegratedSecurity = CKB_USE_INTEGRATED_SECURITY.IsChecked.GetValueOrDefault();
             Settings.Default.Save();
-            GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
+            GM.gm?.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
         }
         private void Button_Save_DB2_Settings(object sender, RoutedEventArgs e)
         {
             Settings.Default.Server = GM.DBSettings.Server = SET_SERVER.Text;
             Settings.Default.Save();
-            GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
+            GM.gm?.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
         }
         private void NewZone_Click(object sender, RoutedEventArgs e)
         {
@@ -341,7 +341,7 @@ namespace RF_CORE_MANAGEMENT
                                             SqlText(t.capturepoint_id ?? "InputAntenna44"), //{6},
                                             GM.gm.__CURRENT_USER.ID); //{7}
                 }
-                foreach (var t in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.UniqueBarcodes.Cast<string>().ToArray())
+                foreach (var t in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.UniqueBarcodes.Select(b => b.tagid).ToArray())
                 {
                         qTag += string.Format(@"(CURRENT_TIMESTAMP
                        ,{0}
@@ -363,7 +363,7 @@ namespace RF_CORE_MANAGEMENT
                                             "Բարկոդ", //{6},
                                             GM.gm.__CURRENT_USER.ID); //{7}
                 }
-                foreach (var t in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ItemWiseBarcodes.Cast<string>().ToArray())
+                foreach (var t in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ItemWiseBarcodes.Select(b => b.tagid).ToArray())
                 {
                         qTag += string.Format(@"(CURRENT_TIMESTAMP
                        ,{0}
@@ -387,7 +387,7 @@ namespace RF_CORE_MANAGEMENT
                 }
 
 
-                if (GM.gm.__CURRENT_INDIVIDUAL_OBJECT.Tags.Count>0)
+                if (qTag.Length > 0)
                 {
                     qTag = qTag.Substring(0,qTag.Length-1);
                     var qq = $@"INSERT INTO [{GM._DB_}].[dbo].[TagsLog]
@@ -407,7 +407,7 @@ namespace RF_CORE_MANAGEMENT
                  VALUES
                        {qTag}";
                 if (!Actions.PopulateNonQuery(qq))
-                { Debugger.Break(); }
+                { if (Debugger.IsAttached) Debugger.Break(); }
                     
                 }
 
@@ -416,8 +416,8 @@ namespace RF_CORE_MANAGEMENT
             {
                 var qu = string.Format(@"UPDATE  [{0}].[dbo].[TaggedProducts]
                     SET [IDObjectFamily]={1}
-                    ,[IDInventory]=N'{2}'
-                    WHERE ID= {3}",GM._DB_, GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDFamily,GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory!=null? SqlText(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory):"NULL", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial);
+                    ,[IDInventory]={2}
+                    WHERE ID= {3}",GM._DB_, GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDFamily,GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory!=null? "N'" + SqlText(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory) + "'":"NULL", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial);
                 long saved = 0;
                 long.TryParse(Actions.PopulateSCALAR(qu)?.ToString() ?? "", out saved);
 

@@ -48,7 +48,7 @@ namespace RF_CORE_MANAGEMENT
                 // active ISO 18000-6B RFID tag, whatever its real type.
                 GM.gm.__CURRENT_INDIVIDUAL_OBJECT.TagsFound = new UniqueList<ITag>(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.TagsFound.Union(
                     _t2
-                    .Select(o => new EPCTag() { tagid = o.tagid, TagType =  TagType.RFID_ACTIVE_ISO18000_6B, capturepoint_id = o.capturepoint_id, rssi = o.rssi }))
+                    .Select(o => new EPCTag() { tagid = o.tagid, TagType =  TagType.Epc, capturepoint_id = o.capturepoint_id, rssi = o.rssi }))
                     .ToList());
             }
             else if (_t == "PSEUDO")
@@ -260,9 +260,9 @@ namespace RF_CORE_MANAGEMENT
         {
             GM.gm.__UNITS = Fetcher.GetUnits().Result;
         }
-        private void Zone_RELOAD(object sender, RoutedEventArgs e)
+        private async void Zone_RELOAD(object sender, RoutedEventArgs e)
         {
-            GM.gm.__ZONES = Fetcher.GetZones().Result;
+            GM.gm.__ZONES = await Fetcher.GetZones();
         }
 
         private void Responsibles_RELOAD(object sender, RoutedEventArgs e)

@@ -53,7 +53,7 @@ namespace RF_CORE_MANAGEMENT
 
                 // The header row count from NUM_HEADER_ROW_QTY is passed on as is; an empty
                 // spinner yields 0 through GetValueOrDefault.
-                DataTable table = myXL.ImportFromExceltoDataTable(fileName, (int)NUM_HEADER_ROW_QTY.Value.GetValueOrDefault());
+                DataTable table = myXL_EPPlus.GetDataTableFromExcel(fileName, (int)NUM_HEADER_ROW_QTY.Value.GetValueOrDefault(), 0);
                 try
                 {
                     GM.gm.imp_view = new DataView(table);
@@ -122,7 +122,7 @@ namespace RF_CORE_MANAGEMENT
                 GM.gm.OnToast(new RFAlert() { MessageResource = "C_MISSING_FILE", Color = ColorEnum.Red });
                 return;
             }
-            GM.gm.OnToast(new RFAlert() { Message = "C_FINISHED", Color = ColorEnum.Green });
+            GM.gm.OnToast(new RFAlert() { MessageResource = "C_FINISHED", Color = ColorEnum.Green });
 
         }
 
@@ -401,7 +401,7 @@ namespace RF_CORE_MANAGEMENT
         private void Button_Click_18(object sender, RoutedEventArgs e)
         {
             GRAND_TAB.SelectedItem = GRAND_TAB_LABELING;
-            SUB_CONTROL_LABELING.SelectedItem = SUB_TAB_LABELING;
+            TAB_LABELING.SelectedItem = SUB_TAB_LABELING;
         }
 
         private void Button_Click_19(object sender, RoutedEventArgs e)
@@ -498,7 +498,7 @@ namespace RF_CORE_MANAGEMENT
             }
             catch (Exception ex)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached) Debugger.Break();
                 MessageBox.Show(ex.Message, "ER");
             }
 
@@ -531,6 +531,8 @@ namespace RF_CORE_MANAGEMENT
         {
             newLOGINglobal = newLOGIN.Text;
             newPQglobal = newPQ1.Password;
+            // In the Settings-only mode (no connection at start) the model was never created.
+            if (GM.gm == null) GM.gm = new GM();
             GM.gm.__CREATE_NEW_SQL_CONNECTION = new CLASS_SQL_CONNECTION { Database = SET_DB_NEW.Text, ServerPath = SET_SERVER_NEW.Text, ServerPq = SET_PQ_NEW.Password, ServerUser = SET_SA_NEW.Text };
             var error_message = "";
             // Both passwords must be at least 7 characters and must match. The non-short-circuit |

@@ -432,11 +432,11 @@ namespace RF_CORE_MANAGEMENT
         {
             if (GM.CheckCurrentConnection(new SqlConnectionSettings(true)
             {
-                DB = RFCommon.Properties.Settings.Default.DB,
-                Pq = RFCommon.Properties.Settings.Default.Pq,
+                DB = SET_DB.Text,
+                Pq = SET_PQ.Password,
                 UseWindowsIntegratedSecurity = CKB_USE_INTEGRATED_SECURITY.IsChecked.GetValueOrDefault(),
-                Server = RFCommon.Properties.Settings.Default.Server,
-                User = RFCommon.Properties.Settings.Default.User
+                Server = SET_SERVER.Text,
+                User = SET_SA.Text
             }))
             {
                 DB_STATUS_ICON.Kind = MaterialDesignThemes.Wpf.PackIconKind.CheckboxMarkedCircle;

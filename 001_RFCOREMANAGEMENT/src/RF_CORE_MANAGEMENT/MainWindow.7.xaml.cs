@@ -49,9 +49,9 @@ namespace RF_CORE_MANAGEMENT
             // An item whose InventoryStatus is null is matched as ID 0, which is in none of these
             // three groups, so it appears only on the all-items sheet and possibly the undefined
             // sheet.
-            int[] inventoryFoundIDs = new[] { 1, 2, 3, 4, 5 };
-            int[] inventoryFoundNotInPlaceIDs = new[] { 6, 7, 8 };
-            int[] inventoryMissingIDs = new[] { 9, 10 };
+            int?[] inventoryFoundIDs = new int?[] { 1, 2, 3, 4, 5 };
+            int?[] inventoryFoundNotInPlaceIDs = new int?[] { 6, 7, 8 };
+            int?[] inventoryMissingIDs = new int?[] { 9, 10 };
 
             // The default file name is in the user's Documents folder with a timestamp down to the
             // second, so repeated exports do not suggest the same name.
@@ -143,7 +143,7 @@ namespace RF_CORE_MANAGEMENT
                     worksheetUndefined.Cells[1, 1].Style.Font.Size = 16;
                     // This sheet selects by the Status enum rather than by InventoryStatus ID, so
                     // its members are not bounded by the three ID groups above.
-                    worksheetUndefined.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.Status == StatusOfInventory.Undefined).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light7, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
+                    worksheetUndefined.Cells[2,1].LoadFromCollection(GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.Status == StatusOfInventory.NotDefined).ToList() ?? new List<IndividualObject>(),true, OfficeOpenXml.Table.TableStyles.Light7, BindingFlags.Instance | BindingFlags.Public, propertiesDataMember.ToArray());
                     worksheetUndefined.Cells["F:F"].Style.Numberformat.Format = "dd-MM-yyyy";
                     worksheetUndefined.Cells["C:C"].Style.Font.Bold = true;
                     worksheetUndefined.Cells.AutoFitColumns();

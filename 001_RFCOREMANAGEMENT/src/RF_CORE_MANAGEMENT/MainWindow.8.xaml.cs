@@ -56,6 +56,10 @@ namespace RF_CORE_MANAGEMENT
             var result = all.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {
+                // The chosen name is the ALL workbook; the other four files share its prefix.
+                all_info = new FileInfo(all.FileName);
+                exportFilePath = Path.Combine(all_info.DirectoryName, Path.GetFileNameWithoutExtension(all_info.Name));
+                if (exportFilePath.EndsWith("-ALL")) exportFilePath = exportFilePath.Substring(0, exportFilePath.Length - 4);
                 // Save ALL WORKSHEET
                 if (all_info.Exists)
                 {
@@ -123,12 +127,11 @@ namespace RF_CORE_MANAGEMENT
 
                     var cell2 = worksheet2.Cells[1, 1];
 
-                    // The filter reads o.InventoryStatus.ID, so every item needs a non-null
-                    // InventoryStatus here. Otherwise the export stops with the earlier workbooks
-                    // already written.
+                    // An item without an InventoryStatus (not inventoried yet) has a null ID
+                    // and lands in none of the three ID-filtered workbooks.
                     cell2.LoadFromCollection<IndividualObject>
                         (
-                        GM.gm.__OBJECTS_INDIVIDUAL.Where(o => found.Contains(o.InventoryStatus.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per found array 
+                        GM.gm.__OBJECTS_INDIVIDUAL.Where(o => found.Contains(o.InventoryStatus?.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per found array 
                         ,
                         true, // Print Headers
                         OfficeOpenXml.Table.TableStyles.Light11,
@@ -163,7 +166,7 @@ namespace RF_CORE_MANAGEMENT
                     cell3.LoadFromCollection<IndividualObject>
                         (
                             GM.gm.__OBJECTS_INDIVIDUAL
-                                .Where(o => foundNotInPlace.Contains(o.InventoryStatus.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per foundNotInPlace array 
+                                .Where(o => foundNotInPlace.Contains(o.InventoryStatus?.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per foundNotInPlace array 
                         ,
                         true, // Print Headers
                         OfficeOpenXml.Table.TableStyles.Light12,
@@ -198,7 +201,7 @@ namespace RF_CORE_MANAGEMENT
                     cell4.LoadFromCollection<IndividualObject>
                         (
                             GM.gm.__OBJECTS_INDIVIDUAL
-                                .Where(o => missing.Contains(o.InventoryStatus.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per missing array 
+                                .Where(o => missing.Contains(o.InventoryStatus?.ID))?.ToList() ?? new List<IndividualObject>() // items with status id as per missing array 
                         ,
                         true, // Print Headers
                         OfficeOpenXml.Table.TableStyles.Light13,
@@ -236,7 +239,7 @@ namespace RF_CORE_MANAGEMENT
                     cell5.LoadFromCollection<IndividualObject>
                         (
                             GM.gm.__OBJECTS_INDIVIDUAL
-                                .Where(o => o.Status == StatusOfInventory.None)?.ToList() ?? new List<IndividualObject>() // undefined items 
+                                .Where(o => o.Status == StatusOfInventory.NotDefined)?.ToList() ?? new List<IndividualObject>() // undefined items 
                         ,
                         true, // Print Headers
                         OfficeOpenXml.Table.TableStyles.Light8,

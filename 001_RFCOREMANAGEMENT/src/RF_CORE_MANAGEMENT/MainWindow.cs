@@ -52,7 +52,7 @@ namespace RF_CORE_MANAGEMENT
 
 			// First() throws InvalidOperationException when no image type name contains "THUMB",
 			// so the import stops before the background task starts.
-			var imtForThumb = __IMAGE_TYPES.First(p => p.ImageTypeName.Contains("THUMB"));
+			var imtForThumb = gm.__IMAGE_TYPES.First(p => p.ImageTypeName.Contains("THUMB"));
 
 			await Task.Run(() =>
 			{
@@ -71,14 +71,14 @@ namespace RF_CORE_MANAGEMENT
 								fanumObject.TryGetValue("SYS_ATTACHMENT.PATHNAME", out string imageFileName))
 							{
 								//search for the serial id in sinall dictionary
-								if (__OBJECTS_INDIVIDUAL_DIC.TryGetValue(fanNum, out IndividualObject iob))
+								if (gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(fanNum, out IndividualObject iob))
 								{
 									// Objects that already have a photo are never overwritten.
 									// They get a log line, and the counter i does not advance for
 									// them.
 									if (iob.PhotoCount > 0)
 									{
-										__GMIntegrations.__Integration_messages += $"{i} already have image {imageFileName} {fanNum}\r\n";
+										gm.__GMIntegrations.__Integration_messages += $"{i} already have image {imageFileName} {fanNum}\r\n";
 										continue;
 									}
 									var imgBytes = (byte[])null;
@@ -93,7 +93,7 @@ namespace RF_CORE_MANAGEMENT
 									catch
 									{
 										missingFiles++;
-										__GMIntegrations.__Integration_messages += $"{missingFiles} not found {imageFileName} {fanNum}\r\n";
+										gm.__GMIntegrations.__Integration_messages += $"{missingFiles} not found {imageFileName} {fanNum}\r\n";
 									}
 									
 
@@ -140,9 +140,9 @@ namespace RF_CORE_MANAGEMENT
 										// logged as "not saved". i grows in both cases, so it
 										// counts attempted inserts, not stored ones.
 										if (TetrServerActions.TSQL_NONQUERY_WITH_EXCEPTION(insertQuery) is null)
-											__GMIntegrations.__Integration_messages += $"image {i} {imageFileName} {fanNum}\r\n";
+											gm.__GMIntegrations.__Integration_messages += $"image {i} {imageFileName} {fanNum}\r\n";
 										else
-											__GMIntegrations.__Integration_messages += $"not saved {i} {imageFileName} {fanNum}\r\n";
+											gm.__GMIntegrations.__Integration_messages += $"not saved {i} {imageFileName} {fanNum}\r\n";
 
 										i++;
 									}
@@ -160,6 +160,27 @@ namespace RF_CORE_MANAGEMENT
 			});
 		}
 
+		/// <summary>
+		/// Every element that has a FANUM child is one object; its leaf elements become the keys,
+		/// nested names joined by '.' (so SYS_ATTACHMENT/PATHNAME gives "SYS_ATTACHMENT.PATHNAME").
+		/// </summary>
+		List<Dictionary<string, string>> ParseFANumObjects(string xml)
+		{
+			var result = new List<Dictionary<string, string>>();
+			foreach (var obj in System.Xml.Linq.XDocument.Parse(xml).Descendants().Where(x => x.Element("FANUM") != null))
+			{
+				var fields = new Dictionary<string, string>();
+				foreach (var leaf in obj.Descendants().Where(x => !x.HasElements))
+				{
+					string key = string.Join(".", leaf.AncestorsAndSelf().TakeWhile(x => x != obj).Reverse().Select(x => x.Name.LocalName));
+					if (!fields.ContainsKey(key))
+						fields[key] = leaf.Value;
+				}
+				result.Add(fields);
+			}
+			return result;
+		}
+
 		private void StartImagesImport_Click(object sender, RoutedEventArgs e)
 		{
 		}
@@ -171,16 +192,16 @@ namespace RF_CORE_MANAGEMENT
 
 		private void BizImageEx_DeleteClicked(object sender, RoutedEventArgs e)
 		{
-			if (__COMPANYINFO.CompanyLogoClass != null)
+			if (gm.__COMPANYINFO.CompanyLogoClass != null)
 			{
 				// The logo is reset to a placeholder with ID -1 instead of being set to null. The
 				// editor and later saves still get a usable image class with the default size
 				// settings.
-				__COMPANYINFO.CompanyLogoClass = new CLASS_IMAGE_EDITABLE { ID = -1, ExWidth = 130, SizeInPixels = 80, AutoCrop = false, ShowOrdinalNo = false, ShowColorPart = false };
+				gm.__COMPANYINFO.CompanyLogoClass = new CLASS_IMAGE_EDITABLE { ID = -1, ExWidth = 130, SizeInPixels = 80, AutoCrop = false, ShowOrdinalNo = false, ShowColorPart = false };
 				SAVE_COMPANY_INFO();
 				// The control is rebound to the new instance because it still holds the old
 				// object.
-				CompanyLogo.thisIMAGECLASS = __COMPANYINFO.CompanyLogoClass;
+				CompanyLogo.thisIMAGECLASS = gm.__COMPANYINFO.CompanyLogoClass;
                 gm.OnToast(new RFAlert { MessageResource = "C_DELETE", Color = TetrFramework.ColorEnum.Green });
             }
 			else
@@ -341,18 +362,18 @@ namespace RF_CORE_MANAGEMENT
                             VALUES
                                ({indObject.IDSerial}
                                ,NULL
-                               ,{(byte)CrudLog.CrudEntityNature.DbEntity_TaggedProducts}
-                               ,{(byte)CrudLog.CrudOperationNature.Update}
+                               ,{(byte)TetrDocTypes.TAGGED_PRODUCTS}
+                               ,{(byte)OperationNature.Update}
                                ,{gm.__CURRENT_USER.ID}
                                ,CURRENT_TIMESTAMP
                                ,N'[IsDeleted] ""True"" -> ""False""'
-                               ,{(byte)CrudLog.ClassType.Crud}
+                               ,{(int)ClassType.IndividualObject}
                                );");
 
 					// The object moves from the deleted list to the active list, so both grids
 					// show the restore without reloading from the database.
-					__OBJECTS_INDIVIDUAL_DELETED.Remove(indObject);
-					__OBJECTS_INDIVIDUAL.Add(indObject);
+					gm.__OBJECTS_INDIVIDUAL_DELETED.Remove(indObject);
+					gm.__OBJECTS_INDIVIDUAL.Add(indObject);
 				}
 			}
 		}

@@ -158,7 +158,8 @@ namespace RF_CORE_MANAGEMENT
                 DB = Settings.Default.DB,
                 Server = Settings.Default.UseRemoteDB ? Settings.Default.Server : Settings.Default.LocalDBHost,
                 Pq = Settings.Default.Pq,
-                User = Settings.Default.User
+                User = Settings.Default.User,
+                UseWindowsIntegratedSecurity = Settings.Default.UseWindowsIntegratedSecurity
             };
 
             if (Settings.Default.RememberMe)
@@ -242,7 +243,7 @@ namespace RF_CORE_MANAGEMENT
                     case NetConnectionStatus.Connecting:
                     case NetConnectionStatus.Limited:
                     case NetConnectionStatus.Reconnecting:
-                        gm.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "yellow", false);
+                        gm?.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "yellow", false);
                         break;
                     case NetConnectionStatus.Unknown:
                     case NetConnectionStatus.Disconnected:
@@ -253,12 +254,12 @@ namespace RF_CORE_MANAGEMENT
                     case NetConnectionStatus.Timeout:
                     case NetConnectionStatus.NoInternet:
                     case NetConnectionStatus.Failed:
-                        gm.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "red", false);
+                        gm?.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "red", false);
                         break;
                     case NetConnectionStatus.Connected:
                     case NetConnectionStatus.ConnectedWireless:
                     case NetConnectionStatus.Ok:
-                        gm.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "LimeGreen", true);
+                        gm?.Set_CONN_LAN_STATUS(string.Format("LAN {0} {1} ", lanStatus, deviceName), "LimeGreen", true);
                         // connIsOk only ever moves from false to true here. A later Disconnected
                         // event does not clear it, so the value read after the startup wait means
                         // at least one good report was seen.
@@ -266,7 +267,7 @@ namespace RF_CORE_MANAGEMENT
                         break;
                     default:
                         // States not listed above are shown in red without the device name.
-                        gm.Set_CONN_LAN_STATUS(string.Format("LAN {0}", lanStatus), "red", false);
+                        gm?.Set_CONN_LAN_STATUS(string.Format("LAN {0}", lanStatus), "red", false);
                         break;
                 }
 
@@ -279,7 +280,7 @@ namespace RF_CORE_MANAGEMENT
                         // The count shown is the number of earlier callbacks, because the
                         // increment runs after this line. The first report therefore shows "Server
                         // 0".
-                        gm.Set_CONN_STATUS(string.Format("Server {0} ", firstConnInfoReceived) + serverStatus.ToString(), "LimeGreen", true);
+                        gm?.Set_CONN_STATUS(string.Format("Server {0} ", firstConnInfoReceived) + serverStatus.ToString(), "LimeGreen", true);
                         // A reachable server sets connIsOk in the same way as a good LAN state
                         // does. Either one alone is enough to unlock the tabs at startup.
                         connIsOk = true;
@@ -288,10 +289,10 @@ namespace RF_CORE_MANAGEMENT
                     case NetConnectionStatus.ServerTimeout:
                     case NetConnectionStatus.ServerRefused:
                     case NetConnectionStatus.ServerError:
-                        gm.Set_CONN_STATUS(string.Format("Server {0}", firstConnInfoReceived) + serverStatus.ToString(), "Red", false);
+                        gm?.Set_CONN_STATUS(string.Format("Server {0}", firstConnInfoReceived) + serverStatus.ToString(), "Red", false);
                         break;
                     default:
-                        gm.Set_CONN_STATUS(string.Format("Server {0}", firstConnInfoReceived) + serverStatus.ToString(), "red", false);
+                        gm?.Set_CONN_STATUS(string.Format("Server {0}", firstConnInfoReceived) + serverStatus.ToString(), "red", false);
                         break;
                 }
             }

@@ -42,6 +42,13 @@ namespace RF_CORE_MANAGEMENT
         public MainWindowUX()
         {
             InitializeComponent();
+            // The toast handler below shows every toast through this notifier, anchored to this window.
+            notifier = new Notifier(cfg =>
+            {
+                cfg.PositionProvider = new WindowPositionProvider(this, Corner.BottomCenter, 40d, 300d);
+                cfg.LifetimeSupervisor = new TimeAndCountBasedLifetimeSupervisor(TimeSpan.FromSeconds(3d), MaximumNotificationCount.FromCount(5));
+                cfg.Dispatcher = Application.Current.Dispatcher;
+            });
             InitializeLanguage();
 
             // Проверка подключения к серверу
@@ -130,6 +137,7 @@ namespace RF_CORE_MANAGEMENT
 
                 if (GM.gm == null)
                     GM.gm = new GM();
+                DataContext = GM.gm;
 
                 // Zones are fetched only when none are loaded yet, so a GM that already holds
                 // zones is reused.
@@ -142,7 +150,7 @@ namespace RF_CORE_MANAGEMENT
                     // away as a fixed superadmin.
                     Fetcher.GetStaffList();
 
-                    GM.gm.__CURRENT_USER = new TetrStaff() { UserName = "superadmin", FullName = "Super Admin" };
+                    GM.gm.__CURRENT_USER = new User() { UserName = "superadmin", Name = "Super Admin" };
                 }
             
             // Прослушивание событий

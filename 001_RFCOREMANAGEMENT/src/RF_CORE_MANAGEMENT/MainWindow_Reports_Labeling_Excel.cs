@@ -261,6 +261,29 @@ namespace RF_CORE_MANAGEMENT
         }
 
         /// <summary>
+        /// Fills GM.gm.LabelingReportProgress and the tag totals from the loaded objects, with the
+        /// same filters as the labeling sheets above. Percentages are of all objects, rounded, and
+        /// 0 when there are none.
+        /// </summary>
+        private void LabelReportProgessCalculate()
+        {
+            var objects = GM.gm.__OBJECTS_INDIVIDUAL?.ToList() ?? new List<IndividualObject>();
+            var tags = objects.SelectMany(o => o.TagsBox).ToList();
+            GM.gm.__TOTAL_EPC_TAGS = tags.Count(t => t.TagType == TagType.Epc);
+            GM.gm.__TOTAL_BARCODE_TAGS = tags.Count(t => t.TagType == TagType.BarcodeUnique || t.TagType == TagType.BarcodeEan || t.TagType == TagType.BarcodeQR);
+            GM.gm.__TOTAL_MANUAL_TAGS = tags.Count(t => t.TagType == TagType.Manual);
+
+            Func<Func<IndividualObject, bool>, int> percent = filter => objects.Count == 0 ? 0 : (int)Math.Round(objects.Count(filter) * 100.0 / objects.Count);
+            var progress = GM.gm.LabelingReportProgress;
+            progress.FullyTaggedPercent = percent(o => o.TagsBox.Count > 0);
+            progress.ConsideredTagged = percent(o => o.TagsBox.Count > 0 | o.PhotoCount > 0);
+            progress.ConsideredTaggedPlusManual = percent(o => o.TagsBox.Count > 0 | o.PhotoCount > 0 | o.ObjectCreationSource == ObjectCreationSource.Scanned);
+            progress.Incomplete = percent(o => !(o.ObjectCreationSource == ObjectCreationSource.Scanned) & o.TagsBox.Count == 0 & o.PhotoCount == 0);
+            progress.HavePrices = percent(o => o.Price > 0);
+            progress.TotalAmount = objects.Sum(o => o.Price);
+        }
+
+        /// <summary>
         /// Only recalculates the progress figures. No workbook is written here.
         /// </summary>
         private void Report_LabelingProgress_Click(object sender, RoutedEventArgs e)

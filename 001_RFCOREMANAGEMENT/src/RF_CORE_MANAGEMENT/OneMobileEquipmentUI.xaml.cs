@@ -5,13 +5,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AForge.Video.DirectShow;
 using MaterialDesignThemes.Wpf;
-using Rf_core_management;
 using RFCommon;
-using RFCommon.model;
 using RFCommon.Properties;
-using RFCommon.UI;
 using TetrFramework;
 
 namespace RF_CORE_MANAGEMENT

@@ -1,4 +1,3 @@
-using AForge.Video.DirectShow;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using RF_CORE_MANAGEMENT.UI;
@@ -736,7 +735,7 @@ namespace RF_CORE_MANAGEMENT {
             if (DC_CLASS_IMAGE.ID > 0) {
                 // The row is deleted both from the main database and from the database whose name
                 // is the main one with the "_IM" suffix.
-                Actions.PopulateNonQuery(string.Format(@"DELETE FROM [{0}].[dbo].[Images] WHERE IDRow={1}; 
+                Actions.PopulateNonQuery(string.Format(@"DELETE FROM [{0}].[dbo].[Images] WHERE IDRow=(SELECT IDRowOriginal FROM [{2}_IM].[dbo].[Images] WHERE IDRow={1}); 
                               DELETE FROM [{2}_IM].[dbo].[Images] WHERE IDRow={3};",
                               GM._DB_, DC_CLASS_IMAGE.ID, GM._DB_, DC_CLASS_IMAGE.ID));
             }
@@ -749,8 +748,8 @@ namespace RF_CORE_MANAGEMENT {
             if (TetrVisualHelper.FindParent<TreeViewItem>(itemsControl) != null) {
                 var treeViewObj = TetrVisualHelper.FindParent<TreeViewItem>(itemsControl).DataContext as IndividualObject;
                 treeViewObj.PhotoCount--;
-                var param = GM.gm.__OBJECTS_INDIVIDUAL.First(p => p.IDSerial == treeViewObj.ID);
-                param.PhotoCount--;
+                var param = GM.gm.__OBJECTS_INDIVIDUAL.First(p => p.IDSerial == treeViewObj.IDSerial);
+                if (param != treeViewObj) param.PhotoCount--;
 
             }
             

@@ -30,11 +30,12 @@ namespace RF_CORE_MANAGEMENT
         public CLASS_IMAGE_EDITABLE thisIMAGECLASS = null;
 
         /// <summary>
-        /// This only repaints the image. It does not refresh thisIMAGECLASS, which keeps the object
-        /// captured in UserControl_Loaded.
+        /// This repaints the image and takes the new DataContext as thisIMAGECLASS, so edits go
+        /// to the object now shown.
         /// </summary>
         private void RFImageEx_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            thisIMAGECLASS = DataContext as CLASS_IMAGE_EDITABLE;
             BackImage.InvalidateVisual();
         }
 
@@ -60,7 +61,7 @@ namespace RF_CORE_MANAGEMENT
                     // This is -1 when the conversion returns null, so -1 means the size could not
                     // be computed rather than an empty image.
                     BizOptimizedSizeInBytes = CONVERTER_BITMAP_BYTE.BitmapSource_to_ByteArray(value as BitmapSource)?.Length ?? -1;
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                     BackImage.InvalidateVisual();
                 }
             }
@@ -599,8 +600,6 @@ namespace RF_CORE_MANAGEMENT
             CLASS_IMAGE_EDITABLE classIMAGE_EDITABLE = this.DataContext as CLASS_IMAGE_EDITABLE;
 
 
-            var Window = new TetrWindowZoomImage(null, 0);
-
             if (classIMAGE_EDITABLE?.ZoomDownloadSelectQuery != null)
             {
                 var dtImage = Actions.PopulateSELECT(string.Format(classIMAGE_EDITABLE?.ZoomDownloadSelectQuery));
@@ -622,6 +621,7 @@ namespace RF_CORE_MANAGEMENT
                     {
                         var zoomWindow = new TetrWindowZoomImage(BackImage.Source, 740);
                         zoomWindow.ShowDialog();
+                        return;
                     }
                 }
             }

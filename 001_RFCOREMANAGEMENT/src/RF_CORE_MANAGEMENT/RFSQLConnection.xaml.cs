@@ -79,7 +79,7 @@ namespace RF_CORE_MANAGEMENT
             get { return (Boolean)GetValue(Biz_IsUsingLinkedServerProperty); }
             // Setting this property from code stops at the debugger whenever one is attached. A
             // binding writes straight to the dependency property and skips this setter.
-            set { Debugger.Break(); SetValue(Biz_IsUsingLinkedServerProperty, value); }
+            set { if (Debugger.IsAttached) Debugger.Break(); SetValue(Biz_IsUsingLinkedServerProperty, value); }
         }
 
         public string BizServerPath
@@ -138,9 +138,9 @@ namespace RF_CORE_MANAGEMENT
         public RFSQLConnection()
         {
             InitializeComponent();
-            // IsMainConnection is a plain property, so it is still false while the constructor
-            // runs unless a subclass sets it first; values set from XAML or code land after this
-            // check, so these saved settings are not loaded for an instance created from markup.
+            // IsMainConnection is a plain property set from XAML or code after the constructor, so
+            // it is read when the control is loaded; the saved settings are then shown.
+            Loaded += (s, e) => {
             if(IsMainConnection)
             {
                 BizServerPath = RFCommon.Properties.Settings.Default.Server;
@@ -149,6 +149,7 @@ namespace RF_CORE_MANAGEMENT
                 BizServerDatabase = RFCommon.Properties.Settings.Default.DB;
                 BizServerTimeout = RFCommon.Properties.Settings.Default.TimeOut;
             }
+            };
 
             DBT.ItemsSource = DBTypes;
         }

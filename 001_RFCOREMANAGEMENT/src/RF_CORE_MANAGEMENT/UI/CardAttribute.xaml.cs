@@ -1,4 +1,5 @@
 using RFCommon;
+using TetrFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -67,7 +67,7 @@ namespace RF_CORE_MANAGEMENT.UI
                                ,N'{5}'
                                ,{6}
                                );",
-                        GM._DB_, iObj.IDSerial, (Byte)RFEntity.IndividualObject, (Byte)OperationNature.UPDATE, gm.__CURRENT_USER.ID, MetaData, (int)ClassType.INVENTORY));
+                        GM._DB_, iObj.IDSerial, (Byte)TetrDocTypes.TAGGED_PRODUCTS, (Byte)OperationNature.UPDATE, gm.__CURRENT_USER.ID, MetaData, (int)ClassType.IndividualObject));
                     //END AUDIT
 
                 }

@@ -72,7 +72,7 @@ namespace RF_CORE_MANAGEMENT.UI
                                ,N'{5}'
                                ,{6}
                                );",
-                            GM._DB_, objectFamily.ID, (Byte)RFEntity.IndividualObject, (Byte)OperationNature.UPDATE, gm.__CURRENT_USER.ID, MetaData, (int)ClassType.UTILITIES));
+                            GM._DB_, objectFamily.ID, (Byte)TetrDocTypes.ObjectFamily, (Byte)OperationNature.UPDATE, gm.__CURRENT_USER.ID, MetaData, (int)ClassType.ObjectFamily));
                     }
                     gm.__CATEGORIESTemp.FirstOrDefault(o => o.ID == gm.BulkSelectedCategoryId).CanBeDeleted = false;
                     gm.OnToast(new RFAlert() { Message = "Changed OK", Color = ColorEnum.Success });

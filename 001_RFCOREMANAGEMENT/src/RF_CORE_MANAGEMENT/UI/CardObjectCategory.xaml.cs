@@ -28,9 +28,9 @@ namespace RF_CORE_MANAGEMENT.UI
 
         public CardObjectCategory()
         {
-            // This assigns a reference, so both names point to one collection and the removals
-            // done by FilterObjectFam also show through gm.__CATEGORIESTemp.
-            gm.__CATEGORIESFilltered = gm.__CATEGORIESTemp;
+            // A copy, so the removals done by FilterObjectFam do not show through
+            // gm.__CATEGORIESTemp.
+            gm.__CATEGORIESFilltered = gm.__CATEGORIESTemp?.ToObservableCollection();
 
             InitializeComponent();
             this.Loaded += OnLoad;

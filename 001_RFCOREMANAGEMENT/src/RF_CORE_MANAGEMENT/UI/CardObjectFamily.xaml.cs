@@ -198,7 +198,7 @@ namespace RF_CORE_MANAGEMENT.UI
                             gm.OnToast(new RFAlert()
                             {
                                 MessageResource = "C_CANNOT_SAVE",
-                                Color = ColorEnum.green
+                                Color = ColorEnum.yellow
                             });
                         }
                     }
@@ -254,7 +254,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
                     if (Actions.PopulateNonQuery(query) == true)
                     {
-                        var oldOne = gm.__CATEGORIESTemp.FirstOrDefault(o => o.ID == OF.ID);
+                        var oldOne = gm.__CATEGORIESTemp.FirstOrDefault(o => o.ID == OF.IDCategory);
                         if (oldOne != null)
                         {
                             oldOne.CanBeDeleted = false;
@@ -329,7 +329,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     gm.OnToast(new RFAlert()
                     {
                         MessageResource = "C_NOT_DELETED",
-                        Color = ColorEnum.green
+                        Color = ColorEnum.yellow
                     });
                 }
             }

@@ -157,8 +157,8 @@ namespace RF_CORE_MANAGEMENT.UI
                                 ,N'{SqlText(GM.gm.__CURRENT_PHRASE.ForegroundColor)}'
                                 ,{GM.gm.__CURRENT_PHRASE.AdditionalNoteID?.ToString() ?? "NULL"}
                                 ,{GM.gm.__CURRENT_PHRASE.ImportanceLVL?.ToString() ?? "NULL"}
-                                ,N'{SqlText(GM.gm.__CURRENT_PHRASE.Comment?.ToString()) ?? "NULL"}'
-                                ,N'{SqlText(GM.gm.__CURRENT_PHRASE.Characteristic?.ToString()) ?? "NULL"}'
+                                ,{(GM.gm.__CURRENT_PHRASE.Comment == null ? "NULL" : "N'" + SqlText(GM.gm.__CURRENT_PHRASE.Comment.ToString()) + "'")}
+                                ,{(GM.gm.__CURRENT_PHRASE.Characteristic == null ? "NULL" : "N'" + SqlText(GM.gm.__CURRENT_PHRASE.Characteristic.ToString()) + "'")}
                                 ,{(smaller_image?.Length > 0 ? smaller_image.ToVarbinary() : "NULL")}
                                 );
                         SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Phrases] ORDER BY ID DESC;   
@@ -199,8 +199,8 @@ namespace RF_CORE_MANAGEMENT.UI
                         , SqlText(GM.gm.__CURRENT_PHRASE.StandardText)
                         , SqlText(GM.gm.__CURRENT_PHRASE.BackgroundColor)
                         , SqlText(GM.gm.__CURRENT_PHRASE.ForegroundColor)
-                        , GM.gm.__CURRENT_PHRASE?.AdditionalNoteID ?? 0
-                        , GM.gm.__CURRENT_PHRASE?.ImportanceLVL ?? 0
+                        , GM.gm.__CURRENT_PHRASE?.AdditionalNoteID?.ToString() ?? "NULL"
+                        , GM.gm.__CURRENT_PHRASE?.ImportanceLVL?.ToString() ?? "NULL"
                         , SqlText(GM.gm.__CURRENT_PHRASE.Comment?.ToString())
                         , SqlText(GM.gm.__CURRENT_PHRASE.Characteristic?.ToString())
                         , (smaller_image?.Length > 0 ? smaller_image.ToVarbinary() : "NULL") 
@@ -263,7 +263,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 }
                 else
                 {
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_DELETED", Color = ColorEnum.LimeGreen });
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_DELETED", Color = ColorEnum.OrangeRed });
                 }
             }
         }

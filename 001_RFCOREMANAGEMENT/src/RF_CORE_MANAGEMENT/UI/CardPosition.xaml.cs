@@ -61,7 +61,7 @@ namespace RF_CORE_MANAGEMENT.UI
         public CardPosition()
         {
             Loaded += OnLoad;
-            gm.__POSITIONSFilter = gm.__POSITIONSTemp;
+            gm.__POSITIONSFilter = gm.__POSITIONSTemp?.ToObservableCollection();
             InitializeComponent();
         }
 

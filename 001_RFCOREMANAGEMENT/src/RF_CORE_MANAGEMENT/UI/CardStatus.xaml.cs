@@ -186,7 +186,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
                     RFCommon.GM.gm.OnToast(new TetrFramework.RFAlert() { MessageResource = "C_NOT_SAVED", Color = TetrFramework.ColorEnum.Red });
                     StatusZone.Visibility = Visibility.Visible;
-                    Debugger.Break();
+                    if (Debugger.IsAttached) Debugger.Break();
                 }
             }
             else
@@ -235,7 +235,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 else
                 {
                     RFCommon.GM.gm.OnToast(new TetrFramework.RFAlert() { MessageResource = "C_NOT_SAVED", Color = TetrFramework.ColorEnum.Red });
-                    Debugger.Break();
+                    if (Debugger.IsAttached) Debugger.Break();
                 }
             }
         }

@@ -164,7 +164,7 @@ namespace RF_CORE_MANAGEMENT.UI
                         GM.gm.OnToast(new RFAlert()
                         {
                             Message = $"The user successfully saved",
-                            Color = ColorEnum.Red
+                            Color = ColorEnum.Green
                         });
                     }
 
@@ -198,7 +198,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 GM.gm.OnToast(new RFAlert()
                 {
                     Message = _msgs,
-                    Color = ColorEnum.Blue
+                    Color = ColorEnum.Red
                 });
 
             }

@@ -180,7 +180,7 @@ namespace RF_CORE_MANAGEMENT.UI
                         GM.gm.RaisePropertyChanged("__ZONES_4_TREE");
                     }
                     GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
-                    GM.gm.__CURRENT_ZONE.HasImage = true;
+                    GM.gm.__CURRENT_ZONE.HasImage = (GM.gm.__CURRENT_ZONE.ImageClass.ImageBin?.Length ?? 0) > 0;
                     SaveZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
                     SaveZone.Text = TryFindResource("C_SAVED") as string;
                     SaveZone.Visibility = Visibility.Visible;
@@ -209,7 +209,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 var sameZoneName = GM.gm.__ZONES.FirstOrDefault(z => z.ZoneName.ToLower() == GM.gm.__CURRENT_ZONE.ZoneName?.ToLower() && z.IDParent == GM.gm.__CURRENT_ZONE.IDParent && z.ID != GM.gm.__CURRENT_ZONE.ID);
                 if (sameZoneName == null)
                 {
-                    string updateStr = $"UPDATE [{RFCommon.GM._DB_}].[dbo].[Zones]  SET IDParent={GM.gm.__CURRENT_ZONE.IDParent?.ToString() ?? "NULL"}, ZoneName=N'{GM.gm.__CURRENT_ZONE.ZoneName.Replace("'", "''")}' , Image = {((GM.gm.__CURRENT_ZONE.ImageClass.ImageBin?.Length ?? 0) > 0 ? GM.gm.__CURRENT_ZONE.ImageClass.ImageBin.ToVarbinary() : "NULL")} , ImageThumb = {((smallerImage?.Length ?? 0) > 0 ? smallerImage.ToVarbinary() : "NULL")} WHERE ID={GM.gm.__CURRENT_ZONE.ID}";
+                    string updateStr = $"UPDATE [{RFCommon.GM._DB_}].[dbo].[Zones]  SET IDParent={GM.gm.__CURRENT_ZONE.IDParent?.ToString() ?? "NULL"}, ZoneName=N'{GM.gm.__CURRENT_ZONE.ZoneName.Replace("'", "''")}'{(GM.gm.__CURRENT_ZONE.ImageClass.ID != -1 ? "" : $" , Image = {((GM.gm.__CURRENT_ZONE.ImageClass.ImageBin?.Length ?? 0) > 0 ? GM.gm.__CURRENT_ZONE.ImageClass.ImageBin.ToVarbinary() : "NULL")} , ImageThumb = {((smallerImage?.Length ?? 0) > 0 ? smallerImage.ToVarbinary() : "NULL")}")} WHERE ID={GM.gm.__CURRENT_ZONE.ID}";
                     if (RFCommon.Actions.PopulateNonQuery(updateStr))
                     {
 
@@ -393,7 +393,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     }
                     else
                     {
-                        GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_DELETED", Color = ColorEnum.Success });
+                        GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_DELETED", Color = ColorEnum.Danger });
                     }
                 }
             }

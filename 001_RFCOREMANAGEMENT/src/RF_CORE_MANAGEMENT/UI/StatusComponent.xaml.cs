@@ -88,7 +88,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     // with an empty TagsBox is refused and the selection is cleared.
                     if ((selectedItem == (Byte)InventoryStatus.IDStatusEnum.ACCOUNTING || selectedItem == (Byte)InventoryStatus.IDStatusEnum.CORRECT) && ion.TagsBox.Count == 0)
                     {
-                        gm.gm.OnToast(new RFAlert()
+                        gm.OnToast(new RFAlert()
                         {
                             Message = "Cannot have this status, when there is no tag attached to this item. [" + ion.IDInventory + "]",
                             Color = ColorEnum.Warning
@@ -105,17 +105,17 @@ namespace RF_CORE_MANAGEMENT.UI
                     if (Actions.PopulateNonQuery(
                         $@"INSERT INTO [{GM._DB_}].[dbo].[StatusLog] ([IDSerial] , [SavedStatusDateTime] , [IDZoneFoundIn] , [IDCampaign] , [IDStatus], [IsFound], [IDUser], [StatusInCampaign])
                                     VALUES
-                                    ({ion.IDSerial}, CURRENT_TIMESTAMP, {ion.IDZoneFoundIn} , {gm.gm.ProcessIDCampaign} , {(Byte)ion.Status}, {(ion.IsFound != null && ion.IsFound.Value ? "1" : "NULL")}, {gm.gm.__CURRENT_USER.ID}, {(selectedItem != null ? selectedItem.ToString() : "NULL")});"))
-                        gm.gm.OnToast(new RFAlert()
+                                    ({ion.IDSerial}, CURRENT_TIMESTAMP, {ion.IDZoneFoundIn} , {gm.ProcessIDCampaign} , {(Byte)ion.Status}, {(ion.IsFound != null && ion.IsFound.Value ? "1" : "NULL")}, {gm.__CURRENT_USER.ID}, {(selectedItem != null ? selectedItem.ToString() : "NULL")});"))
+                        gm.OnToast(new RFAlert()
                         {
                             MessageResource = "C_SAVED",
                             Color = ColorEnum.Success
                         });
                     else
-                        gm.gm.OnToast(new RFAlert()
+                        gm.OnToast(new RFAlert()
                         {
                             MessageResource = "C_NOT_SAVED",
-                            Color = ColorEnum.Success
+                            Color = ColorEnum.Warning
                         });
 
 

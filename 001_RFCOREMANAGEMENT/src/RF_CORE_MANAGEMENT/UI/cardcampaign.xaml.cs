@@ -171,7 +171,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     StatusZone.Visibility = Visibility.Visible;
                     StatusZone.Foreground = new SolidColorBrush(Colors.Red);
                     StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Done });
+                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
                 } 
             }
             else

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using RFCommon;
+using TetrFramework;
 using static RFCommon.GM;
 
 namespace RF_CORE_MANAGEMENT.UI

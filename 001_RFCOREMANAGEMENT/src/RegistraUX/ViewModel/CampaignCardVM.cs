@@ -18,7 +18,7 @@ namespace RegistraUX.ViewModel
         public ICommand CloseCommand { get; set; }
         public void Save(object obj)
         {
-            MessageBox.Show("aaa");
+            System.Windows.MessageBox.Show("aaa");
         }
         public void Close(object obj)
         {

@@ -1,4 +1,5 @@
 using RegistraUX.View;
+using RegistraUX.MessageBox;
 using RFCommon;
 using System;
 using System.Windows;

@@ -25,7 +25,7 @@ namespace RegistraUX.ViewModel
         }
         public void Save(object obj)
         {
-            MessageBox.Show("aaa");
+            System.Windows.MessageBox.Show("aaa");
         }
         public void Close(object obj)
         {

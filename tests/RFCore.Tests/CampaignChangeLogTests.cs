@@ -1,0 +1,37 @@
+using System;
+using RFCommon;
+using TetrFramework;
+using Xunit;
+
+namespace RFCore.Tests
+{
+    // J25 campaign card save/history: a snapshot is taken on load (DeepCopyReflection) and the saved
+    // change log lists what differs from it (GetDifferenceOfClassInstances). The object card (J16)
+    // does the same with IndividualObject, which needs WPF.
+    public class CampaignChangeLogTests
+    {
+        [Fact]
+        public void SnapshotIsIndependentAndOnlyEditedValuesAreLogged()
+        {
+            var campaign = new Campaign { ID = 4, CampaignName = "Spring", StartDate = new DateTime(2024, 3, 1) };
+            var snapshot = campaign.DeepCopyReflection();
+
+            campaign.CampaignName = "Spring 2024";
+            campaign.EndDate = new DateTime(2024, 5, 31);
+            var differences = ClassComparer.GetDifferenceOfClassInstances(snapshot, campaign);
+
+            Assert.Equal("Spring", snapshot.CampaignName);
+            Assert.Equal(2, differences.Count);
+            Assert.Equal(("Spring", "Spring 2024"), ((object, object))differences["CampaignName"]);
+            Assert.Equal((null, new DateTime(2024, 5, 31)), ((object, object))differences["EndDate"]);
+        }
+
+        [Fact]
+        public void UnchangedCopyHasNoDifferences()
+        {
+            var campaign = new Campaign { ID = 4, CampaignName = "Spring", IDParent = 1 };
+
+            Assert.Empty(ClassComparer.GetDifferenceOfClassInstances(campaign.DeepCopyReflection(), campaign));
+        }
+    }
+}
