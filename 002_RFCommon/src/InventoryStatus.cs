@@ -16,6 +16,9 @@ namespace RFCommon
     [DisplayClassAs(STR: "C_STATUS", PROPERTY: "Statuses", MYARRAYNAME: "__INVENTORY_STATUSES", ORDERSTARTSFROM: 8)]
     public class InventoryStatus : BaseViewModel
     {
+        /// <summary>The standard statuses found by a device (CheckDB seeds them): they need a tag on the item.</summary>
+        public enum IDStatusEnum : byte { CORRECT = 1, ACCOUNTING = 6 }
+
         byte? iD;
 
         public byte? ID
