@@ -156,9 +156,12 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         public void StartLocalTimer() {
+            ___listen_Keyboard = true;
         }
 
         public void StopLocalTimer() {
+            bTimer.Stop();
+            ___listen_Keyboard = false;
         }
 
         #endregion
@@ -222,7 +225,7 @@ namespace RF_CORE_MANAGEMENT {
                     return;
                 }
             }
-            ListBoxItem lbitem = TetrVisualHelper.FindParent<ListBoxItem>(sender as Button);
+            FrameworkElement lbitem = (FrameworkElement)TetrVisualHelper.FindParent<ListBoxItem>(sender as Button) ?? TetrVisualHelper.FindParent<DataGridRow>(sender as Button);
             if (lbitem is null) {
                 return;
             }
@@ -250,6 +253,7 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         private void TakeThisTagToTagBox(object sender, RoutedEventArgs e) {
+            AddTempTagToTagBox(sender);
         }
 
         private void GoBackOneObject_Click(object sender, RoutedEventArgs e) {
@@ -265,6 +269,7 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         private void SaveOneObject_Click(object sender, RoutedEventArgs e) {
+            GM.gm.__CURRENT_INDIVIDUAL_OBJECT?.SaveIndividualObjectCommand.Execute(null);
         }
 
         private void Grid_KeyDown(object sender, KeyEventArgs e) {
@@ -308,7 +313,7 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         private void TXT_BARCODE_GotFocus(object sender, RoutedEventArgs e) {
-
+            ___listen_Keyboard = false;
         }
         private void TagTextBox_PreviewKeyUp(object sender, KeyEventArgs e) {
             var newOptions = tagComboBox.Text;
@@ -390,7 +395,7 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         private void TXT_BARCODE_LostFocus(object sender, RoutedEventArgs e) {
-
+            ___listen_Keyboard = true;
         }
 
         private void TXT_BARCODE_PreviewKeyDown(object sender, KeyEventArgs e) {
@@ -496,8 +501,9 @@ namespace RF_CORE_MANAGEMENT {
         #region CleanFlowDocument, Hide/Unhide related buttons
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e) {
-            // Any mouse press in the root grid clears the current asset, and every binding to it
-            // goes empty.
+            // A mouse press on the root grid itself (not one bubbling up from the card's controls)
+            // clears the current asset, and every binding to it goes empty.
+            if (e.OriginalSource != sender) return;
             GM.gm.__CURRENT_INDIVIDUAL_OBJECT = null;
         }
 
@@ -825,7 +831,8 @@ namespace RF_CORE_MANAGEMENT {
         }
 
         private void RFNav_BizDELETE_Clicked(object sender, RoutedEventArgs e) {
-
+            GM.gm.__CURRENT_INDIVIDUAL_OBJECT?.DeleteIndividualObjectCommand.Execute(null);
+            if (GM.gm.__CURRENT_INDIVIDUAL_OBJECT == null) GM.gm.OnRemoveAControlFromDrawer(this);
         }
 
         private void CBX_ASSIGN_ZONE_myADDButtonClick(object sender, RoutedEventArgs e) {

@@ -10,6 +10,8 @@ using System.Windows.Media;
 using static RFCommon.GM;
 using System.Windows.Threading;
 using System.Xml.Serialization;
+using System.Data;
+using System.Data.SqlClient;
 
 namespace RF_CORE_MANAGEMENT.UI
 {
@@ -38,6 +40,8 @@ namespace RF_CORE_MANAGEMENT.UI
 
         public CardAttribute()
         {
+            // The translations grid edits this list, so a new attribute gets one empty entry per app language.
+            if (gm.__CURRENT_ATTRIBUTE != null && gm.__CURRENT_ATTRIBUTE.AttributeNameXML == null) gm.__CURRENT_ATTRIBUTE.AttributeNameXML = "".Tetr_XMLToListFromStringApp();
             InitializeComponent();
 
            
@@ -202,11 +206,66 @@ namespace RF_CORE_MANAGEMENT.UI
         private void GoBack_Click(object sender, RoutedEventArgs e)
         {
             gm.__CURRENT_ATTRIBUTE = null;
+            gm.OnRemoveAControlFromDrawer(this);
         }
 
+        /// <summary>
+        /// Writes gm.__CURRENT_ATTRIBUTE to axW_Attributes (the table Fetcher.GetAttributes reads):
+        /// its name, the name translations and its nature as the attribute type.
+        /// </summary>
         private void Save_Click(object sender, RoutedEventArgs e)
         {
+            var attr = gm.__CURRENT_ATTRIBUTE;
+            if (attr == null) return;
+            if (string.IsNullOrWhiteSpace(attr.AttributeName))
+            {
+                StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                gm.OnToast(new RFAlert() { MessageResource = "C_NAME_CANNOT_BE_EMPTY", Color = ColorEnum.Error });
+                return;
+            }
 
+            bool isNew = attr.ID == 0;
+            string query = isNew
+                ? $@"INSERT INTO [{_DB_}].[dbo].[axW_Attributes] (AttributeName, AttributeNameXML, AttributeType)
+                        VALUES (@AttributeName, @AttributeNameXML, @AttributeType);
+                     SELECT CAST(SCOPE_IDENTITY() AS int);"
+                : $@"UPDATE [{_DB_}].[dbo].[axW_Attributes]
+                        SET AttributeName=@AttributeName, AttributeNameXML=@AttributeNameXML, AttributeType=@AttributeType
+                     WHERE id=@ID;
+                     SELECT @ID;";
+            object result = null;
+            try
+            {
+                using (SqlConnection conn = Actions.MakeConnection())
+                using (var cmd = new SqlCommand(query, conn))
+                {
+                    cmd.Parameters.Add("@AttributeName", SqlDbType.NVarChar).Value = attr.AttributeName;
+                    cmd.Parameters.Add("@AttributeNameXML", SqlDbType.NVarChar).Value = attr.AttributeNameXML.Tetr_LangXMLlistToStringApp();
+                    cmd.Parameters.Add("@AttributeType", SqlDbType.TinyInt).Value = (byte)attr.AttributeNature;
+                    cmd.Parameters.Add("@ID", SqlDbType.Int).Value = attr.ID;
+                    result = cmd.ExecuteScalar();
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("SQLER_ATTR:" + ex.Message);
+            }
+
+            if (result == null || result == DBNull.Value)
+            {
+                StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
+                return;
+            }
+
+            attr.ID = Convert.ToInt32(result);
+            if (isNew)
+                gm.__ATTRIBUTES?.Add(new DATA_ATTRIBUTE_CLASS() { ID = attr.ID, AttributeName = attr.AttributeName, AttributeNameXML = attr.AttributeNameXML, AttributeType = (byte)attr.AttributeNature });
+            StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
+            StatusZone.Text = TryFindResource("C_SAVED") as string;
+            gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Success });
         }
     }
 }

@@ -103,6 +103,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     GM.gm.__PHRASES.Remove(toDel);
                 }
                 GM.gm.__CURRENT_PHRASE = null;
+                GM.gm.OnRemoveAControlFromDrawer(this);
                 MessageBox.Show("Deleted");
             }
             else

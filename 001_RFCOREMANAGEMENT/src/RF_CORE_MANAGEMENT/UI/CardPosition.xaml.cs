@@ -117,6 +117,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 var item = gm.__POSITIONS.FirstOrDefault(o => o.ID == gm.__CURRENT_POSITION.ID);
                 if (item != null) gm.__POSITIONS.Remove(item);
                 gm.__CURRENT_POSITION = null;
+                gm.OnRemoveAControlFromDrawer(this);
 
                 MessageBox.Show("Deleted");
                 gm.RaisePropertyChanged("__POSITIONS_UPPER");

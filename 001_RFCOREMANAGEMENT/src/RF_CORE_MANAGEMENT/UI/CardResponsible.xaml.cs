@@ -21,6 +21,9 @@ namespace RF_CORE_MANAGEMENT.UI
     public partial class CardResponsible : UserControl
     {
         private object originalInstance;
+        // The bytes shown when the card opened (the thumbnail if there is one); while ImageClass still
+        // holds these same bytes the stored Image is left as it is.
+        private byte[] loadedImage;
         public Dictionary<string, (object, object)> ObjectDifferences { get; set; }
 
         public static readonly DependencyProperty IDResponsibleProperty = DependencyProperty.Register(nameof(Responsible_ID), typeof(int?), typeof(CardResponsible), new FrameworkPropertyMetadata(null));
@@ -53,6 +56,7 @@ namespace RF_CORE_MANAGEMENT.UI
             CBX_RESP_PARENT.ItemsSource = (gm.__RESPONSIBLESTemp ?? new ObservableCollection<Responsible>())
                 .Where(r => !excluded.Contains(r.ID)).ToObservableCollection();
 
+            loadedImage = gm.__CURRENT_RESPONSIBLE.ImageClass?.ImageBin;
             if (gm.__CURRENT_RESPONSIBLE.HasImage && gm.__CURRENT_RESPONSIBLE.ImageClass?.ImageBin == null)
             {
                 var responsible = gm.__CURRENT_RESPONSIBLE;
@@ -61,7 +65,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     try
                     {
                         var image = await Fetcher.GetImageOffResponsible(responsible.ID);
-                        Dispatcher.Invoke(() => responsible.ImageClass.ImageBin = image);
+                        Dispatcher.Invoke(() => responsible.ImageClass.ImageBin = loadedImage = image);
                     }
                     catch (Exception ex)
                     {
@@ -124,13 +128,14 @@ namespace RF_CORE_MANAGEMENT.UI
             byte[] thumb = image == null ? null : Methods.GetSmallerImage(image);
             ObjectDifferences = ClassComparer.GetDifferenceOfClassInstances<object>(originalInstance, resp);
             bool isNew = resp.ID == 0;
+            bool imageChanged = isNew || !ReferenceEquals(resp.ImageClass?.ImageBin, loadedImage);
 
             string sql = isNew
                 ? $@"INSERT INTO [{GM._DB_}].[dbo].[Responsibles] (FullName, IDext, IDParent, IDZone, IDPosition, Image, ImageThumb)
                         VALUES (@FullName, @IDext, @IDParent, @IDZone, @IDPosition, @Image, @ImageThumb);
                      SELECT CAST(SCOPE_IDENTITY() AS int);"
                 : $@"UPDATE [{GM._DB_}].[dbo].[Responsibles]
-                        SET FullName=@FullName, IDext=@IDext, IDParent=@IDParent, IDZone=@IDZone, IDPosition=@IDPosition, Image=@Image, ImageThumb=@ImageThumb
+                        SET FullName=@FullName, IDext=@IDext, IDParent=@IDParent, IDZone=@IDZone, IDPosition=@IDPosition{(imageChanged ? ", Image=@Image, ImageThumb=@ImageThumb" : "")}
                      WHERE ID=@ID;
                      SELECT @ID;";
             object result = null;
@@ -164,6 +169,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
             resp.ID = Convert.ToInt32(result);
             resp.HasImage = image != null;
+            loadedImage = resp.ImageClass?.ImageBin;
             // Responsibles are logged under their class number (RFCommon.ClassType.Responsible).
             await TetrServerActions.SaveLog(resp.GetType(), resp.ID, gm.__CURRENT_USER.ID, isNew ? OperationNature.New : OperationNature.Update, (TetrDocTypes)(short)ClassType.Responsible, GM._DB_, ObjectDifferences);
             if (isNew)

@@ -99,6 +99,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 }
 
                 RFCommon.GM.gm.__CURRENT_STATUS = null;
+                RFCommon.GM.gm.OnRemoveAControlFromDrawer(this);
                 RFCommon.GM.gm.__INVENTORY_STATUSES = Fetcher.GetStatuses().Result;
 
                 MessageBox.Show("Deleted");
@@ -116,6 +117,7 @@ namespace RF_CORE_MANAGEMENT.UI
         private void GoBack_Click(object sender, RoutedEventArgs e)
         {
             RFCommon.GM.gm.__CURRENT_STATUS = null;
+            RFCommon.GM.gm.OnRemoveAControlFromDrawer(this);
         }
 
         private static string SqlText(string value)

@@ -129,7 +129,7 @@ namespace RF_CORE_MANAGEMENT.UI
             }
 
             var _double_login = GM.gm.__USERS.FirstOrDefault(p => p.UserName?.ToLower().Trim()
-                                        == TheUser.Text.ToLower().Trim());
+                                        == TheUser.Text.ToLower().Trim() && p.ID != GM.gm.__CURRENT_OPENED_USER?.ID);
 
             if (_double_login != null)
             {

@@ -278,6 +278,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     GM.gm.__ZONESTempForFillter.Remove(zoneBase);
                 }
                 GM.gm.__CURRENT_ZONE = null;
+                GM.gm.OnRemoveAControlFromDrawer(this);
                 GM.gm.OnRefreshRefreshTrees();
             }
             else
@@ -400,6 +401,8 @@ namespace RF_CORE_MANAGEMENT.UI
         }
         private void OpenZoneBulk(object sender, RoutedEventArgs e)
         {
+            // The bulk card opens with this (saved) zone as the target it moves the selected objects to.
+            GM.gm.BulkSelectedZoneId = GM.gm.__CURRENT_ZONE?.ID;
             GM.gm.OnPlaceAControlIntoDrawer(new CardBulkOperationsForZones());
         }
     }

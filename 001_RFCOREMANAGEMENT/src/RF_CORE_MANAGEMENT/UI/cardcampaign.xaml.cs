@@ -45,6 +45,7 @@ namespace RF_CORE_MANAGEMENT.UI
         private void OnLoad(object sender, RoutedEventArgs e)
         {
             originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
+            Campaign_ID = GM.gm.__CURRENT_CAMPAIGN.ID;
         }
         /// <summary>
         /// Gets or sets the Dependency Property for binding/identifying of the Campaign_ID property
@@ -217,6 +218,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 var c = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.__CURRENT_CAMPAIGN.ID);
                 if (c != null) GM.gm.__CAMPAIGNS.Remove(c);
                 GM.gm.__CURRENT_CAMPAIGN = null;
+                GM.gm.OnRemoveAControlFromDrawer(this);
             }
             else { 
                 MessageBox.Show("Somethjing gone wrong. Didn't deleted."); 
