@@ -31,8 +31,8 @@ namespace RFCommon
         CLASS_SQL_CONNECTION m__CREATE_NEW_SQL_CONNECTION;
         public CLASS_SQL_CONNECTION __CREATE_NEW_SQL_CONNECTION { get => m__CREATE_NEW_SQL_CONNECTION; set => Set(ref m__CREATE_NEW_SQL_CONNECTION, value); }
         DataTable m__BACKUP_LIST;
-        /// <summary>Backups on the server (Actions.GetAvailableBackups); filled by Refresh__BACKUP_LIST.</summary>
-        public DataTable __BACKUP_LIST { get => m__BACKUP_LIST; set => Set(ref m__BACKUP_LIST, value); }
+        /// <summary>Backups on the server (Actions.GetAvailableBackups): read on first use (the backup list of the settings), again by Refresh__BACKUP_LIST.</summary>
+        public DataTable __BACKUP_LIST { get => m__BACKUP_LIST ??= Actions.GetAvailableBackups(); set => Set(ref m__BACKUP_LIST, value); }
         ObservableCollection<DBSize> mSizes = new ObservableCollection<DBSize>();
         public ObservableCollection<DBSize> Sizes { get => mSizes; set => Set(ref mSizes, value); }
 
@@ -224,7 +224,7 @@ namespace RFCommon
         Responsible m__CURRENT_RESPONSIBLE;
         MobileEquipment m__CURRENT_MOBILE_EQUIPMENT, m__CURRENT_MOBILE_EQUIPMENT_TAGGED;
         RFReader m__CURRENT_DEVICE;
-        ProductImportExcelMapping m__CURRENT_EXCEL_MAPPING;
+        ProductImportExcelMapping m__CURRENT_EXCEL_MAPPING = new ProductImportExcelMapping();
         public Campaign __CURRENT_CAMPAIGN { get => m__CURRENT_CAMPAIGN; set => Set(ref m__CURRENT_CAMPAIGN, value); }
         public CategoryAttribute __CURRENT_ATTRIBUTE { get => m__CURRENT_ATTRIBUTE; set => Set(ref m__CURRENT_ATTRIBUTE, value); }
         public Positions __CURRENT_POSITION { get => m__CURRENT_POSITION; set => Set(ref m__CURRENT_POSITION, value); }
@@ -365,8 +365,11 @@ namespace RFCommon
     /// <summary>The integrations the window creates at start (GM.gm.__GMIntegrations) and their message log.</summary>
     public class GMIntegrations : BaseViewModel
     {
-        public ArmSoftIntegration ArmSoftIntegration { get; set; }
-        public ArmSoftIntegrationApi ArmSoftIntegrationApi { get; set; }
+        ArmSoftIntegration mArmSoftIntegration;
+        ArmSoftIntegrationApi mArmSoftIntegrationApi;
+        // Announced: the window binds to them before InitializeModel creates them.
+        public ArmSoftIntegration ArmSoftIntegration { get => mArmSoftIntegration; set { mArmSoftIntegration = value; RaisePropertyChanged(); } }
+        public ArmSoftIntegrationApi ArmSoftIntegrationApi { get => mArmSoftIntegrationApi; set { mArmSoftIntegrationApi = value; RaisePropertyChanged(); } }
         public ExcelSimpleIntegration ExcelSimpleIntegration { get; set; }
         string m__Integration_messages;
         public string __Integration_messages { get => m__Integration_messages; set { m__Integration_messages = value; RaisePropertyChanged(); } }

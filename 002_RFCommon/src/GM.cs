@@ -182,14 +182,17 @@ namespace RFCommon
         public void OnPlaceAControlIntoDrawerAbstract(string cardName) => OnPlaceAControlIntoDrawerAbstractEvent?.Invoke(this, cardName);
         public void OnRefreshRefreshTrees() => RefreshTrees?.Invoke(this, EventArgs.Empty);
         public void RaiseRunCamera() => RunCamera?.Invoke(this, EventArgs.Empty);
+        /// <summary>The webcam session stopped: the status bar and the open cards switch their camera buttons off.</summary>
+        public void RaiseCloseCamera() => CloseCamera?.Invoke(this, EventArgs.Empty);
         public void RaiseItemsControlAccessibleZonesReload() => ItemsControlAccessibleZonesReloadevent?.Invoke(this, EventArgs.Empty);
 
         /// <summary>The object list changed: the window re-applies its filter and refreshes the zone/responsible tiles.</summary>
-        public void RaiseFilterChanged()
+        public void RaiseFilterChanged() => OnUI(() =>
         {
+            // Fetcher raises this from the import workers too; the window's handlers touch its grids.
             NeedFilterEvent?.Invoke(this, EventArgs.Empty);
             NotifyItemsControls?.Invoke(this, nameof(__OBJECTS_INDIVIDUAL));
-        }
+        });
 
         #endregion
 

@@ -63,6 +63,7 @@ namespace RFCommon
 
         [DataMember(Order = 1, Name = "Invent ID", IsRequired = true)]
         [IsImportant]
+        [MSSSQLType("nvarchar(max)")]
         [IsPrimaryKey(true)]
         public string IDInventory
         {
@@ -641,6 +642,7 @@ namespace RFCommon
 
 
         [DataMember(Order = 13, Name = "Price", IsRequired = true)]
+        [MSSSQLType("money")]
         [ShowTotal()]
         public decimal Price
         {
@@ -655,6 +657,7 @@ namespace RFCommon
             }
         }
 
+        [MSSSQLType("nvarchar(max)")]
         public string Remarks
         {
             get
@@ -667,6 +670,7 @@ namespace RFCommon
             }
         }
 
+        [MSSSQLType("nvarchar(max)")]
         public string SerialIMEI
         {
             get
@@ -816,6 +820,7 @@ namespace RFCommon
 
         public string IDExtZone { get; set; }
         public string IDExtResp { get; set; }
+        [MSSSQLType("int")]
         public string IDObjectFamily { get; set; }
         public int IDCampaign { get; set; }
 
@@ -1043,7 +1048,6 @@ namespace RFCommon
         }
         public void OnDeactivateSingleTag(object io)
         {
-            Debugger.Break();
             var query = $@"INSERT INTO [{GM._DB_}].[dbo].[TagsLog]
                        ([DateRegistered]
                        ,[IDSerial]
@@ -1055,18 +1059,19 @@ namespace RFCommon
                        ,[ActionData]
                        ,[IDDevice]
                        ,[AntennaName]
-                       ,[IDNature]
+                       ,[IDNature])
                  VALUES (CURRENT_TIMESTAMP
                        ,{GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial}
                        ,CONVERT(varbinary(max), '{((io as ITag).tagid)}')
                        ,null
                        ,NULL
                        ,NULL
-                       ,{LogAction.DeactivateTag}
+                       ,{(int)LogAction.DeactivateTag}
                        ,null
                        ,NULL
                        ,NULL
                        ,NULL)";
+            GM.gm.OnToast(Actions.PopulateNonQuery(query) ? new RFAlert { MessageResource = "C_DEACTIVATED", Color = ColorEnum.Ok } : new RFAlert { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
         }
 
         string mManualText;

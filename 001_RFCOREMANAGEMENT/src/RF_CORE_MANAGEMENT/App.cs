@@ -146,10 +146,10 @@ namespace RF_CORE_MANAGEMENT
                 ResourceDictionary? oldDict = new ResourceDictionary();
                 try
                 {
-                    // The old language dictionary is the merged dictionary whose source starts
-                    // with "Resources/lang.". First throws when there is none, and the catch turns
-                    // that into null.
-                    oldDict = Application.Current.Resources.MergedDictionaries.Where(d => d.Source != null && d.Source.OriginalString.StartsWith("Resources/lang.")).First();
+                    // The old language dictionary is the merged dictionary whose source contains
+                    // "Resources/lang." (the pack URIs below and App.xaml's English entry). First
+                    // throws when there is none, and the catch turns that into null.
+                    oldDict = Application.Current.Resources.MergedDictionaries.Where(d => d.Source != null && d.Source.OriginalString.Contains("Resources/lang.")).First();
                 }
                 catch
                 {

@@ -456,10 +456,8 @@ namespace RF_CORE_MANAGEMENT
                 {
                     HashSet<string> unique_Elements = new HashSet<string>();
                     unique_Elements = new HashSet<string>(lines);
-                    if (unique_Elements.Count > 0)
-                    {
-                        GM.gm.search_in_objects = unique_Elements.ToList()[0];
-                    }
+                    // An emptied box clears the search (the first line is the search text).
+                    GM.gm.search_in_objects = unique_Elements.Count > 0 ? unique_Elements.ToList()[0] : "";
                 }
             }
             catch

@@ -556,6 +556,7 @@ namespace RF_CORE_MANAGEMENT
             }
 
             Bitmap saveBmp = BitmapFromWriteableBitmap(mDisplayImage.Source as WriteableBitmap ?? (mDisplayImage.Source is BitmapSource lFrame ? new WriteableBitmap(lFrame) : null));
+            gm._currentFrame = saveBmp;
 
             try
             {

@@ -281,10 +281,11 @@ namespace RF_CORE_MANAGEMENT
 
                     switch (mesLevel.Color)
                     {
-                        case ColorEnum.Green: notifier.ShowSuccess(message); break;
-                        case ColorEnum.Red: notifier.ShowError(message); break;
+                        // The framework keeps every spelling and synonym of a colour as its own member, so each kind lists them.
+                        case ColorEnum.Green: case ColorEnum.green: case ColorEnum.LimeGreen: case ColorEnum.Lime: case ColorEnum.Success: case ColorEnum.Ok: case ColorEnum.Done: case ColorEnum.Saved: case ColorEnum.Positive: notifier.ShowSuccess(message); break;
+                        case ColorEnum.Red: case ColorEnum.red: case ColorEnum.RED: case ColorEnum.Danger: case ColorEnum.Error: case ColorEnum.error: case ColorEnum.Negative: notifier.ShowError(message); break;
                         case ColorEnum.Blue: notifier.ShowInformation(message); break;
-                        case ColorEnum.Orange: notifier.ShowWarning(message); break;
+                        case ColorEnum.Orange: case ColorEnum.OrangeRed: case ColorEnum.Yellow: case ColorEnum.yellow: case ColorEnum.Warning: case ColorEnum.warning: case ColorEnum.Alert: notifier.ShowWarning(message); break;
                         case ColorEnum.None: notifier.ShowInformation(message); break;
                         default: notifier.ShowInformation(message); break;
                     }

@@ -225,8 +225,8 @@ namespace RF_CORE_MANAGEMENT
         private void Table_Objects_RELOAD(object sender, RoutedEventArgs e)
         {
             // .Result blocks the UI thread until the fetch finishes. The argument "0" loads object
-            // families and "1" loads categories.
-            GM.gm.__OBJECT_FAMILIES = Fetcher.GetObjectFamilies("0").Result;
+            // families and "1" loads categories. The -1 "-- select --" row is left out, as at login.
+            GM.gm.__OBJECT_FAMILIES = Fetcher.GetObjectFamilies("0").Result.Where(z => z.ID != -1).ToObservableCollection();
         }
 
         private async void IndividualObject_RELOAD(object sender, RoutedEventArgs e)
@@ -243,7 +243,9 @@ namespace RF_CORE_MANAGEMENT
 
         private void Attributes_RELOAD(object sender, RoutedEventArgs e)
         {
-
+            GM.gm.__Attributes.__ATTRIBUTES = Fetcher.GetAttributes().Result;
+            // The grid is bound to GM's pass-through __ATTRIBUTES, which is announced here.
+            GM.gm.RaisePropertyChanged(nameof(GM.gm.__ATTRIBUTES));
         }
 
         private void Positions_RELOAD(object sender, RoutedEventArgs e)

@@ -384,6 +384,8 @@ namespace RF_CORE_MANAGEMENT
 
         private void MakeAllCurrentsNull()
         {
+            // In the Settings-only mode (no connection at start) there is no model to clear.
+            if (GM.gm == null) return;
             GM.gm.__CURRENT_CATEGORY = null;
             GM.gm.__CURRENT_OBJECT_FAMILY = null;
             GM.gm.__CURRENT_ZONE = null;

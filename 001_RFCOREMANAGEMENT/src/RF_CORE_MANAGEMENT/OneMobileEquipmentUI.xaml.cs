@@ -148,7 +148,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void SaveOneMobileEquipmentUI_Click(object sender, RoutedEventArgs e)
         {
-
+            OneZoneTagsUI.SaveTagsToTagsLog(GM.gm.__CURRENT_MOBILE_EQUIPMENT_TAGGED.TagsBox, GM.gm.__CURRENT_MOBILE_EQUIPMENT_TAGGED.ID, 254);
         }
         private void Grid_KeyDown(object sender, KeyEventArgs e)
         {

@@ -184,11 +184,52 @@ namespace RF_CORE_MANAGEMENT
             // Setting the zone to null ends this screen's work on it. Key handling then ignores
             // keys because of the null check.
             GM.gm.__CURRENT_ZONE_TAGGED = null;
+            GM.gm.OnRemoveAControlFromDrawer(this);
 
         }
         private void SaveOneZoneTagsUI_Click(object sender, RoutedEventArgs e)
         {
+            SaveTagsToTagsLog(GM.gm.__CURRENT_ZONE_TAGGED.TagsBox, GM.gm.__CURRENT_ZONE_TAGGED.ID, 253);
+        }
 
+        /// <summary>
+        /// Writes the tags taken into a box in this session (JustTaken) to TagsLog under the given
+        /// action: 253 for a zone, 254 for a mobile equipment. The rows are the ones Fetcher.GetZones
+        /// and the RemoveFromTagsBox methods read back: IDSerial is the zone or equipment ID, TagHex
+        /// is an EPC's hex (CONVERT style 2) or the text of any other tag (style 0), IDNature is the
+        /// tag type. A written tag is no longer JustTaken, so a second save does not repeat it.
+        /// </summary>
+        internal static void SaveTagsToTagsLog(System.Collections.Generic.IEnumerable<ITag> tags, int idSerial, int idAction)
+        {
+            try
+            {
+                using (var conn = Actions.MakeConnection())
+                {
+                    foreach (var tag in tags.Where(o => o.JustTaken).ToList())
+                    {
+                        using (var cmd = new System.Data.SqlClient.SqlCommand($@"INSERT INTO [{GM._DB_}].[dbo].[TagsLog]
+                                ([DateRegistered], [IDSerial], [TagHex], [Rssi], [IDAction], [IDDevice], [AntennaName], [IDNature])
+                                VALUES (CURRENT_TIMESTAMP, @IDSerial, CONVERT(varbinary(max), @Tag, {(tag is EPCTag ? 2 : 0)}), @Rssi, @IDAction, @IDDevice, @AntennaName, @IDNature)", conn))
+                        {
+                            cmd.Parameters.Add("@IDSerial", SqlDbType.BigInt).Value = idSerial;
+                            cmd.Parameters.Add("@Tag", SqlDbType.VarChar, -1).Value = tag.tagid ?? "";
+                            cmd.Parameters.Add("@Rssi", SqlDbType.Int).Value = -1 * tag.rssi;
+                            cmd.Parameters.Add("@IDAction", SqlDbType.TinyInt).Value = idAction;
+                            cmd.Parameters.Add("@IDDevice", SqlDbType.Int).Value = GM.gm?.__CURRENT_DEVICE?.ID ?? 44;
+                            cmd.Parameters.Add("@AntennaName", SqlDbType.NVarChar, -1).Value = (object)tag.capturepoint_id ?? DBNull.Value;
+                            cmd.Parameters.Add("@IDNature", SqlDbType.TinyInt).Value = (byte)tag.TagType;
+                            cmd.ExecuteNonQuery();
+                            tag.JustTaken = false;
+                        }
+                    }
+                }
+                GM.gm.OnToast(new RFAlert { MessageResource = "C_SAVED", Color = ColorEnum.Ok });
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("SQLER_TAGS:" + ex.Message);
+                GM.gm.OnToast(new RFAlert { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
+            }
         }
 
         private void Grid_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)

@@ -247,6 +247,9 @@ namespace RF_CORE_MANAGEMENT
                             RFCommon.Properties.Settings.Default.Port = Convert.ToInt32(this.BizServerPort);
                             RFCommon.Properties.Settings.Default.TimeOut = Convert.ToInt32(this.BizServerTimeout);
                             RFCommon.Properties.Settings.Default.Save();
+                            // The running program takes the saved server, user, password and
+                            // database at once through its one connection holder.
+                            GM.gm?.RefreshDBSettings();
 
                             // _DB_ is read back from the stored settings after saving, so it holds
                             // the saved database name.
