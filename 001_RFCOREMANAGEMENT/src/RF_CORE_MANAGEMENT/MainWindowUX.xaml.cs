@@ -150,7 +150,7 @@ namespace RF_CORE_MANAGEMENT
                     // away as a fixed superadmin.
                     Fetcher.GetStaffList();
 
-                    GM.gm.__CURRENT_USER = new User() { UserName = "superadmin", Name = "Super Admin" };
+                    GM.gm.__CURRENT_USER = new User() { UserName = "superadmin", Name = "Super Admin", IsAdmin = true, UserRights = new UserRights() };
                 }
             
             // Прослушивание событий
@@ -167,6 +167,14 @@ namespace RF_CORE_MANAGEMENT
             MENU_APP_LANGUAGES.SelectedValue = System.Globalization.CultureInfo.GetCultureInfo(RFCommon.Properties.Settings.Default.Lng).TwoLetterISOLanguageName;
             GM.gm.OnToastEvent += Gm_OnToastEvent;
             GM.gm.OnOpenOneObjectEvent += Gm_OnOpenOneObjectEvent;
+            // MainWindow goes on with the same GM.gm once this window is closed, so these handlers leave it then.
+            Closed += (s, a) =>
+            {
+                GM.gm.OnPlaceAControlIntoDrawerEvent -= Gm_OnPlaceAControlIntoDrawerEvent;
+                GM.gm.OnRemoveAControlFromDrawerEvent -= Gm_OnRemoveAControlFromDrawerEvent;
+                GM.gm.OnToastEvent -= Gm_OnToastEvent;
+                GM.gm.OnOpenOneObjectEvent -= Gm_OnOpenOneObjectEvent;
+            };
 
 
             BackgroundWorker BW_SERVER = new BackgroundWorker();
@@ -248,6 +256,11 @@ namespace RF_CORE_MANAGEMENT
 
         private void Gm_OnPlaceAControlIntoDrawerEvent(object sender, object e)
         {
+            // MainWindow hosts the same GM drawer event and has already placed the control in its own
+            // drawer; while the user works in this window the control is moved over here.
+            if (!IsActive)
+                return;
+            ((e as FrameworkElement)?.Parent as Panel)?.Children.Remove(e as UIElement);
             PlaceXControlExclusive(e as UserControl);
         }
 
