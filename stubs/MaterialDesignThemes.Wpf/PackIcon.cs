@@ -45,6 +45,9 @@ namespace MaterialDesignThemes.Wpf
         WebcamOff,
         WindowMaximize,
         WindowMinimize,
+        Magnify,
+        Pencil,
+        Plus,
     }
 
     public class PackIcon : Control
@@ -79,6 +82,9 @@ namespace MaterialDesignThemes.Wpf
             { PackIconKind.WebcamOff, "\u2298" },
             { PackIconKind.WindowMaximize, "\u25A1" },
             { PackIconKind.WindowMinimize, "\u2581" },
+            { PackIconKind.Magnify, "\U0001F50D" },
+            { PackIconKind.Pencil, "\u270E" },
+            { PackIconKind.Plus, "+" },
         };
 
         public static readonly DependencyProperty KindProperty = DependencyProperty.Register(
