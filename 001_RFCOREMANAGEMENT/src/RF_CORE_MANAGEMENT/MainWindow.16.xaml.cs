@@ -192,6 +192,7 @@ namespace RF_CORE_MANAGEMENT
                 StatusBar_Camera_Icon.Foreground = new SolidColorBrush(Colors.Red);
                 gm.__CAMERA_IS_ACTIVE = false;
                 //Camera Stop
+                gm.RaiseCloseCamera();
 
                 return;
             }

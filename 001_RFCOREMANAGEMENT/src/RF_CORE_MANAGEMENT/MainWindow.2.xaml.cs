@@ -790,7 +790,8 @@ namespace RF_CORE_MANAGEMENT
                         BroadcastIP = "";
                         if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
-                        this.Close();
+                        // In the finder's own dialog this closed the dialog; here `this` is the main window, so it would end the program.
+                        // this.Close();
 
                         break;
                 }

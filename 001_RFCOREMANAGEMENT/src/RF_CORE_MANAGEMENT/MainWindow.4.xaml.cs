@@ -27,7 +27,12 @@ namespace RF_CORE_MANAGEMENT
 
         private void DG_OBJECTS_PreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-
+            // Opens the double-clicked family in its card, as CreateNewObjectFamily_Click does for a new one.
+            if ((e.OriginalSource as DependencyObject)?.FindParent<DataGridRow>()?.Item is ObjectFamily family)
+            {
+                GM.gm.__CURRENT_OBJECT_FAMILY = family;
+                GM.gm.OnPlaceAControlIntoDrawer(new UI.CardObjectFamily());
+            }
         }
                
         private void Button_Click_3(object sender, RoutedEventArgs e)

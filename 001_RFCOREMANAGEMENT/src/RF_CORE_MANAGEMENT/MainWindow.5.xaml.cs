@@ -300,6 +300,7 @@ namespace RF_CORE_MANAGEMENT
                 if (btn == null)
                 {
                     GM.gm.__CURRENT_MOBILE_EQUIPMENT = row as MobileEquipment;
+                    GM.gm.OnPlaceAControlIntoDrawer(new CardMobileEquipment());
                 }
                 else
                 {
