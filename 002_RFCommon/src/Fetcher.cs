@@ -489,6 +489,35 @@ WHERE type IN (0,1);";
             return await Task.FromResult(mmm);
         }
 
+        /// <summary>
+        /// The mobile equipment list. Each equipment's TagsBox gets the tags saved for it under
+        /// TagsLog action 254 (OneZoneTagsUI.SaveTagsToTagsLog) and not deleted since
+        /// (MobileEquipment.RemoveFromTagsBox), in the tag string format CollectTags reads.
+        /// </summary>
+        public static ObservableCollection<MobileEquipment> GetMobileEquipment()
+        {
+            DataTable d = Actions.PopulateSELECT($@"SELECT ME.ID, ME.Name, TGS.SGGGG
+                FROM [{GM._DB_}].[dbo].[MobileEquipment] ME
+                LEFT JOIN (SELECT IDSerial,
+                    STRING_AGG(CONVERT([varchar](MAX),TagHex, CASE WHEN IDNature=87 THEN 2 ELSE 0 END)+','+CAST(IDNature as nvarchar(max)),'`') as SGGGG
+                    FROM (SELECT IDSerial, TagHex, IDNature FROM [{GM._DB_}].[dbo].[TagsLog]
+                        WHERE IDAction=254 AND TagHex IS NOT NULL AND IsDeleted IS NULL
+                        GROUP BY IDSerial, IDNature, TagHex) T
+                    GROUP BY IDSerial) TGS ON ME.ID=TGS.IDSerial
+                ORDER BY ME.Name");
+
+            ObservableCollection<MobileEquipment> mmm = new ObservableCollection<MobileEquipment>();
+            foreach (DataRow m in d?.Rows.Cast<DataRow>() ?? Enumerable.Empty<DataRow>())
+            {
+                var me = new MobileEquipment() { ID = m.Field<int>("ID"), Name = m.Field<string>("Name") };
+                if (!string.IsNullOrWhiteSpace(m.Field<string>("SGGGG")))
+                    foreach (ITag tag in CollectTags(m.Field<string>("SGGGG"), 0, me.ID))
+                        me.TagsBox.Add(tag);
+                mmm.Add(me);
+            }
+            return mmm;
+        }
+
         public static ObservableCollection<Positions> GetPositions()
         {
             ObservableCollection<Positions> mmm = new ObservableCollection<Positions>();

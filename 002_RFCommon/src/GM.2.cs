@@ -162,8 +162,8 @@ namespace RFCommon
         public ObservableCollection<RFPhrase> TempPhrases { get => mTempPhrases; set => Set(ref mTempPhrases, value == null ? null : new ObservableCollection<RFPhrase>(value)); }
         ObservableCollection<InventoryStatus> m__INVENTORY_STATUSES;
         public ObservableCollection<InventoryStatus> __INVENTORY_STATUSES { get => m__INVENTORY_STATUSES ??= Fetcher.GetStatuses().Result; set => Set(ref m__INVENTORY_STATUSES, value); }
-        ObservableCollection<MobileEquipment> m__MOBILE_EQUIPMENT = new ObservableCollection<MobileEquipment>();
-        public ObservableCollection<MobileEquipment> __MOBILE_EQUIPMENT { get => m__MOBILE_EQUIPMENT; set => Set(ref m__MOBILE_EQUIPMENT, value); }
+        ObservableCollection<MobileEquipment> m__MOBILE_EQUIPMENT;
+        public ObservableCollection<MobileEquipment> __MOBILE_EQUIPMENT { get => m__MOBILE_EQUIPMENT ??= Fetcher.GetMobileEquipment(); set => Set(ref m__MOBILE_EQUIPMENT, value); }
         ObservableCollection<Transaction> m__TRANSACTIONS;
         public ObservableCollection<Transaction> __TRANSACTIONS { get => m__TRANSACTIONS ??= Fetcher.GetTransactions().Result; set => Set(ref m__TRANSACTIONS, value); }
         ObservableCollection<XLog> m__X_LOGS;

@@ -149,6 +149,10 @@ namespace RF_CORE_MANAGEMENT
             RFCommon.GM.gm.__GMIntegrations.ArmSoftIntegration = new RFCommon.ApiConnectors.ArmSoftIntegration();
             RFCommon.GM.gm.__GMIntegrations.ArmSoftIntegrationApi = new RFCommon.ApiConnectors.ArmSoftIntegrationApi(RF_CORE_MANAGEMENT.Properties.Resources.as_server);
             RFCommon.GM.gm.__GMIntegrations.ExcelSimpleIntegration = new RFCommon.ApiConnectors.ExcelSimpleIntegration();
+            // Progress messages of the integrations go to the message box of the import tab.
+            EventHandler<RFCommon.ApiConnectors.SayEventArgs> say = (s, a) => RFCommon.GM.gm.__GMIntegrations.__Integration_messages += a.Callout + "\r\n";
+            RFCommon.GM.gm.__GMIntegrations.ArmSoftIntegration.SayEvent += say;
+            RFCommon.GM.gm.__GMIntegrations.ExcelSimpleIntegration.SayEvent += say;
         }
 
         private void Gm_OnPlaceAControlIntoDrawerAbstractEvent(object sender, string e)

@@ -235,6 +235,8 @@ namespace RF_CORE_MANAGEMENT
 
         private void SaveMappingButton_Click(object sender, RoutedEventArgs e)
         {
+            // A new mapping joins the company's list, which SAVE_COMPANY_INFO stores as XML.
+            if (!GM.gm.__COMPANYINFO.ProductImportExcelMappings.Contains(GM.gm.__CURRENT_EXCEL_MAPPING)) GM.gm.__COMPANYINFO.ProductImportExcelMappings.Add(GM.gm.__CURRENT_EXCEL_MAPPING);
             SAVE_COMPANY_INFO();
         }
 

@@ -45,6 +45,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
         private void OnLoad(object sender, RoutedEventArgs e)
         {
+            ShowSavedOnlyButtons();
             if (gm.__CURRENT_RESPONSIBLE == null) return;
             originalInstance = ClassComparer.DeepCopyReflection(gm.__CURRENT_RESPONSIBLE);
 
@@ -178,9 +179,59 @@ namespace RF_CORE_MANAGEMENT.UI
                 gm.__RESPONSIBLESTemp?.Add(resp);
             }
             ShowStatus(true);
+            ShowSavedOnlyButtons();
             gm.OnToast(new RFAlert { MessageResource = "C_SAVED", Color = ColorEnum.Success });
             gm.OnRefreshRefreshTrees();
             originalInstance = ClassComparer.DeepCopyReflection(resp);
+        }
+
+        // Bulk operations and the user cards need a saved responsible (ID > 0).
+        private void ShowSavedOnlyButtons()
+        {
+            BTNOpenResponsibleBulk.Visibility = BTNOpenUserLoginPass.Visibility = BTNOpenUserRights.Visibility =
+                gm.__CURRENT_RESPONSIBLE?.ID > 0 ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void OpenResponsibleBulk(object sender, RoutedEventArgs e)
+        {
+            // The bulk card opens with this (saved) responsible as the one it hands the selected objects to.
+            gm.BulkSelectedResponsibleId = gm.__CURRENT_RESPONSIBLE?.ID;
+            gm.OnPlaceAControlIntoDrawer(new CardBulkOperationsForResponsibles());
+        }
+
+        // The user cards edit gm.__CURRENT_OPENED_USER: this responsible's __USERS entry, or else a User
+        // made from its row, its rights read from RightsXML as GetUsers (the login's list) reads them.
+        private void OpenAsUser()
+        {
+            var resp = gm.__CURRENT_RESPONSIBLE;
+            var user = gm.__USERS.FirstOrDefault(u => u.ID == resp.ID);
+            if (user == null)
+            {
+                DataTable d = new DataTable();
+                using (SqlConnection conn = Actions.MakeConnection())
+                using (var cmd = new SqlCommand($"SELECT UserName, RightsXML FROM [{GM._DB_}].[dbo].[Responsibles] WHERE ID=@ID", conn))
+                {
+                    cmd.Parameters.Add("@ID", SqlDbType.Int).Value = resp.ID;
+                    d.Load(cmd.ExecuteReader());
+                }
+                DataRow row = d.AsEnumerable().FirstOrDefault();
+                user = new User { ID = resp.ID, Name = resp.Name, UserName = row?.Field<string>("UserName"), UserRights = row?.Field<string>("RightsXML").Tetr_DeserializeFromString<UserRights>() ?? new UserRights() };
+            }
+            gm.__CURRENT_OPENED_USER = user;
+        }
+
+        private void OpenUserLoginPass(object sender, RoutedEventArgs e)
+        {
+            OpenAsUser();
+            gm.OnPlaceAControlIntoDrawer(new CardUserLoginPass());
+        }
+
+        private void OpenUserRights(object sender, RoutedEventArgs e)
+        {
+            OpenAsUser();
+            // Zones cache their check for the opened user; cleared so they read this user's rights.
+            foreach (Zone z in gm.__ZONESFilltered ?? new ObservableCollection<Zone>()) z.IsAccessedForCurrentOpenedUser = null;
+            gm.OnPlaceAControlIntoDrawer(new CardUser());
         }
 
         private void BizImageEx_BizDeleteClicked(object sender, RoutedEventArgs e)

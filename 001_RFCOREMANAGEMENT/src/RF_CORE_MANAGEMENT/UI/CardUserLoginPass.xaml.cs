@@ -160,6 +160,8 @@ namespace RF_CORE_MANAGEMENT.UI
                                    COMMIT TRAN USERUPDATE"))
                     {
                         GM.gm.__USERS.Add(GM.gm.__CURRENT_OPENED_USER);
+                        // The login checks StaffCollection, so it is read again for the new password to work without a restart.
+                        GM.gm.StaffCollection = Fetcher.GetStaffList().Result;
 
                         GM.gm.OnToast(new RFAlert()
                         {
