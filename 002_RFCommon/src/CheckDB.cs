@@ -141,6 +141,8 @@ namespace RFCommon
                     END",
                     new[] { new SqlParameter("@id", s.ID), new SqlParameter("@name", s.Name), new SqlParameter("@xml", s.Xml), new SqlParameter("@color", s.Color), new SqlParameter("@found", s.IsConsideredFound) });
             }
+            // CardStatus keeps IDs up to 10 for the standard statuses, so the user's own start at 11.
+            yield return ($"EXEC [{Quote(db)}].sys.sp_executesql N'IF IDENT_CURRENT(N''[dbo].[Statuses]'') < 10 DBCC CHECKIDENT (N''[dbo].[Statuses]'', RESEED, 10);';", new SqlParameter[0]);
         }
 
         /// <summary>CREATE DATABASE if missing, then each missing table, then each missing column.</summary>

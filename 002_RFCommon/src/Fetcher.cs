@@ -392,8 +392,8 @@ WHERE type IN (0,1);";
 
             ObservableCollection<Zone> mmm = new ObservableCollection<Zone>();
             // Takes tags from TagsLog rows with IDAction 253 per zone. Nature 87 is hex-encoded
-            // with CONVERT style 2, and other natures use style 0. Only the zone IDs of this
-            // result are used below.
+            // with CONVERT style 2, and other natures use style 0. Each SAGG column is one
+            // nature's comma list; the tags are built from them below.
             DataTable d = Actions.PopulateSELECT($@";WITH HISTORY as 
 	(select t.IDSerial, t.DateRegistered
 	from [{GM._DB_}].[dbo].[TagsLog] t
@@ -415,9 +415,16 @@ WHERE type IN (0,1);";
                                             ORDER BY Z.ID");
             if (d == null)
                 return new ObservableCollection<Zone>();
-            var temp1 = d.AsEnumerable().Select(m => new Zone()
+            var temp1 = d.AsEnumerable().Select(m =>
             {
-                ID = m.Field<int>("ID")
+                // The SAGG columns rewritten as the "value,nature`value,nature" string CollectTags reads.
+                string tags = string.Join("`", new[] { ("SAGG", 87), ("SAGG0", 88), ("SAGG1", 89), ("SAGGManual", 91) }
+                    .SelectMany(c => (m.Field<string>(c.Item1) ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t + "," + c.Item2)));
+                return new Zone()
+                {
+                    ID = m.Field<int>("ID"),
+                    TagsBox = tags.Length > 0 ? CollectTags(tags, 0, m.Field<int>("ID")) : new ObservableCollection<ITag>()
+                };
             }).ToList();
             // Adds the -1 "-- select --" and 0 placeholder entries ahead of the real zones for
             // selection lists. Deleted zones are excluded.
@@ -434,10 +441,9 @@ WHERE type IN (0,1);";
             foreach (var zz in mmm)
                 foreach (var ee in temp1.Where(o => o.ID == zz.ID))
                 {
-                    // TagsBox on the zones built from the ID-only query is whatever the Zone type
-                    // initializes, so at most the first tag is copied to each zone.
-                    if (ee.TagsBox.Count > 0)
-                        zz.TagsBox.Add(ee.TagsBox.First());
+                    // Every saved tag of the zone is copied into its TagsBox.
+                    foreach (var tag in ee.TagsBox)
+                        zz.TagsBox.Add(tag);
                 }
             // Stores the zone list, ordered by full name, in __ZONES as a side effect. The filter
             // copies below exclude the -1 and 0 placeholders.

@@ -25,7 +25,7 @@ namespace RFCommon
         bool mUseRemote = Settings.Default.UseRemoteDB;
         /// <summary>True while DBSettings points at the remote server (see RefreshDBSettings).</summary>
         public bool UseRemote { get => mUseRemote; set => Set(ref mUseRemote, value); }
-        public string LocalDBHost { get => Settings.Default.LocalDBHost; set { Settings.Default.LocalDBHost = value; RaisePropertyChanged(); } }
+        public string LocalDBHost { get => Settings.Default.LocalDBHost; set { Settings.Default.LocalDBHost = value; Settings.Default.Save(); RaisePropertyChanged(); } }
         int mCommandTimeout = 30;
         public int CommandTimeout { get => mCommandTimeout; set => Set(ref mCommandTimeout, value); }
         CLASS_SQL_CONNECTION m__CREATE_NEW_SQL_CONNECTION;
@@ -79,7 +79,16 @@ namespace RFCommon
         /// <summary>Company info: read from [Constants] 'COMPANY_INFO' (where MainWindow saves it) on first use, else the defaults.</summary>
         public DATA_COMPANY_INFO __COMPANYINFO
         {
-            get => m__COMPANYINFO ??= (Actions.PopulateSCALAR($"SELECT ConstantValueXML FROM [{_DB_}].[dbo].[Constants] WHERE ConstantName='COMPANY_INFO'") as string)?.XmlDeserializeFromString<DATA_COMPANY_INFO>() ?? new DATA_COMPANY_INFO();
+            get
+            {
+                if (m__COMPANYINFO == null)
+                {
+                    m__COMPANYINFO = (Actions.PopulateSCALAR($"SELECT ConstantValueXML FROM [{_DB_}].[dbo].[Constants] WHERE ConstantName='COMPANY_INFO'") as string)?.XmlDeserializeFromString<DATA_COMPANY_INFO>() ?? new DATA_COMPANY_INFO();
+                    // The company-name grid adds no rows, so a company without a name gets one empty entry per app language.
+                    m__COMPANYINFO.CompanyName ??= "".Tetr_XMLToListFromStringApp();
+                }
+                return m__COMPANYINFO;
+            }
             set => Set(ref m__COMPANYINFO, value);
         }
         DEFSETTING_CLASS m__DEFSETTINGS = new DEFSETTING_CLASS();

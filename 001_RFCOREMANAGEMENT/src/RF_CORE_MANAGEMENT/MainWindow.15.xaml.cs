@@ -677,6 +677,7 @@ namespace RF_CORE_MANAGEMENT
         /// </summary>
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            if (e.OriginalSource is Visual v && DRAWER_GRID.IsAncestorOf(v)) return;
             MakeAllCurrentsNull();
         }
 

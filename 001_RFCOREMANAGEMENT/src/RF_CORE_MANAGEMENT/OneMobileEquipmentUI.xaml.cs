@@ -47,7 +47,8 @@ namespace RF_CORE_MANAGEMENT
 
         public void StartLocalTimer()
         {
-
+            KeyDown -= Grid_KeyDown;
+            KeyDown += Grid_KeyDown;
         }
 
         public void StopLocalTimer()

@@ -46,6 +46,8 @@ namespace RF_CORE_MANAGEMENT.UI
         private void OnLoad(object sender, RoutedEventArgs e)
         {
             ShowSavedOnlyButtons();
+            // The position picker binds __POSITIONSTemp, which the first read of __POSITIONS fills.
+            if (gm.__POSITIONSTemp == null) _ = gm.__POSITIONS;
             if (gm.__CURRENT_RESPONSIBLE == null) return;
             originalInstance = ClassComparer.DeepCopyReflection(gm.__CURRENT_RESPONSIBLE);
 
@@ -228,6 +230,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
         private void OpenUserRights(object sender, RoutedEventArgs e)
         {
+            gm.__ZONESFilltered = gm.__ZONESTempForFillter;
             OpenAsUser();
             // Zones cache their check for the opened user; cleared so they read this user's rights.
             foreach (Zone z in gm.__ZONESFilltered ?? new ObservableCollection<Zone>()) z.IsAccessedForCurrentOpenedUser = null;
