@@ -80,13 +80,13 @@ namespace RF_CORE_MANAGEMENT
         {
             using (var client = new HttpClient())
             {
-                var request = new HttpRequestMessage()
-                {
-                    RequestUri = new Uri("http://" + GM.gm.currentCSLRequest.IP + "/API?" + qparams),
-                    Method = HttpMethod.Get
-                };
                 try
                 {
+                    var request = new HttpRequestMessage()
+                    {
+                        RequestUri = new Uri("http://" + GM.gm.currentCSLRequest.IP + "/API?" + qparams),
+                        Method = HttpMethod.Get
+                    };
                     var response = client.SendAsync(request).Result;
 
                     var result = response.Content.ReadAsStringAsync().Result;
@@ -150,15 +150,15 @@ namespace RF_CORE_MANAGEMENT
         }
         private void Button_ListUsers_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=listUsers");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=listUsers");
         }
         private void Button_GetReaderID_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getReaderID");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getReaderID");
         }
         private void Button_GetAccessMode_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getAccessMode");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getAccessMode");
         }
         private void Button_GetAllInfo_Click(object sender, RoutedEventArgs e)
         {
@@ -170,9 +170,9 @@ namespace RF_CORE_MANAGEMENT
             {
                 GM.gm.__CURRENT_DEVICE = new RFReader { IP = GM.gm.currentCSLRequest.IP, IsOnline = true, session_id = GM.gm.currentCSL.Ack.Replace("OK: session_id=", ""), Name = "CSL461 4port", FactoryObject = GM.gm.currentCSL };
             }
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=listUsers");
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getReaderID");
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getAccessMode");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=listUsers");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getReaderID");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getAccessMode");
         }
         private void Button_GetOperProfile_Click(object sender, RoutedEventArgs e)
         {
@@ -180,15 +180,15 @@ namespace RF_CORE_MANAGEMENT
         }
         private void Button_GetEventMode_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getEventMode");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getEventMode");
         }
         private void Button_GetRAMMemory_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getRAMMemory");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getRAMMemory");
         }
         private void Button_getFlashMemory_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getFlashMemory");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getFlashMemory");
         }
         private void Button_getReaderStatus_Click(object sender, RoutedEventArgs e)
         {
@@ -212,28 +212,28 @@ namespace RF_CORE_MANAGEMENT
         }
         private void Button_getTemperatureCurrent_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getTemperature&mode=current");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getTemperature&mode=current");
         }
         private void Button_getTemperatureAlert_Click(object sender, RoutedEventArgs e)
         {
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getTemperature&mode=alert");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getTemperature&mode=alert");
         }
         private void Button_setThresholdTemperature_Click(object sender, RoutedEventArgs e)
         {
             if (!string.IsNullOrEmpty(TXT_ThresholdTemperature.Text))
-                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=setThresholdTemperature&threshold=" + TXT_ThresholdTemperature.Text);
+                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=setThresholdTemperature&threshold=" + TXT_ThresholdTemperature.Text);
         }
         private void Button_getCaptureTagsRaw_Click(object sender, RoutedEventArgs e)
         {
           
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
         }
         public void Button_getCaptureTagsByPollingTrigger_Click(object sender, RoutedEventArgs e)
         {
             Button_Login_Click(null, null);
             for (int i = 0; i < GM.gm.TimesEachRead; i++)
             {
-                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
+                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
                 GM.gm.__SimProgress += 5;
             }
         }
@@ -242,7 +242,7 @@ namespace RF_CORE_MANAGEMENT
             Button_Login_Click(null, null);
             for (int i = 0; i < GM.gm.TimesEachRead; i++)
             {
-                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
+                CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
             }
         }
         private void Button_getTagBanks_Click(object sender, RoutedEventArgs e)
@@ -271,9 +271,9 @@ namespace RF_CORE_MANAGEMENT
             qparams += "&withoutDateFieldFiltering=false";
             qparams += "&userDefinedTagListFilter=false";
             qparams += "&tagGroup=test2";
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + qparams);
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + qparams);
             Thread.Sleep(1000);
-            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
+            CSL_SendRequest("session_id=" + GM.gm.__CURRENT_DEVICE?.session_id + "&command=getCaptureTagsRaw&mode=getEPC");
         }
         private void Button_Save_DB_Settings(object sender, RoutedEventArgs e)
         {
@@ -460,7 +460,7 @@ namespace RF_CORE_MANAGEMENT
                            ([DeviceName]
                           ,[DeviceIP]
                           ,[DeviceSerialNo]
-                          ,[AntennaQty], IDWorkingDevice) VALUES (N'{SqlText(GM.gm.currentCSL.Model)}', '{SqlText(CS481_IP.Text)}',N'',4,481);
+                          ,[AntennaQty], IDWorkingDevice) VALUES (N'{SqlText(GM.gm.currentCSL?.Model)}', '{SqlText(CS481_IP.Text)}',N'',4,481);
                    SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Readers] ORDER BY ID DESC;
                  COMMIT TRAN READERS";
             Settings.Default.CSL461CurrentAddress = CS481_IP.Text;

@@ -287,7 +287,9 @@ namespace RF_CORE_MANAGEMENT
 
         private void UploadBack_Click(object sender, RoutedEventArgs e)
         {
-
+            UploadBackGrid.Visibility = Visibility.Collapsed;
+            DG_IMPORT_FROM_OTHER_SQLX.ItemsSource = null;
+            PRODUCT_IMPORT_RESULTX.Text = "";
         }
         #endregion
 

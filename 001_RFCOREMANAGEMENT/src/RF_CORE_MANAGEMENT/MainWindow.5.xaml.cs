@@ -382,6 +382,28 @@ namespace RF_CORE_MANAGEMENT
             }
         }
 
+        private void CATEGORY_EDIT(object sender, RoutedEventArgs e)
+        {
+            var row = (sender as Button).FindParent<DataGridRow>().Item;
+
+            if (row is ObjectFamily)
+            {
+                GM.gm.__CURRENT_CATEGORY = row as ObjectFamily;
+                GM.gm.OnPlaceAControlIntoDrawer(new CardObjectCategory());
+            }
+        }
+
+        private void POSITION_EDIT(object sender, RoutedEventArgs e)
+        {
+            var row = (sender as Button).FindParent<DataGridRow>().Item;
+
+            if (row is Positions)
+            {
+                GM.gm.__CURRENT_POSITION = row as Positions;
+                GM.gm.OnPlaceAControlIntoDrawer(new CardPosition());
+            }
+        }
+
 
         private void MakeAllCurrentsNull()
         {

@@ -363,6 +363,7 @@ namespace RF_CORE_MANAGEMENT
             {
                 Select_A_Campaign.Visibility = Visibility.Collapsed;
             }
+            await Fetcher.FillStatuses(GM.gm.__OBJECTS_INDIVIDUAL, true);
             ICollectionView view2 = CollectionViewSource.GetDefaultView(DG_OBJECTS_TAGGED_LABELING.ItemsSource);
             if (view2 != null)
             {

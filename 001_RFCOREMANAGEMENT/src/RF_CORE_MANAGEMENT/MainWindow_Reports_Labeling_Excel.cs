@@ -290,5 +290,20 @@ namespace RF_CORE_MANAGEMENT
         {
             LabelReportProgessCalculate();
         }
+
+        /// <summary>
+        /// The printed reports of the Output tab; the button's Tag names the PrintDocuments report.
+        /// </summary>
+        private void PrintReport_Click(object sender, RoutedEventArgs e)
+        {
+            switch ((sender as FrameworkElement)?.Tag as string)
+            {
+                case "printAllReport": PrintDocuments.printAllReport(); break;
+                case "printAllDifProfReport": PrintDocuments.printAllDifProfReport(); break;
+                case "printAllZoneAttachReport": PrintDocuments.printAllZoneAttachReport(); break;
+                case "PrintCampaignOrder": PrintDocuments.PrintCampaignOrder(); break;
+                case "printAllByObjectFamily": PrintDocuments.printAllByObjectFamily(); break;
+            }
+        }
     }
 }
