@@ -1,3 +1,6 @@
+// The tests parse CheckDB's statements.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RFCore.Tests")]
+
 namespace RFCommon
 {
     using System;
@@ -51,13 +54,13 @@ namespace RFCommon
         };
 
         /// <summary>
-        /// The statuses the code finds by name (Fetcher.GetInventoryStatus, IndividualObject) and,
-        /// for 6, by number (the "not in place" lists), with their EN/RU/AM names.
+        /// The statuses the code finds by name (Fetcher.GetInventoryStatus, IndividualObject), with
+        /// IDs in the reports' groups (1-5 found, 6-8 found not in place, 9-10 missing) and their EN/RU/AM names.
         /// </summary>
         private static readonly (byte ID, string Name, string Xml, string Color, bool IsConsideredFound)[] StandardStatuses =
         {
             (1, "Found (by device)", "<Status><EN>Found (by device)</EN><RU>Найден (устройством)</RU><AM>Գտնված (սարքով)</AM></Status>", "#32CD32", true),
-            (4, "Lost", "<Status><EN>Lost</EN><RU>Утерян</RU><AM>Կորած</AM></Status>", "#FF0000", false),
+            (9, "Lost", "<Status><EN>Lost</EN><RU>Утерян</RU><AM>Կորած</AM></Status>", "#FF0000", false),
             (6, "Found (other location, by device)", "<Status><EN>Found (other location, by device)</EN><RU>Найден (в другом месте, устройством)</RU><AM>Գտնված (այլ վայրում, սարքով)</AM></Status>", "#FFA500", true),
         };
 
@@ -75,6 +78,14 @@ namespace RFCommon
         /// </summary>
         public bool CreateNewDB(string dbName, CLASS_SQL_CONNECTION conn, string login, string password)
         {
+            var settings = new SqlConnectionSettings(conn.ServerUser != "localDBuser") { Server = conn.ServerPath, User = conn.ServerUser, Pq = conn.ServerPq, DB = "master" };
+            Run(settings.ConnString, NewDBStatements(dbName, login, password));
+            return true;
+        }
+
+        /// <summary>Every statement CreateNewDB sends; the upgrade sends the same less the Versions and user rows.</summary>
+        internal static List<(string Sql, SqlParameter[] Parameters)> NewDBStatements(string dbName, string login, string password)
+        {
             var statements = MainStatements(dbName)
                 .Concat(DatabaseStatements(dbName + "_IM", new[] { ImagesTable }))
                 .Concat(DatabaseStatements(dbName + "_LOGS", new[] { CrudLogsTable }))
@@ -91,9 +102,7 @@ namespace RFCommon
                 statements.Add(($"IF NOT EXISTS (SELECT 1 FROM {responsibles} WHERE UserName = @user) INSERT INTO {responsibles} (UserName, FullName, Psd, IsUser, IsAdmin) VALUES (@user, @fullName, @psd, 1, 1);",
                     new[] { new SqlParameter("@user", login.Trim().ToLower()), new SqlParameter("@fullName", login.Trim()), new SqlParameter("@psd", UsefulExtensions.ToSHA256_hash(login + password)) }));
             }
-            var settings = new SqlConnectionSettings(conn.ServerUser != "localDBuser") { Server = conn.ServerPath, User = conn.ServerUser, Pq = conn.ServerPq, DB = "master" };
-            Run(settings.ConnString, statements);
-            return true;
+            return statements;
         }
 
         /// <summary>Runs on the server of GM.DBSettings, from master, since the database may not exist yet.</summary>
@@ -148,7 +157,7 @@ namespace RFCommon
         /// <summary>CREATE DATABASE if missing, then each missing table, then each missing column.</summary>
         private static IEnumerable<(string, SqlParameter[])> DatabaseStatements(string db, IEnumerable<(string Table, string Key, string[] Columns)> tables)
         {
-            yield return ("IF DB_ID(@db) IS NULL EXEC (N'CREATE DATABASE ' + QUOTENAME(@db));", new[] { new SqlParameter("@db", db) });
+            yield return ("DECLARE @create nvarchar(300) = N'CREATE DATABASE ' + QUOTENAME(@db); IF DB_ID(@db) IS NULL EXEC (@create);", new[] { new SqlParameter("@db", db) });
             foreach (var t in tables)
             {
                 string table = $"[{Quote(db)}].[dbo].[{t.Table}]";

@@ -260,6 +260,7 @@ namespace RF_CORE_MANAGEMENT
 		private void Button_localdbstring_Click(object sender, RoutedEventArgs e)
 		{
 			SET_LOCALDB_SERVER.Text = "(LocalDb)\\MSSQLLocalDB";
+			gm.LocalDBHost = SET_LOCALDB_SERVER.Text;
 		}
 
 		private void btnConnectR6_Click(object sender, RoutedEventArgs e)
