@@ -220,6 +220,10 @@ namespace RF_CORE_MANAGEMENT
                 foreach (var container in DRAWER_GRID.Children.OfType<FrameworkElement>().ToList().Where(o => o.GetType() == control.GetType()))
                     DRAWER_GRID.Children.Remove(container);
             }
+            // A card sets no background of its own: without one it would show the card below it, and
+            // a click on its empty parts would reach Window_MouseDown and clear the card's current item.
+            if (control is Control card && card.Background == null)
+                card.Background = SystemColors.WindowBrush;
             // The new panel is added last, so it is drawn above the other children of the grid.
             DRAWER_GRID.Children.Add(control as FrameworkElement);
         }

@@ -263,6 +263,13 @@ namespace RF_CORE_MANAGEMENT
 			gm.LocalDBHost = SET_LOCALDB_SERVER.Text;
 		}
 
+		private void BIG_TEXT_AREA_Back_Click(object sender, RoutedEventArgs e)
+		{
+			// The editors are bound to their cells, so the text stays there when they are dropped.
+			BIG_TEXT_AREA_DRAWER.Children.Clear();
+			BIG_TEXT_AREA.Visibility = Visibility.Collapsed;
+		}
+
 		private void btnConnectR6_Click(object sender, RoutedEventArgs e)
 		{
 			try
