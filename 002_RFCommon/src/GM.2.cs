@@ -205,12 +205,12 @@ namespace RFCommon
 
         ObservableCollection<IndividualObject> mBulkSelectedItems = new ObservableCollection<IndividualObject>();
         /// <summary>The rows selected in the object grid; the bulk cards work on them.</summary>
-        public ObservableCollection<IndividualObject> BulkSelectedItems { get => mBulkSelectedItems; set { Set(ref mBulkSelectedItems, value); RaisePropertyChanged(nameof(BulkSelectedObjectFamilies)); } }
+        public ObservableCollection<IndividualObject> BulkSelectedItems { get => mBulkSelectedItems; set => Set(ref mBulkSelectedItems, value); }
         public ObservableCollection<IndividualObject> BulkSelectedItemsForZone => BulkSelectedItems;
         public ObservableCollection<IndividualObject> BulkSelectedItemsForResponsible => BulkSelectedItems;
         public ObservableCollection<IndividualObject> BulkSelectedFromInvProcessItems => BulkSelectedItems;
-        /// <summary>The object families of the selected rows.</summary>
-        public IEnumerable<ObjectFamily> BulkSelectedObjectFamilies => (BulkSelectedItems ?? new ObservableCollection<IndividualObject>()).Select(o => o.ObjectFamily).Where(f => f != null).Distinct().ToList();
+        /// <summary>The families selected in the object-families table when its bulk card opens; the card works on them.</summary>
+        public IEnumerable<ObjectFamily> BulkSelectedObjectFamilies { get; set; } = new List<ObjectFamily>();
         int? mBulkSelectedZoneId, mBulkSelectedResponsibleId;
         byte? mBulkSelectedStatus;
         int mBulkSelectedCategoryId;

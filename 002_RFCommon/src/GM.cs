@@ -139,7 +139,8 @@ namespace RFCommon
         /// Handles a keyboard-wedge burst once typing paused: stops the timer, empties
         /// __SCANNED_JUST_NOW_B and adds one temporary tag per scanned line to the target (an
         /// IndividualObject, MobileEquipment or Zone). A 24- or 28-digit hex code is an EPC, any
-        /// other code a barcode. Runs on the timer's thread.
+        /// other code a barcode. Runs on the timer's thread; the adds run on the UI thread, as the
+        /// target may be built on a worker, where its list's binding lock is not seen by the UI.
         /// </summary>
         public static void ProcessTagInput(object target, string scanned, string mode, System.Timers.Timer timer)
         {
@@ -150,9 +151,9 @@ namespace RFCommon
                 ITag tag = (code.Length == 24 || code.Length == 28) && Regex.IsMatch(code, "^[0-9a-fA-F]+$") ? new EPCTag { tagid = code.ToUpper() } : (ITag)new BarcodeTag { tagid = code };
                 switch (target)
                 {
-                    case IndividualObject io: io.AddTempTag(tag); break;
-                    case MobileEquipment me: me.AddTempTag(tag); break;
-                    case Zone z: z.AddTempTag(tag); break;
+                    case IndividualObject io: OnUI(() => io.AddTempTag(tag)); break;
+                    case MobileEquipment me: OnUI(() => me.AddTempTag(tag)); break;
+                    case Zone z: OnUI(() => z.AddTempTag(tag)); break;
                 }
             }
         }

@@ -185,6 +185,7 @@ namespace RF_CORE_MANAGEMENT
             // other name does nothing.
             if (btnT == nameof(ObjectFamilies))
             {
+                GM.gm.BulkSelectedObjectFamilies = DG_OBJECTS.SelectedItems.OfType<ObjectFamily>().ToList();
                 GM.gm.OnPlaceAControlIntoDrawer(new CardBulkOperationsObjectFamilyList());
 
             }
