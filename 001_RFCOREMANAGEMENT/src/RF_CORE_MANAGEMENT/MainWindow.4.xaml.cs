@@ -362,10 +362,9 @@ namespace RF_CORE_MANAGEMENT
                         // field in imp_t never moves.
                         List<string> _sorted_columns = new List<string>();
 
-                        // The column controls are 1-based, so a value of 3 selects t.Columns[2].
-                        // The first nine mappings test "> -1", which lets a value of 0 through and
-                        // indexes column -1; the tag and price mappings test "> 0".
-                        if (NUM_INVENTORY_ID_COL.Value > -1)
+                        // The column controls are 1-based, so a value of 3 selects t.Columns[2];
+                        // 0 (or less) switches a mapping off.
+                        if (NUM_INVENTORY_ID_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_INVENTORY_ID_COL.Value - 1].ColumnName);
                         }
@@ -374,7 +373,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore1");
                         }
 
-                        if (NUM_CATEGORY_ID_COL.Value > -1)
+                        if (NUM_CATEGORY_ID_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_CATEGORY_ID_COL.Value - 1].ColumnName);
                         }
@@ -383,7 +382,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore2");
                         }
 
-                        if (NUM_CATEGORY_COL.Value > -1)
+                        if (NUM_CATEGORY_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_CATEGORY_COL.Value - 1].ColumnName);
                         }
@@ -392,7 +391,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore3");
                         }
 
-                        if (NUM_PRODUCT_ID_COL.Value > -1)
+                        if (NUM_PRODUCT_ID_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_PRODUCT_ID_COL.Value - 1].ColumnName);
                         }
@@ -401,7 +400,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore4");
                         }
 
-                        if (NUM_PRODUCT_COL.Value > -1)
+                        if (NUM_PRODUCT_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_PRODUCT_COL.Value - 1].ColumnName);
                         }
@@ -410,7 +409,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore5");
                         }
 
-                        if (NUM_ZONE_ID_COL.Value > -1)
+                        if (NUM_ZONE_ID_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_ZONE_ID_COL.Value - 1].ColumnName);
                         }
@@ -419,7 +418,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore6");
                         }
 
-                        if (NUM_ZONE_COL.Value > -1)
+                        if (NUM_ZONE_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_ZONE_COL.Value - 1].ColumnName);
                         }
@@ -428,7 +427,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore7");
                         }
 
-                        if (NUM_RESP_ID_COL.Value > -1)
+                        if (NUM_RESP_ID_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_RESP_ID_COL.Value - 1].ColumnName);
                         }
@@ -437,7 +436,7 @@ namespace RF_CORE_MANAGEMENT
                             _sorted_columns.Add("ignore8");
                         }
 
-                        if (NUM_RESP_NAME_COL.Value > -1)
+                        if (NUM_RESP_NAME_COL.Value > 0)
                         {
                             _sorted_columns.Add(t.Columns[(int)NUM_RESP_NAME_COL.Value - 1].ColumnName);
                         }
