@@ -118,7 +118,6 @@ namespace RFCommon
                 String ErrorList = "";
 
 
-                // EPPlus requires the license context to be set before an ExcelPackage is created.
                 using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(xlFile), true))
                 {
                     var worksheet = package.Workbook.Worksheets[1];

@@ -77,8 +77,6 @@ namespace RF_CORE_MANAGEMENT
                     existingFile.Delete();
 
                 }
-                // EPPlus 5 and later throws on first use unless a license context is set before
-                // the package is created.
                 using (ExcelPackage excelPackage = new ExcelPackage(existingFile))
                 {
                     // The only worksheet is named from the localized resource. A missing resource

@@ -87,8 +87,6 @@ namespace RF_CORE_MANAGEMENT
                     }
 
                     typeof(ObjectFamily).GetProperties().Where(property => Attribute.IsDefined(property, typeof(DataMemberAttribute))).OrderBy(property => ((DataMemberAttribute)property.GetCustomAttributes(typeof(DataMemberAttribute), false).Single()).Order);
-                    // EPPlus from version 5 throws when a package is created before LicenseContext
-                    // is set. This line must therefore stay before the ExcelPackage constructor.
                     // Null when the campaign id is not in the loaded list, because of the ?.
                     // operator.
                     string CampTitle = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.ProcessIDCampaign)?.CampaignName;

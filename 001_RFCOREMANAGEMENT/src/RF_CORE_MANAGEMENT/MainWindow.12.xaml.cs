@@ -54,7 +54,6 @@ namespace RF_CORE_MANAGEMENT
                     excelFileInfo.IsReadOnly = false;
                     excelFileInfo.Delete();
                 }
-                // EPPlus requires a license context before a package is created.
                 using (ExcelPackage excelPackage = new ExcelPackage(excelFileInfo))
                 {
 

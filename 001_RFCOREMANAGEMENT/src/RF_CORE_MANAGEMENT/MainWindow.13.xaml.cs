@@ -61,8 +61,6 @@ namespace RF_CORE_MANAGEMENT
                 var orderedProperties = typeof(ObjectFamily).GetProperties()
                          .Where(property => Attribute.IsDefined(property, typeof(DataMemberAttribute)))
                          .OrderBy(property => ((DataMemberAttribute)property.GetCustomAttributes(typeof(DataMemberAttribute), false).Single()).Order);
-                // EPPlus requires the license context to be set before any ExcelPackage is
-                // created, and throws otherwise.
                 string CampName = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.ProcessIDCampaign)?.CampaignName;
                 using (ExcelPackage excelPacakage = new ExcelPackage(newFile))
                 {

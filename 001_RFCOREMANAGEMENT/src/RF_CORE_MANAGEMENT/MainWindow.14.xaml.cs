@@ -89,8 +89,6 @@ namespace RF_CORE_MANAGEMENT
                             excelFile.IsReadOnly = false;
                             excelFile.Delete();
                         }
-                        // EPPlus requires the license context to be set before the first
-                        // ExcelPackage is created. Otherwise the constructor throws.
                         using (var package = new ExcelPackage(excelFile))
                         {
                             // The sheet name comes from the C_ALL application resource.

@@ -78,7 +78,6 @@ namespace RF_CORE_MANAGEMENT
                         .OrderBy(property => ((DataMemberAttribute)property.GetCustomAttributes(typeof(DataMemberAttribute), false).Single()).Order);
 
 
-                // EPPlus throws on first use of a package unless a license context has been set.
                 // Uses "---" when no loaded campaign has the current process campaign ID.
                 string campaignName = GM.gm.__CAMPAIGNS.FirstOrDefault(o => o.ID == GM.gm.ProcessIDCampaign)?.CampaignName ?? "---";
 

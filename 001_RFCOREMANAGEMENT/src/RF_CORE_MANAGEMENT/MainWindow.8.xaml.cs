@@ -70,7 +70,6 @@ namespace RF_CORE_MANAGEMENT
                     all_info.Delete();
                 }
 
-                // License context is required for working with excel package
 
                 #region ALL
 

@@ -71,8 +71,6 @@ namespace RF_CORE_MANAGEMENT {
                     excelFile.Delete();
                 }
 
-                // EPPlus 5 and later throw unless a license context is set before the first
-                // package is created.
                 string I_ZONE_NAME = GM.gm.__CAMPAIGNS.FirstOrDefault( o => o.ID == GM.gm.ProcessIDCampaign )?.CampaignName;
 
                 using ( ExcelPackage package = new ExcelPackage( excelFile ) ) {

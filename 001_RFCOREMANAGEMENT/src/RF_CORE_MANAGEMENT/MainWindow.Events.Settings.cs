@@ -72,8 +72,6 @@ namespace RF_CORE_MANAGEMENT
                     excelFile.Delete();
                 }
 
-                // EPPlus requires LicenseContext to be set before the first ExcelPackage is
-                // created.
 
                 using (var pak = new ExcelPackage(excelFile))
                 {

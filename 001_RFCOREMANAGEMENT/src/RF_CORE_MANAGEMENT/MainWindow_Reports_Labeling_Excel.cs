@@ -56,8 +56,6 @@ namespace RF_CORE_MANAGEMENT
                 .OrderBy(property => ((DataMemberAttribute)property.GetCustomAttributes(typeof(DataMemberAttribute), false).Single()).Order);
 
                 // EPPlus from version 5 throws when an ExcelPackage is created before
-                // LicenseContext is set.
-
                 using (ExcelPackage excel = new ExcelPackage(excelFile))
                 {
 
