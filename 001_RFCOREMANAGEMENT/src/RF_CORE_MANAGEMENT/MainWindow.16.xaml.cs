@@ -18,6 +18,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using System.Windows.Threading;
 using System.Xml;
 using TetrFramework;
 using static RFCommon.GM;
@@ -75,6 +76,9 @@ namespace RF_CORE_MANAGEMENT
         #endregion
 
         #region CAMERA
+
+        // Capture loop of the launched session (readFrame on each tick); stopped with the session.
+        private DispatcherTimer mCaptureTimer;
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         { 
@@ -158,6 +162,9 @@ namespace RF_CORE_MANAGEMENT
                 }
 
 
+                // A card's camera button starts the session as the Launch button does.
+                mLaunchButton_Click(mLaunchButton, null);
+
                 VideoStreamCard card = new VideoStreamCard();
                 card.Owner = this;
                 card.Show();
@@ -182,6 +189,7 @@ namespace RF_CORE_MANAGEMENT
         {
             if (mLaunchButton.Content == "Stop")
             {
+                mCaptureTimer.Stop();
                 if (mISession != null)
                 {
                     mISession.closeSession();
@@ -348,6 +356,8 @@ namespace RF_CORE_MANAGEMENT
                     return;
                 }
 
+                mCaptureTimer = new DispatcherTimer(TimeSpan.FromMilliseconds(40), DispatcherPriority.Background, (s, a) => readFrame(), Dispatcher);
+
                 mLaunchButton.Content = "Stop";
 
 
@@ -512,6 +522,7 @@ namespace RF_CORE_MANAGEMENT
         {
             if (mLaunchButton.Content == "Stop")
             {
+                mCaptureTimer.Stop();
                 if (mISession != null)
                 {
                     mISession.closeSession();
@@ -521,12 +532,10 @@ namespace RF_CORE_MANAGEMENT
         }
 
 
-        public void mTakePhotoButton_Click(Object ssender, RoutedEventArgs ed)
+        // One read of the sample grabber, shared by Take photo and the capture loop: a frame read is
+        // shown in mDisplayImage and becomes gm._currentFrame.
+        private void readFrame()
         {
-            if (mISampleGrabberCall == null)
-            {
-                return;
-            }
             byte[] lData = new byte[lsampleByteSize];
             UInt32 lLength = (UInt32)mData.Length;
             try
@@ -551,13 +560,27 @@ namespace RF_CORE_MANAGEMENT
                     }
                     else
                     {
-                        mDisplayImage.Source = FromArray(lData, mVideoWidth, mVideoHeight, mChannels);
+                        updateDisplayImage(this, lData, lLength);
+                    }
+
+                    Bitmap saveBmp = BitmapFromWriteableBitmap(mDisplayImage.Source as WriteableBitmap ?? (mDisplayImage.Source is BitmapSource lFrame ? new WriteableBitmap(lFrame) : null));
+                    // The cards clone the frame under its lock, so it is replaced under that lock.
+                    lock (gm._currentFrame ?? saveBmp)
+                    {
+                        gm._currentFrame = saveBmp;
                     }
                 }
             }
+        }
 
-            Bitmap saveBmp = BitmapFromWriteableBitmap(mDisplayImage.Source as WriteableBitmap ?? (mDisplayImage.Source is BitmapSource lFrame ? new WriteableBitmap(lFrame) : null));
-            gm._currentFrame = saveBmp;
+        public void mTakePhotoButton_Click(Object ssender, RoutedEventArgs ed)
+        {
+            if (mISampleGrabberCall == null)
+            {
+                return;
+            }
+            readFrame();
+            Bitmap saveBmp = gm._currentFrame;
 
             try
             {
@@ -812,7 +835,8 @@ namespace RF_CORE_MANAGEMENT
 
         private void Start_CS203X_Click(object sender, RoutedEventArgs e)
         {
-             
+            // The report handler hands the reads on to the cards' "tags from the reader" only for this reader.
+            gm.__sim_Argument = "CS203X";
             var worker = new System.ComponentModel.BackgroundWorker();
             worker.DoWork += Worker_DoWork;
             worker.WorkerSupportsCancellation = true;
