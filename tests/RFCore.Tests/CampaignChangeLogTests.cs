@@ -33,5 +33,16 @@ namespace RFCore.Tests
 
             Assert.Empty(ClassComparer.GetDifferenceOfClassInstances(campaign.DeepCopyReflection(), campaign));
         }
+
+        // J25, J50: both campaign cards save through CardSave, which refuses a campaign without a name before any SQL.
+        [Fact]
+        public async System.Threading.Tasks.Task CampaignWithoutNameIsNotSaved()
+        {
+            var toasts = TestSupport.NewModelCollectingToasts();
+            GM.gm.__CURRENT_CAMPAIGN = new Campaign { CampaignName = "" };
+
+            Assert.False(await CardSave.SaveCampaign(null));
+            Assert.Equal("C_NAME_CANNOT_BE_EMPTY", Assert.Single(toasts).MessageResource);
+        }
     }
 }

@@ -108,80 +108,14 @@ namespace RF_CORE_MANAGEMENT.UI
 
         private async void SaveCampaign_Click(object sender, RoutedEventArgs e)
         {
-            if (string.IsNullOrEmpty(GM.gm.__CURRENT_CAMPAIGN.CampaignName)) { StatusZone.Foreground = new SolidColorBrush(Colors.Red); StatusZone.Text = TryFindResource("C_NOT_SAVED") as string; StatusZone.Visibility = Visibility.Visible; GM.gm.OnToast(new RFAlert() { MessageResource = "C_NAME_CANNOT_BE_EMPTY", Color = ColorEnum.Error }); return; }
-            ObjectDifferences = ClassComparer.GetDifferenceOfClassInstances(originalInstance, GM.gm.__CURRENT_CAMPAIGN);
-
-            if (GM.gm.__CURRENT_CAMPAIGN.ID == 0)
-            {
-                if (GM.gm.__CAMPAIGNS.FirstOrDefault(c => c.CampaignName.ToLower() == GM.gm.__CURRENT_CAMPAIGN.CampaignName?.ToLower()) is null) {
-                    DateTime sDate = GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now;
-                    DateTime eDate = GM.gm.__CURRENT_CAMPAIGN.EndDate ?? DateTime.Now;
-                    #region Insert the campaign
-                    string x = $@"BEGIN TRAN CAMP2
-                        INSERT INTO [{GM.DBSettings.DB}].[dbo].[Campaigns] (IDParent, CampaignName, StartDate, EndDate, Created) 
-                            VALUES  ({GM.gm.__CURRENT_CAMPAIGN.IDParent?.ToString() ?? "NULL"}, N'{GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''")}', 
-                            { (GM.gm.__CURRENT_CAMPAIGN.StartDate is null ? "NULL" : (" CONVERT(datetime,'" + sDate.ToString("yyyy-MM-dd HH:mm:ss") + "',120)"))}, 
-                            {( GM.gm.__CURRENT_CAMPAIGN.EndDate is null ? "NULL" : (" CONVERT(datetime, '" + eDate.ToString("yyyy-MM-dd HH:mm:ss") + "', 120)"))}, CURRENT_TIMESTAMP);
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Campaigns] ORDER BY ID DESC;   
-                     COMMIT TRAN CAMP2";
-                    GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(Actions.PopulateSCALAR(x)?.ToString() ?? "-1");
-                    #endregion
-                    //ADD TO SERVER!
-                    await TetrServerActions.SaveLog(GM.gm.__CURRENT_CAMPAIGN.GetType(), GM.gm.__CURRENT_CAMPAIGN.ID, GM.gm.__CURRENT_USER.ID, OperationNature.NewEntry, TetrDocTypes.Campaign, GM._DB_, ObjectDifferences);
-                    StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
-                    StatusZone.Text = TryFindResource("C_SAVED") as string;
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Done });
-                    GM.gm.__CAMPAIGNS.Add(GM.gm.__CURRENT_CAMPAIGN.XmlSerializeToString().XmlDeserializeFromString<Campaign>());
-                    originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
-                }
-                else
-                {
-                    StatusZone.Visibility = Visibility.Visible;
-                    StatusZone.Foreground = new SolidColorBrush(Colors.Red);
-                    StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_GUYQAGRUMY_ARDEN_KA", Color = ColorEnum.Alert });
-                }
-            }
-            else if (GM.gm.__CAMPAIGNS.FirstOrDefault(c => c.CampaignName.ToLower() == GM.gm.__CURRENT_CAMPAIGN.CampaignName?.ToLower() && c.ID!= GM.gm.__CURRENT_CAMPAIGN.ID) is null)
-            {
-                string xx = @"UPDATE [{0}].[dbo].[Campaigns]  
-                      SET CampaignName=N'{1}'
-                        ,StartDate={2} 
-                        ,EndDate={3} 
-                         WHERE ID={4}";
-
-                if (Actions.PopulateNonQuery(
-                    string.Format(xx,
-                        GM.DBSettings.DB,
-                        GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''"),
-                        (GM.gm.__CURRENT_CAMPAIGN.StartDate == null ? "NULL" : "CONVERT(datetime,'" + (GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now).ToString("yyyy-MM-dd") + "',120)"),
-                        (GM.gm.__CURRENT_CAMPAIGN.EndDate == null ? "NULL" : "CONVERT(datetime,'" + (GM.gm.__CURRENT_CAMPAIGN.EndDate ?? DateTime.Now).ToString("yyyy-MM-dd") + "',120)"),
-                        GM.gm.__CURRENT_CAMPAIGN.ID
-                        )
-                    ))
-                {
-                    await TetrServerActions.SaveLog(GM.gm.__CURRENT_CAMPAIGN.GetType(), GM.gm.__CURRENT_CAMPAIGN.ID, GM.gm.__CURRENT_USER.ID, OperationNature.Edit, TetrDocTypes.Campaign, GM._DB_, ObjectDifferences);
-                    StatusZone.Visibility = Visibility.Visible;
-                    StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
-                    StatusZone.Text = TryFindResource("C_SAVED") as string;
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_SAVED", Color = ColorEnum.Done });
-                    originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
-                }
-                else 
-                {
-                    StatusZone.Visibility = Visibility.Visible;
-                    StatusZone.Foreground = new SolidColorBrush(Colors.Red);
-                    StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
-                    GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
-                } 
-            }
-            else
+            // The save is shared with the New UX campaign card; only the status line is this card's.
+            if (await CardSave.SaveCampaign(originalInstance, saved =>
             {
                 StatusZone.Visibility = Visibility.Visible;
-                StatusZone.Foreground = new SolidColorBrush(Colors.Red);
-                StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
-                GM.gm.OnToast(new RFAlert() { MessageResource = "C_GUYQAGRUMY_ARDEN_KA", Color = ColorEnum.Alert });
-            }
+                StatusZone.Foreground = new SolidColorBrush(saved ? Colors.LimeGreen : Colors.Red);
+                StatusZone.Text = TryFindResource(saved ? "C_SAVED" : "C_NOT_SAVED") as string;
+            }))
+                originalInstance = GM.gm.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
         }
         #endregion
 

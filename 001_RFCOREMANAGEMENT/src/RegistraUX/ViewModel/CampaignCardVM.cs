@@ -14,11 +14,17 @@ namespace RegistraUX.ViewModel
     {
         GM _pageModel;
         Visibility _cardVisibility;
+        object _originalInstance;
         public ICommand SaveCommand { get; set; }
         public ICommand CloseCommand { get; set; }
-        public void Save(object obj)
+        /// <summary>
+        /// The same save as the main window's CardCampaign; this card has no status line, so the
+        /// toasts alone report the outcome.
+        /// </summary>
+        public async void Save(object obj)
         {
-            System.Windows.MessageBox.Show("aaa");
+            if (await CardSave.SaveCampaign(_originalInstance))
+                _originalInstance = _pageModel.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
         }
         public void Close(object obj)
         {
@@ -42,6 +48,8 @@ namespace RegistraUX.ViewModel
         public CampaignCardVM()
         {
             _pageModel = GM.gm;
+            // The change log diffs against the campaign as the card opened, as CardCampaign does on load.
+            _originalInstance = _pageModel.__CURRENT_CAMPAIGN.DeepCopyReflection<Campaign>();
             AddICommands();
         }
     }

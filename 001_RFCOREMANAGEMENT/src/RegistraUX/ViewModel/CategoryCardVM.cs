@@ -15,11 +15,17 @@ namespace RegistraUX.ViewModel
     {
         GM _pageModel;
         Visibility _cardVisibility;
+        object _originalInstance;
         public ICommand SaveCommand { get; set; }
         public ICommand CloseCommand { get; set; }
-        public void Save(object obj)
+        /// <summary>
+        /// The same save as the main window's CardObjectCategory; this card has no status line, so
+        /// the toasts alone report the outcome.
+        /// </summary>
+        public async void Save(object obj)
         {
-            System.Windows.MessageBox.Show("aaa");
+            if (await CardSave.SaveCategory(_originalInstance))
+                _originalInstance = ClassComparer.DeepCopyReflection(_pageModel.__CURRENT_CATEGORY);
         }
         public void Close(object obj)
         {
@@ -48,6 +54,8 @@ namespace RegistraUX.ViewModel
         public CategoryCardVM()
         {
             _pageModel = GM.gm;
+            // The change log diffs against the category as the card opened, as CardObjectCategory does on load.
+            _originalInstance = ClassComparer.DeepCopyReflection(_pageModel.__CURRENT_CATEGORY);
             AddICommands();
         }
     }
