@@ -275,7 +275,7 @@ namespace RF_CORE_MANAGEMENT
                     // Borders are drawn only when at least one data row exists (i >= 32). The
                     // Dimension check guards the range against running past the used area of the
                     // sheet. The range covers columns 1-10, which is A through J.
-                    if (i >= 32 && i <= sheet.Dimension.Rows)
+                    if (i >= 32 && i - 1 <= sheet.Dimension.End.Row)
                     {
                         sheet.Cells[31, 1, i - 1, 10].Style.Border.Top.Style = OfficeOpenXml.Style.ExcelBorderStyle.Thick;
                         sheet.Cells[31, 1, i - 1, 10].Style.Border.Left.Style = OfficeOpenXml.Style.ExcelBorderStyle.Thick;
