@@ -563,11 +563,15 @@ namespace RF_CORE_MANAGEMENT
                         updateDisplayImage(this, lData, lLength);
                     }
 
-                    Bitmap saveBmp = BitmapFromWriteableBitmap(mDisplayImage.Source as WriteableBitmap ?? (mDisplayImage.Source is BitmapSource lFrame ? new WriteableBitmap(lFrame) : null));
-                    // The cards clone the frame under its lock, so it is replaced under that lock.
-                    lock (gm._currentFrame ?? saveBmp)
+                    // Before the first frame the image has no source, and there is nothing to keep.
+                    if (mDisplayImage.Source is BitmapSource lFrame)
                     {
-                        gm._currentFrame = saveBmp;
+                        Bitmap saveBmp = BitmapFromWriteableBitmap(lFrame as WriteableBitmap ?? new WriteableBitmap(lFrame));
+                        // The cards clone the frame under its lock, so it is replaced under that lock.
+                        lock (gm._currentFrame ?? saveBmp)
+                        {
+                            gm._currentFrame = saveBmp;
+                        }
                     }
                 }
             }
