@@ -328,8 +328,8 @@ namespace RF_CORE_MANAGEMENT
                             {//optimize to pixel value...
 
                                 using (MemoryStream ms = new MemoryStream(originalImage))
+                                using (Bitmap img2 = (Bitmap)Image.FromStream(ms))
                                 {
-                                    Bitmap img2 = (Bitmap)Image.FromStream(ms);
                                     double proportion = (double)img2.Width / img2.Height;
                                     if (OPT_OptimizeToPixels)
                                     {
@@ -338,7 +338,8 @@ namespace RF_CORE_MANAGEMENT
                                         // aspect ratio, for example 1600x1200 with maxSizePixel
                                         // 300 gives 400x300. Small images are scaled up as well,
                                         // never only down.
-                                        originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)));
+                                        using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)))
+                                            originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(resized);
                                         GM.gm.CurrentSmallerImage = originalImage;
                                     }
 
@@ -355,7 +356,8 @@ namespace RF_CORE_MANAGEMENT
                                         // bytes.
                                         while (blength > OPT_Max_KB)
                                         {
-                                            originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)));
+                                            using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)))
+                                                originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(resized);
                                             blength = originalImage.Length;
                                             newpixel = Convert.ToInt32(Math.Round(newpixel * 0.8, 0));
                                         }
@@ -377,10 +379,10 @@ namespace RF_CORE_MANAGEMENT
                                     // ConvertTo then produces null, and finalImage.Length throws,
                                     // which skips the row through the catch.
                                     image = TetrTryNQuantify(new System.Drawing.Bitmap(stream));
-                                }
 
-                                ImageConverter converter = new ImageConverter();
-                                finalImage = (byte[])converter.ConvertTo(image, typeof(byte[]));
+                                    ImageConverter converter = new ImageConverter();
+                                    finalImage = (byte[])converter.ConvertTo(image, typeof(byte[]));
+                                }
                                 GM.gm.CurrentFinalImage = finalImage;
                             }
                             else
