@@ -244,6 +244,7 @@ namespace RF_CORE_MANAGEMENT
         {
             if (TAB_LABELING.SelectedItem == SUB_TAB_INVENTORY)
             {
+                SUB_TAB_INVENTORY.KeyDown -= Grid_KeyDown;
                 SUB_TAB_INVENTORY.KeyDown += Grid_KeyDown;
             }
         }
