@@ -69,6 +69,7 @@ namespace RF_CORE_MANAGEMENT
         private bool ___listen_Keyboard = true;
         private bool connIsOk = false;
         private int firstConnInfoReceived = 0;
+        private int startupPending = 0;
         public static bool __SQL__IS__OK = false;
         private static DateTime lastTime;
         private static TimeSpan lastTotalProcessorTime;
@@ -170,14 +171,15 @@ namespace RF_CORE_MANAGEMENT
                 LOG_Pq.Password = UsefulExtensions.ReverseString(Settings.Default.MyPwd);
             }
 
-            // Busy-waits on the UI thread until the network status handler has run twice, and only
-            // when the remote database is in use. The handler increments firstConnInfoReceived
-            // last, even when its body throws, so two callbacks, not two successful ones, end the
-            // wait. If NetworkManager never raises the event twice, the constructor never returns.
-            // Volatile.Read keeps the loop rereading the counter instead of a cached value.
-            while (Settings.Default.UseRemoteDB && Volatile.Read(ref firstConnInfoReceived) < 2)
+            // With the remote database, startup completes once the network status handler has run
+            // twice. The handler increments firstConnInfoReceived last, even when its body throws,
+            // so two callbacks, not two successful ones, count. If fewer than two have arrived, the
+            // window opens locked and ResumeStartup finishes the work when the second one arrives.
+            if (Settings.Default.UseRemoteDB)
             {
+                Volatile.Write(ref startupPending, 1);
             }
+            bool startupDeferred = Settings.Default.UseRemoteDB && (Volatile.Read(ref firstConnInfoReceived) < 2 || Interlocked.Exchange(ref startupPending, 0) == 0);
 
             // A local database does not need the network check, so the window opens as connected
             // without waiting.
@@ -186,9 +188,9 @@ namespace RF_CORE_MANAGEMENT
                 connIsOk = true;
             }
 
-            // The model, default values, language and camera are set up only on this path. The
-            // locked path below leaves them uninitialized.
-            if (connIsOk)
+            // The model, default values, language and camera are set up on this path, or later by
+            // ResumeStartup. The locked path below leaves them uninitialized.
+            if (connIsOk && !startupDeferred)
             {
                 InitializeModel();
                 new RFCommon.Methods().WRITE_DEFAULT_VALUES();
@@ -224,6 +226,26 @@ namespace RF_CORE_MANAGEMENT
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             InitializeToastNotifications();
+        }
+
+        private void ResumeStartup()
+        {
+            if (!connIsOk)
+            {
+                return;
+            }
+            foreach (object item in GRAND_TAB.Items)
+            {
+                (item as TabItem).IsEnabled = true;
+            }
+            foreach (object item in TABCONTROL_SETTINGS.Items)
+            {
+                (item as TabItem).IsEnabled = true;
+            }
+            InitializeModel();
+            new RFCommon.Methods().WRITE_DEFAULT_VALUES();
+            InitializeLanguage();
+            InitializeCamera();
         }
 
         /// <summary>
@@ -301,7 +323,10 @@ namespace RF_CORE_MANAGEMENT
             }
             // Counted after the try/catch so that every callback advances the startup wait,
             // including one whose status update failed.
-            Interlocked.Increment(ref firstConnInfoReceived);
+            if (Interlocked.Increment(ref firstConnInfoReceived) >= 2 && Interlocked.Exchange(ref startupPending, 0) == 1)
+            {
+                Dispatcher.BeginInvoke(new Action(ResumeStartup));
+            }
         }
 
         /// <summary>
