@@ -341,6 +341,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void SIMPLE_BAR_OR_EPC_BOX_GotFocus(object sender, RoutedEventArgs e)
         {
+            PreviewKeyDown -= Grid_KeyDown;
             PreviewKeyDown += Grid_KeyDown;
             bTimer.Start();
         }
