@@ -72,10 +72,10 @@ namespace RF_CORE_MANAGEMENT
         public static readonly DependencyProperty HeaderHeightProperty = DependencyProperty.Register("Biz_HeaderHeight", typeof(double), typeof(RFLangDataGrid), new UIPropertyMetadata(22.0));
 
         /// <summary>
-        /// The registered name differs from the CLR property Biz_GridHeaderVisibility; the XAML
-        /// binding resolves through the CLR wrapper, so renaming either breaks the header binding.
+        /// The registered name matches the CLR property Biz_GridHeaderVisibility; the XAML
+        /// binding resolves by that name, so renaming either breaks the header binding.
         /// </summary>
-        public static readonly DependencyProperty GridHeaderHeightProperty = DependencyProperty.Register("Biz_GridHeaderHeight", typeof(DataGridHeadersVisibility), typeof(RFLangDataGrid), new UIPropertyMetadata(DataGridHeadersVisibility.Column));
+        public static readonly DependencyProperty GridHeaderHeightProperty = DependencyProperty.Register("Biz_GridHeaderVisibility", typeof(DataGridHeadersVisibility), typeof(RFLangDataGrid), new UIPropertyMetadata(DataGridHeadersVisibility.Column));
 
         public static readonly DependencyProperty Biz_LabelFontSizeProperty = DependencyProperty.Register("Biz_LabelFontSize", typeof(double), typeof(RFLangDataGrid), new UIPropertyMetadata(12.0));
 
