@@ -88,11 +88,19 @@ namespace RF_CORE_MANAGEMENT.UI
                             " + (gm.__CURRENT_CAMPAIGN.StartDate != null ? (" CONVERT(datetime,'" + sd.ToString("yyyy-MM-dd HH:mm") + @"',120)") : "NULL") +
                             @", " + (gm.__CURRENT_CAMPAIGN.EndDate != null ? (" CONVERT(datetime, '" + ed.ToString("yyyy-MM-dd HH:mm") + @"', 120)") : "NULL") +
                             @", CURRENT_TIMESTAMP);
-                        SELECT TOP 1 ID FROM [" + _DB_ + @"].[dbo].[Campaigns] ORDER BY ID DESC;     
+                        SELECT CAST(SCOPE_IDENTITY() AS int);     
                     COMMIT TRAN CAMP";
 
 
-                gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(Actions.PopulateSCALAR(query)?.ToString() ?? "-1");
+                var newId = Actions.PopulateSCALAR(query)?.ToString();
+                if (string.IsNullOrEmpty(newId))
+                {
+                    StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                    StatusZone.Text = "Չի պահպանվել";
+                    return;
+                }
+
+                gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(newId);
 
                 StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
                 StatusZone.Text = "Պահպանվեց";
