@@ -167,7 +167,7 @@ namespace RF_CORE_MANAGEMENT.UI
                                     ,{((xx?.Length > 0) ? xx.ToVarbinary() : "NULL")}
                                     ,{((OF.Color != null) ? $"'{safeColor}'" : "NULL")}
                                     );
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);
                      COMMIT TRAN OBJFAM4";
                     int resultId = 0;
                     int.TryParse(Actions.PopulateSCALAR(query)?.ToString(), out resultId);
