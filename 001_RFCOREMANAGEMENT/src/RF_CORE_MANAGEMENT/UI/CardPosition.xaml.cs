@@ -158,10 +158,18 @@ namespace RF_CORE_MANAGEMENT.UI
                     string query = $@"BEGIN TRAN POS
                         INSERT INTO [{GM.DBSettings.DB}].[dbo].[Positions] (PositionName,IDParent) 
                             VALUES  (N'{gm.__CURRENT_POSITION.PositionName.Replace("'", "''")}',{gm.__CURRENT_POSITION.IDParent?.ToString() ?? "NULL"}); 
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Positions] ORDER BY ID DESC;   
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN POS";
 
-                    gm.__CURRENT_POSITION.ID = Convert.ToInt32(Actions.PopulateSCALAR(query)?.ToString() ?? "-1");
+                    var newId = Convert.ToInt32(Actions.PopulateSCALAR(query)?.ToString() ?? "-1");
+                    if (newId == -1)
+                    {
+                        StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                        StatusZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                        gm.OnToast(new RFAlert { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error });
+                        return;
+                    }
+                    gm.__CURRENT_POSITION.ID = newId;
                     StatusZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
                     StatusZone.Text = TryFindResource("C_SAVED") as string;
 
