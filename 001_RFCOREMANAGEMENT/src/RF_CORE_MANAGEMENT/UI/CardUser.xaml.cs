@@ -94,8 +94,8 @@ namespace RF_CORE_MANAGEMENT.UI
         {
 
             // Only the zones in the filtered list are granted; any ID previously held for a zone
-            // outside that list is dropped.
-            RFCommon.GM.gm.__CURRENT_OPENED_USER.UserRights.AccessibleZoneIDs = RFCommon.GM.gm.__ZONESFilltered.Select(z => z.ID).ToList();
+            // outside that list is kept.
+            RFCommon.GM.gm.__CURRENT_OPENED_USER.UserRights.AccessibleZoneIDs = (RFCommon.GM.gm.__CURRENT_OPENED_USER.UserRights.AccessibleZoneIDs ?? new List<int>()).Union(RFCommon.GM.gm.__ZONESFilltered.Select(z => z.ID)).ToList();
             foreach (RFCommon.Zone zone in RFCommon.GM.gm.__ZONESFilltered)
             {
                 zone.IsAccessedForCurrentOpenedUser = true;
