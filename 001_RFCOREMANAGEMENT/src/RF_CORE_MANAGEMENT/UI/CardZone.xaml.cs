@@ -167,11 +167,20 @@ namespace RF_CORE_MANAGEMENT.UI
                     // null image, or thumbnail, is written as NULL rather than an empty varbinary.
                     string query = $@"BEGIN TRAN ZONES2
                         INSERT INTO [{GM.DBSettings.DB}].[dbo].[Zones] (IDParent, ZoneName,Image,ImageThumb) VALUES  ({GM.gm.__CURRENT_ZONE.IDParent?.ToString() ?? "NULL"}, N'{GM.gm.__CURRENT_ZONE.ZoneName.Replace("'", "''")}' , {((GM.gm.__CURRENT_ZONE.ImageClass.ImageBin?.Length ?? 0) > 0 ? GM.gm.__CURRENT_ZONE.ImageClass.ImageBin.ToVarbinary() : "NULL")} , {((smallerImage?.Length ?? 0) > 0 ? smallerImage.ToVarbinary() : "NULL")});
-                        SELECT TOP 1 ID FROM [{RFCommon.GM._DB_}].[dbo].[Zones] ORDER BY ID DESC;
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);
                        COMMIT TRAN ZONES2";
                     // A null scalar result becomes -1. Zones with ID -1 are left out of
                     // __ZONESTempForFillter further down.
                     GM.gm.__CURRENT_ZONE.ID = Convert.ToInt32((RFCommon.Actions.PopulateSCALAR(query))?.ToString() ?? "-1");
+                    if (GM.gm.__CURRENT_ZONE.ID == -1)
+                    {
+                        GM.gm.__CURRENT_ZONE.ID = 0;
+                        SaveZone.Foreground = new SolidColorBrush(Colors.Red);
+                        SaveZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                        SaveZone.Visibility = Visibility.Visible;
+                        GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Danger });
+                        return;
+                    }
 
                     await TetrServerActions.SaveLog(GM.gm.__CURRENT_ZONE.GetType(), GM.gm.__CURRENT_ZONE.ID, GM.gm.__CURRENT_USER.ID, OperationNature.Insertion, TetrDocTypes.ZoneCard, RFCommon.GM._DB_, ObjectDifferences);
                     GM.gm.__ZONES.Add(GM.gm.__CURRENT_ZONE);
