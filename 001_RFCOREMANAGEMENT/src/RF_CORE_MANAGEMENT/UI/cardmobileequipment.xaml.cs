@@ -30,7 +30,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
                     @"BEGIN TRAN MOB
                         INSERT INTO [{0}].[dbo].[MobileEquipment] (Name) VALUES  (N'{1}');
-                        SELECT TOP 1 ID FROM [{2}].[dbo].[MobileEquipment] ORDER BY ID DESC;
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);
                        COMMIT TRAN MOB", DBSettings.DB, gm.__CURRENT_MOBILE_EQUIPMENT.Name?.Replace("'", "''"), GM._DB_);
 
                 // If the query returns no value, the ID becomes -1 rather than staying 0.
