@@ -71,11 +71,11 @@ namespace RegistraUX.ViewModel
                                 var objectTEMP = GM.gm.__CURRENT_INDIVIDUAL_OBJECT;
                                 var allImagesClasses = await Fetcher.GetAllImagesOfIndividualObject(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, "0", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory + " " + GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ObjectFamilyName);
                                 objectTEMP.AllImageClasses = allImagesClasses;
-                                // The lock is taken on whichever asset is current after the await,
-                                // and that may not be objectTEMP.
-                                lock (GM.gm.__CURRENT_INDIVIDUAL_OBJECT)
+                                // The lock is taken on the captured asset, which may no longer be
+                                // the current one after the await.
+                                lock (objectTEMP)
                                 {
-                                    GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IsOpeningOneObject = false;
+                                    objectTEMP.IsOpeningOneObject = false;
                                 }
                             }
                         }
