@@ -60,7 +60,7 @@ msdb.dbo.backupset.backup_start_date,
             bool flag = PopulateNonQuery($@"USE [{dbIdent}];
 
 BACKUP DATABASE [{dbIdent}]
-TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-hh-mm")}.bak'
+TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH-mm")}.bak'
    WITH FORMAT,
       NAME = 'Full Backup of {dbLiteral}';
 ");
@@ -278,6 +278,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-hh
                         Debugger.Break();
                         GM.Log += " err158: " + exs2.Message;
                         Console.WriteLine("SQLER8:" + exs2.Message + "|" + exs2.StackTrace);
+                        kkk = 0;
                     }
                 }
             }
@@ -404,6 +405,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-hh
                     catch (Exception e)
                     {
                         Console.WriteLine("SQLER11:" + e.Message + "|" + e.StackTrace);
+                        ok = 0;
                     }
 
 
