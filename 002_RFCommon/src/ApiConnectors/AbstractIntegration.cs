@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -92,7 +93,7 @@ namespace RFCommon.ApiConnectors
                 foreach (var item in objects)
                 {
                     {
-                        if (GM.gm.__OBJECT_FAMILIES.FirstOrDefault(o => o.ObjectFamilyName?.ToUpper().Replace("'", "`") == item.Value?.ToUpper()) == null)
+                        if (GM.gm.__OBJECT_FAMILIES.FirstOrDefault(o => o.ObjectFamilyName?.ToUpper().Replace("'", "`") == item.Value?.ToUpper().Replace("'", "`")) == null)
                         {
                             string z = $"BEGIN TRAN OBJFAM2\r\n                            INSERT INTO [{GM._DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IDCategory) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}',{item.IDPArent});\r\n                            SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;      \r\n                           COMMIT TRAN OBJFAM2";
                             var newObj = new ObjectFamily { ID = Convert.ToInt32(Actions.PopulateSCALAR(z)), IDext = item.Key, ObjectFamilyName = item.Value, IDCategory = item.IDPArent };
@@ -234,8 +235,9 @@ namespace RFCommon.ApiConnectors
                             {
                                 if (thisObject.ObjectFamilyName?.ToUpper() != RawRow.ObjectName?.ToUpper())
                                 {
-                                    Actions.PopulateNonQuery($"UPDATE [{GM._DB_}].[dbo].[ObjectFamilies] SET ObjectFamilyName = N'{SqlText(RawRow.ObjectName)}' WHERE ID={thisObject.IDObjectFamily}");
                                     var newFamily = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(oo => oo.ObjectFamilyName.Replace("'", "`").ToUpper() == RawRow.ObjectName.Replace("'", "`").ToUpper())?.ID;
+                                    if (!newFamily.HasValue && !GM.gm.__OBJECTS_INDIVIDUAL.Any(o => o.IDObjectFamily == thisObject.IDObjectFamily && o.IDSerial != thisObject.IDSerial))
+                                        Actions.PopulateNonQuery($"UPDATE [{GM._DB_}].[dbo].[ObjectFamilies] SET ObjectFamilyName = N'{SqlText(RawRow.ObjectName)}' WHERE ID={thisObject.IDObjectFamily}");
                                     if (newFamily.HasValue)
                                         Actions.PopulateNonQuery($"UPDATE [{GM._DB_}].[dbo].[TaggedProducts] SET [IDObjectFamily] = {newFamily} WHERE ID={thisObject.IDSerial}; -- Comment --- ID is IDSerial here");
                                     counter++;
@@ -272,7 +274,7 @@ namespace RFCommon.ApiConnectors
                             logInsertingFF += $@"({idObjectFamily}
                                ,CURRENT_TIMESTAMP
                                ,N'{SqlText(RawRow.IDInventory)}'
-                               ,{RawRow?.PriceBalanceExternal?.ToString() ?? "NULL"}
+                               ,{(RawRow?.PriceBalanceExternal != null ? Convert.ToString(RawRow.PriceBalanceExternal, CultureInfo.InvariantCulture) : "NULL")}
                                ,{(!string.IsNullOrWhiteSpace(RawRow.SerialNumberExternal) ? $"N'{SqlText(RawRow.SerialNumberExternal)}'" : "NULL")}
                                ,N'{EnumHelper.GetDescription(Vendor)}'),";
 
