@@ -83,9 +83,9 @@ namespace RFCommon.ApiConnectors
                             }
                             
                             // These comparisons are case-insensitive only for the two written-off
-                            // labels. The "Չի" prefix check is case-sensitive, and a null FAState
-                            // would throw here.
-                            if (ImportOnlyActive && (row.FAState.ToLower() == "writen-off" || row.FAState.ToLower() == "դուրս գրված" || row.FAState.StartsWith("Չի")))
+                            // labels. The "Չի" prefix check is case-sensitive, and a row with a null
+                            // FAState is kept.
+                            if (ImportOnlyActive && row.FAState != null && (row.FAState.ToLower() == "writen-off" || row.FAState.ToLower() == "դուրս գրված" || row.FAState.StartsWith("Չի")))
                             {
                                 continue;
                             }
