@@ -549,7 +549,7 @@ namespace RFCommon.ApiConnectors
 
                     string idinv = GetValueFromField(cpm.IDInventory, dr);
                     // With ImportOnlyNew set, rows whose inventory id already exists are skipped.
-                    if (ImportOnlyNew && gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(idinv, out var _)) { continue; }
+                    if (ImportOnlyNew && idinv != null && gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(idinv, out var _)) { continue; }
                     string sts = GetValueFromField(cpm.LifeCycle, dr) ?? "";
                     // With ImportOnlyActive set, rows whose life-cycle text marks a written-off
                     // state are skipped. The check lower-cases the text except for the prefix
