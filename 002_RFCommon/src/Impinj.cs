@@ -162,8 +162,9 @@ namespace RFCommon
 
         private static void OnReportEvent(Org.LLRP.LTK.LLRPV1.MSG_RO_ACCESS_REPORT msg)
         {
-            // MessageBox.Show blocks this handler until the box is closed.
-            MessageBox.Show(msg.TagReportData.ToString());
+            // A report without tag data has nothing to print.
+            if (msg.TagReportData == null) return;
+            System.Console.WriteLine("tags = " + msg.TagReportData.Length);
             for (int i = 0; i < msg.TagReportData.Length; i++)
             {
                 // Entries without an EPC parameter are skipped.
