@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
@@ -1207,7 +1208,7 @@ namespace RFCommon
                         ,CURRENT_TIMESTAMP
                         );
  
-                      SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[TaggedProducts] ORDER BY ID DESC;
+                      SELECT CAST(SCOPE_IDENTITY() AS bigint);
                   COMMIT TRAN TAGGEDPROD
                 ";
 
@@ -1309,6 +1310,10 @@ namespace RFCommon
 
                         if (Actions.PopulateNonQuery(query))
                         {
+                            foreach (var taken in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.TagsBox.Where(o => o.JustTaken))
+                            {
+                                taken.JustTaken = false;
+                            }
                             GM.gm.OnToast(new RFAlert { MessageResource = "C_SAVED", Color = ColorEnum.Ok });
                         }
                         else
@@ -1387,6 +1392,7 @@ namespace RFCommon
             catch (Exception ex)
             {
                 GM.gm.OnToast(new RFAlert { Message = "OBJ088: Save error, try again. " + ex.Message, Color = ColorEnum.Error });
+                return;
             }
 
             if (!string.IsNullOrWhiteSpace(IDInventory))
@@ -1450,12 +1456,12 @@ namespace RFCommon
                                                                     {t.IDZoneReceiver?.ToString() ?? "NULL"},
                                                                     {t.IDResponsibleSender?.ToString() ?? "NULL"}, 
                                                                     {t.IDResponsibleReceiver?.ToString() ?? "NULL"},
-                                                                    '{t.Date}',
+                                                                    {SqlDate(t.Date)},
                                                                     {t.PrintCount?.ToString() ?? "NULL"},
                                                                     '{t.ReceiverAccepted}',
-                                                                    '{t.ReceiverAcceptionDate}',
+                                                                    {SqlDate(t.ReceiverAcceptionDate)},
                                                                     '{t.SuperiorAccepted}',
-                                                                    '{t.SuperiorAcceptedDate}'
+                                                                    {SqlDate(t.SuperiorAcceptedDate)}
                                                                     )
                         SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Transactions] ORDER BY ID DESC;
                        COMMIT TRAN TRANS";
@@ -1604,6 +1610,11 @@ namespace RFCommon
         private static string EscapeSql(string value)
         {
             return value?.Replace("'", "''");
+        }
+
+        private static string SqlDate(DateTime? value)
+        {
+            return value.HasValue ? "'" + value.Value.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'" : "NULL";
         }
     }
 }
