@@ -135,12 +135,12 @@ namespace RFCommon
                                 true,
                                 false,
                                 GM.gm.__IMAGE_TYPES.First(p => p.ImageTypeName.Contains("OBJECT IMAGES")).maxSizePixel);
-                            // The insert and the read-back of the newest IDRow run inside one
+                            // The insert and the read-back of the inserted row's IDRow run inside one
                             // transaction. ExecuteScalar returns that IDRow.
                             SqlCommand cmdThumb = new SqlCommand(
                                 $@"BEGIN TRAN IMGS3
                                 INSERT INTO [{GM._DB_}_IM].[dbo].[Images] (IDObject, ImageBin, ImageThumb, Date, IsGeneral, SizeKB, IDRowOriginal) VALUES (@IDObject3, @ImageBin3, @ImageThumb3, CURRENT_TIMESTAMP, 0, @SizeKB3, @IDRowOriginal);
-                                SELECT TOP 1 IDRow FROM [{GM._DB_}_IM].[dbo].[Images] ORDER BY IDRow DESC;
+                                SELECT CAST(SCOPE_IDENTITY() AS int);
                                COMMIT TRAN IMGS3", conn);
                             cmdThumb.Parameters.Add("@IDObject3", SqlDbType.Int).Value = SerialID;
                             cmdThumb.Parameters.Add("@ImageBin3", SqlDbType.VarBinary, bytes.Length).Value = bytes;
