@@ -223,6 +223,7 @@ namespace RFCommon
             set
             {
                 mImageBinPh = value;
+                RaisePropertyChanged(nameof(ImageBinPh));
                 RaisePropertyChanged("ImageBin");
                 RaisePropertyChanged("ImageBinSource");
                 RaisePropertyChanged("OldSizeInBytes");
