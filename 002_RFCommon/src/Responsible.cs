@@ -255,11 +255,11 @@ namespace RFCommon
     /// </summary>
     public class User : Responsible, INotifyPropertyChanged
     {
-        public int ID { get; set; }
+        public new int ID { get { return base.ID; } set { base.ID = value; } }
 
         public string UserName { get; set; }
 
-        public string Name { get; set; }
+        public new string Name { get { return base.Name; } set { base.Name = value; } }
 
         public bool IsAdmin { get; set; }
 
