@@ -135,9 +135,9 @@ namespace RFCommon
         {
             get
             {
-                // Uses only the seconds component (0–59) of the elapsed time, so 75 seconds after
-                // completion reads 15.
-                return (DateTime.Now - ItemCompletedTime).Seconds;
+                // Whole seconds elapsed since completion, so 75 seconds after
+                // completion reads 75.
+                return (int)(DateTime.Now - ItemCompletedTime).TotalSeconds;
             }
         }
     }
