@@ -46,17 +46,24 @@ namespace RFCommon
 
                         // Each Read chunk of up to 256 bytes is echoed on its own, so a longer
                         // message comes back in pieces. Non-ASCII bytes decode as '?'.
-                        while ((i = stream.Read(bytes, 0, bytes.Length)) != 0)
+                        try
                         {
-                            data = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
-                            Console.WriteLine(String.Format("Received: {0}", data));
+                            while ((i = stream.Read(bytes, 0, bytes.Length)) != 0)
+                            {
+                                data = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
+                                Console.WriteLine(String.Format("Received: {0}", data));
 
-                            data = data.ToUpper();
+                                data = data.ToUpper();
 
-                            byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
+                                byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
 
-                            stream.Write(msg, 0, msg.Length);
-                            Console.WriteLine(String.Format("Sent: {0}", data));
+                                stream.Write(msg, 0, msg.Length);
+                                Console.WriteLine(String.Format("Sent: {0}", data));
+                            }
+                        }
+                        catch (System.IO.IOException e)
+                        {
+                            Console.WriteLine("IOException: {0}", e);
                         }
                     }
                 }
