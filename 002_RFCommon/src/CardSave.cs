@@ -34,7 +34,7 @@ namespace RFCommon
                             VALUES  ({GM.gm.__CURRENT_CAMPAIGN.IDParent?.ToString() ?? "NULL"}, N'{GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''")}', 
                             { (GM.gm.__CURRENT_CAMPAIGN.StartDate is null ? "NULL" : (" CONVERT(datetime,'" + sDate.ToString("yyyy-MM-dd HH:mm:ss") + "',120)"))}, 
                             {( GM.gm.__CURRENT_CAMPAIGN.EndDate is null ? "NULL" : (" CONVERT(datetime, '" + eDate.ToString("yyyy-MM-dd HH:mm:ss") + "', 120)"))}, CURRENT_TIMESTAMP);
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Campaigns] ORDER BY ID DESC;   
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN CAMP2";
                     GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(Actions.PopulateSCALAR(x)?.ToString() ?? "-1");
                     #endregion
@@ -132,7 +132,7 @@ namespace RFCommon
                     if (gm.__CATEGORIES.FirstOrDefault(o => o.IDext == OF.IDext && o.IDext != "-no cat id-") == null)
                     {
                         // Single quotes are doubled so that names and codes containing apostrophes
-                        // stay valid SQL. The SELECT after the INSERT returns the highest ID, and
+                        // stay valid SQL. The SELECT after the INSERT returns the inserted ID, and
                         // that ID is taken as the new row's ID.
                         string AddOBJXML = @"BEGIN TRAN OBJFAM3
                          INSERT INTO [" + GM._DB_ + @"].[dbo].[ObjectFamilies] 
@@ -149,7 +149,7 @@ namespace RFCommon
                                     ," + ((OF.ImageClass.ImageBin?.Length ?? 0) > 0 ? OF.ImageClass.ImageBin.ToVarbinary() : "NULL") + @"
                                     ," + (OF.Color != null ? "'" + OF.Color.ToString().Replace("'", "''") + @"'" : "NULL") + @"
                                     );
-                            SELECT TOP 1 ID FROM [" + GM._DB_ + @"].[dbo].[ObjectFamilies] ORDER BY ID DESC;
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);
                         COMMIT TRAN OBJFAM3";
 
                         int Result = 0;

@@ -1463,7 +1463,7 @@ namespace RFCommon
                                                                     '{t.SuperiorAccepted}',
                                                                     {SqlDate(t.SuperiorAcceptedDate)}
                                                                     )
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Transactions] ORDER BY ID DESC;
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);
                        COMMIT TRAN TRANS";
 
                 t.ID = Convert.ToInt32(Actions.PopulateSCALAR(qs)?.ToString() ?? "-22");

@@ -349,7 +349,7 @@ namespace RFCommon
                         {
                             string q = @"BEGIN TRAN RESP2
                             INSERT INTO [" + GM._DB_ + @"].[dbo].[Responsibles] (FullName) VALUES (N'" + SqlText(kv.Key) + @"');
-                            SELECT TOP 1 ID FROM [" + GM._DB_ + @"].[dbo].[Responsibles] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                           COMMIT TRAN RESP2";
                             // This ID goes into the in-memory list through AddResponsibles, so the
                             // TagsLog pass below can resolve the name without reloading.
@@ -376,7 +376,7 @@ namespace RFCommon
                         {
                             string q = @"BEGIN TRAN RESP2
                             INSERT INTO [" + GM._DB_ + @"].[dbo].[Responsibles] (IDExt, FullName) VALUES (" + (kv.Key != null ? "N'" + SqlText(kv.Key) + "'" : "NULL") + @",N'" + SqlText(kv.Value) + @"');
-                            SELECT TOP 1 ID FROM [" + GM._DB_ + @"].[dbo].[Responsibles] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                           COMMIT TRAN RESP2";
                             Responsible responsible = new Responsible { ID = Convert.ToInt32(Actions.PopulateSCALAR(q)), IDext = kv.Key, Name = kv.Value };
                             if (!string.IsNullOrWhiteSpace(responsible.Name))
@@ -459,7 +459,7 @@ namespace RFCommon
                         {
                             string q = @"BEGIN TRAN Zon2
                             INSERT INTO [" + GM._DB_ + @"].[dbo].[Zones] (ZoneName) VALUES (N'" + SqlText(kv.Key.Trim()) + @"');
-                            SELECT TOP 1 ID FROM [" + GM._DB_ + @"].[dbo].[Zones] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                           COMMIT TRAN Zon2";
                             // The cached ZoneName keeps the untrimmed key, while the database gets
                             // the trimmed one.
@@ -484,7 +484,7 @@ namespace RFCommon
                         {
                             string q = @"BEGIN TRAN Zon2
                             INSERT INTO [" + GM._DB_ + @"].[dbo].[Zones] (IDext, ZoneName) VALUES (" + (kv.Key != null ? "N'" + SqlText(kv.Key) + "'" : "NULL") + @", N'" + SqlText(kv.Value.Trim()) + @"');
-                            SELECT TOP 1 ID FROM [" + GM._DB_ + @"].[dbo].[Zones] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                           COMMIT TRAN Zon2";
                             Zone zone = new Zone { ID = Convert.ToInt32(Actions.PopulateSCALAR(q)), IDext = kv.Key, ZoneName = kv.Value };
                             if (!string.IsNullOrWhiteSpace(zone.ZoneName))

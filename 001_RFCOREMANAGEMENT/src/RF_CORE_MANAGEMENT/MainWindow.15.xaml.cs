@@ -297,7 +297,7 @@ namespace RF_CORE_MANAGEMENT
                     string safeName = TheName.Text.Replace("'", "''");
                     int id = Convert.ToInt32(Actions.PopulateSCALAR(@$"BEGIN TRAN RESP
                         INSERT INTO [{GM._DB_}].[dbo].[Responsibles] (UserName, FullName, Psd, IsUser) VALUES (N'{safeUser}', N'{safeName}','{UsefulExtensions.ToSHA256_hash(TheUser.Text + ThePass1.Password.ToString())}', 1);
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Responsibles] ORDER BY ID DESC;
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);
                      COMMIT TRAN RESP ").ToString());
 
                     MessageBox.Show("The user successfully saved");

@@ -312,7 +312,7 @@ namespace RF_CORE_MANAGEMENT
                         ({i.IDFamily}, N'{SqlText(i.IDInventory)}'
                         ,CURRENT_TIMESTAMP
                         );
-                      SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[TaggedProducts] ORDER BY ID DESC;
+                      SELECT CAST(SCOPE_IDENTITY() AS bigint);
                   COMMIT TRAN TAGGEDP
  ";
                 long sid = 0;

@@ -53,7 +53,7 @@ namespace RFCommon.ApiConnectors
             {
                 if (!GM.gm.__RESPONSIBLES.Any(o => (o.IDext + o.Name).ToUpper() == (item.Key + item.Value).ToUpper()))
                 {
-                    string z = $"BEGIN TRAN RESP2\r\n                            INSERT INTO [{GM._DB_}].[dbo].[Responsibles] (IDExt, FullName) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}');\r\n                            SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Responsibles] ORDER BY ID DESC;      \r\n                          COMMIT TRAN RESP2";
+                    string z = $"BEGIN TRAN RESP2\r\n                            INSERT INTO [{GM._DB_}].[dbo].[Responsibles] (IDExt, FullName) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}');\r\n                            SELECT CAST(SCOPE_IDENTITY() AS INT);      \r\n                          COMMIT TRAN RESP2";
                     var resp = new Responsible { ID = Convert.ToInt32(Actions.PopulateSCALAR(z)), IDext = item.Key, Name = item.Value };
 
                     if (!string.IsNullOrWhiteSpace(resp.Name))
@@ -95,7 +95,7 @@ namespace RFCommon.ApiConnectors
                     {
                         if (GM.gm.__OBJECT_FAMILIES.FirstOrDefault(o => o.ObjectFamilyName?.ToUpper().Replace("'", "`") == item.Value?.ToUpper().Replace("'", "`")) == null)
                         {
-                            string z = $"BEGIN TRAN OBJFAM2\r\n                            INSERT INTO [{GM._DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IDCategory) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}',{item.IDPArent});\r\n                            SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;      \r\n                           COMMIT TRAN OBJFAM2";
+                            string z = $"BEGIN TRAN OBJFAM2\r\n                            INSERT INTO [{GM._DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IDCategory) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}',{item.IDPArent});\r\n                            SELECT CAST(SCOPE_IDENTITY() AS INT);      \r\n                           COMMIT TRAN OBJFAM2";
                             var newObj = new ObjectFamily { ID = Convert.ToInt32(Actions.PopulateSCALAR(z)), IDext = item.Key, ObjectFamilyName = item.Value, IDCategory = item.IDPArent };
 
                             GM.gm.AddObject(newObj);
@@ -140,7 +140,7 @@ namespace RFCommon.ApiConnectors
                     string z = $@"
                         BEGIN TRAN OBJFAM
                             INSERT INTO [{GM._DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IsCategory) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}',1);
-                            SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);
                         COMMIT TRAN OBJFAM ";
                     var catOnly = new ObjectFamily { ID = Convert.ToInt32(Actions.PopulateSCALAR(z)), IDext = item.Key, ObjectFamilyName = item.Value };
 
@@ -172,7 +172,7 @@ namespace RFCommon.ApiConnectors
             {
                 if (!GM.gm.__ZONES.Any(o => (o.IDext + o.ZoneName).ToUpper() == (item.Key + item.Value).ToUpper()))
                 {
-                    string z = $"BEGIN TRAN ZONES\r\n                            INSERT INTO [{GM._DB_}].[dbo].[Zones] (IDExt, ZoneName) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}');\r\n                            SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Zones] ORDER BY ID DESC;\r\n                           COMMIT TRAN ZONES ";
+                    string z = $"BEGIN TRAN ZONES\r\n                            INSERT INTO [{GM._DB_}].[dbo].[Zones] (IDExt, ZoneName) VALUES ({(item.Key != null ? $"N'{SqlText(item.Key)}'" : "NULL")},N'{SqlText(item.Value)}');\r\n                            SELECT CAST(SCOPE_IDENTITY() AS INT);\r\n                           COMMIT TRAN ZONES ";
                     var zon = new Zone { ID = Convert.ToInt32(Actions.PopulateSCALAR(z)), IDext = item.Key, ZoneName = item.Value };
 
                     GM.gm.AddZone(zon);

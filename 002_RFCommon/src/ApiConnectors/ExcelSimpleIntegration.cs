@@ -93,12 +93,12 @@ namespace RFCommon.ApiConnectors
                 // one category.
                 if (gm.__CATEGORIES.FirstOrDefault(o => o.ObjectFamilyName?.ToUpper() == c.Value?.ToUpper()) == null)
                 {
-                    // The insert and the read-back of the newest ID run in one batch. The returned
+                    // The insert and the read-back of the inserted ID run in one batch. The returned
                     // ID is taken as the new row's key.
                     string q = $@"
                         BEGIN TRAN OBJFAM
                             INSERT INTO [{_DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IsCategory) VALUES ({(c.Key != null ? "N'" + SqlText(c.Key) + "'" : "NULL")},N'{SqlText(c.Value)}',1);
-                            SELECT TOP 1 ID FROM [{_DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);
                         COMMIT TRAN OBJFAM ";
 
                     var newobject = new ObjectFamily()
@@ -173,7 +173,7 @@ namespace RFCommon.ApiConnectors
                 {
                     string q = $@"BEGIN TRAN ZONES
                             INSERT INTO [{_DB_}].[dbo].[Zones] (IDExt, ZoneName) VALUES ({(c.Key != null ? "N'" + SqlText(c.Key) + "'" : "NULL")},N'{SqlText(c.Value)}');
-                            SELECT TOP 1 ID FROM [{_DB_}].[dbo].[Zones] ORDER BY ID DESC;
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);
                            COMMIT TRAN ZONES ";
 
                     var newobject = new Zone()
@@ -198,7 +198,7 @@ namespace RFCommon.ApiConnectors
                 {
                     string q = $@"BEGIN TRAN RESP2
                             INSERT INTO [{_DB_}].[dbo].[Responsibles] (IDExt, FullName) VALUES ({(c.Key != null ? "N'" + SqlText(c.Key) + "'" : "NULL")},N'{SqlText(c.Value)}');
-                            SELECT TOP 1 ID FROM [{_DB_}].[dbo].[Responsibles] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                           COMMIT TRAN RESP2";
 
                     var newobject = new Responsible()
@@ -226,7 +226,7 @@ namespace RFCommon.ApiConnectors
                 {
                     string q = $@"BEGIN TRAN OBJFAM2
                             INSERT INTO [{_DB_}].[dbo].[ObjectFamilies] (IDExt, ObjectFamilyName, IDCategory) VALUES ({(c.Key != null ? "N'" + SqlText(c.Key) + "'" : "NULL")},N'{SqlText(c.Value)}',{c.IDPArent});
-                            SELECT TOP 1 ID FROM [{_DB_}].[dbo].[ObjectFamilies] ORDER BY ID DESC;      
+                            SELECT CAST(SCOPE_IDENTITY() AS INT);      
                            COMMIT TRAN OBJFAM2";
 
                     var newobject = new ObjectFamily()

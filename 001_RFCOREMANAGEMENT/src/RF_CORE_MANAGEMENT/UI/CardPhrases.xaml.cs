@@ -162,7 +162,7 @@ namespace RF_CORE_MANAGEMENT.UI
                                 ,{(GM.gm.__CURRENT_PHRASE.Characteristic == null ? "NULL" : "N'" + SqlText(GM.gm.__CURRENT_PHRASE.Characteristic.ToString()) + "'")}
                                 ,{(smaller_image?.Length > 0 ? smaller_image.ToVarbinary() : "NULL")}
                                 );
-                        SELECT TOP 1 ID FROM [{GM._DB_}].[dbo].[Phrases] ORDER BY ID DESC;   
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN PRS";
                     GM.gm.__CURRENT_PHRASE.ID = Convert.ToInt32(Actions.PopulateSCALAR(SQLInsert) ?.ToString() ?? "-1");
                     Phrases_ID = GM.gm.__CURRENT_PHRASE.ID;

@@ -216,7 +216,7 @@ namespace RF_CORE_MANAGEMENT.UI
                            ,N'{6}'
                            ,{7}
                            );
-                        SELECT TOP 1 ID FROM [{8}].[dbo].[Statuses] ORDER BY ID DESC;"
+                        SELECT CAST(SCOPE_IDENTITY() AS INT);"
                     , GM._DB_
                     , 1
                     , 1
