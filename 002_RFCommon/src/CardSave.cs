@@ -36,7 +36,9 @@ namespace RFCommon
                             {( GM.gm.__CURRENT_CAMPAIGN.EndDate is null ? "NULL" : (" CONVERT(datetime, '" + eDate.ToString("yyyy-MM-dd HH:mm:ss") + "', 120)"))}, CURRENT_TIMESTAMP);
                         SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN CAMP2";
-                    GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(Actions.PopulateSCALAR(x)?.ToString() ?? "-1");
+                    var newId = Actions.PopulateSCALAR(x)?.ToString();
+                    if (string.IsNullOrEmpty(newId)) { status?.Invoke(false); GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error }); return false; }
+                    GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(newId);
                     #endregion
                     //ADD TO SERVER!
                     await TetrServerActions.SaveLog(GM.gm.__CURRENT_CAMPAIGN.GetType(), GM.gm.__CURRENT_CAMPAIGN.ID, GM.gm.__CURRENT_USER.ID, OperationNature.NewEntry, TetrDocTypes.Campaign, GM._DB_, ObjectDifferences);

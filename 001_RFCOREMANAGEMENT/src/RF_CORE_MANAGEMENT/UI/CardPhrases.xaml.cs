@@ -165,6 +165,13 @@ namespace RF_CORE_MANAGEMENT.UI
                         SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN PRS";
                     GM.gm.__CURRENT_PHRASE.ID = Convert.ToInt32(Actions.PopulateSCALAR(SQLInsert) ?.ToString() ?? "-1");
+                    if (GM.gm.__CURRENT_PHRASE.ID == -1)
+                    {
+                        GM.gm.__CURRENT_PHRASE.ID = 0;
+                        StatusZone.Foreground = new SolidColorBrush(Colors.Red);
+                        StatusZone.Text = this.TryFindResource("C_NOT_SAVED") as string;
+                        return;
+                    }
                     Phrases_ID = GM.gm.__CURRENT_PHRASE.ID;
                     
                     await TetrServerActions.SaveLog(GM.gm.__CURRENT_PHRASE.GetType(), GM.gm.__CURRENT_PHRASE.ID, GM.gm.__CURRENT_USER.ID, OperationNature.INSERT, TetrDocTypes.StaticPhrases, GM._DB_, ObjectDifferences);

@@ -33,8 +33,15 @@ namespace RF_CORE_MANAGEMENT.UI
                         SELECT CAST(SCOPE_IDENTITY() AS INT);
                        COMMIT TRAN MOB", DBSettings.DB, gm.__CURRENT_MOBILE_EQUIPMENT.Name?.Replace("'", "''"), GM._DB_);
 
-                // If the query returns no value, the ID becomes -1 rather than staying 0.
+                // If the query returns no value, nothing is saved and the ID stays 0.
                 gm.__CURRENT_MOBILE_EQUIPMENT.ID = Convert.ToInt32(Actions.PopulateSCALAR(query)?.ToString() ?? "-1");
+                if (gm.__CURRENT_MOBILE_EQUIPMENT.ID == -1)
+                {
+                    gm.__CURRENT_MOBILE_EQUIPMENT.ID = 0;
+                    SaveZone.Foreground = new SolidColorBrush(Colors.Red);
+                    SaveZone.Text = TryFindResource("C_NOT_SAVED") as string;
+                    return;
+                }
 
 
                 SaveZone.Foreground = new SolidColorBrush(Colors.LimeGreen);
