@@ -77,7 +77,7 @@ namespace RFCommon.ApiConnectors
                         {
                             // With ImportOnlyNew set, an asset whose inventory number is already a
                             // key in the loaded objects dictionary is skipped.
-                            if (ImportOnlyNew && GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(row.FANum, out _))
+                            if (ImportOnlyNew && row.FANum != null && GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(row.FANum, out _))
                             {
                                 continue;
                             }
