@@ -193,8 +193,7 @@ namespace RF_CORE_MANAGEMENT
 
         /// <summary>
         /// When the expander is open, the window stops handling Grid_KeyDown so typing in it does
-        /// not reach the grid; closing it adds the handler again. Each collapse adds another
-        /// subscription, so repeated collapses without an expand in between stack duplicates.
+        /// not reach the grid; closing it adds the handler again, once.
         /// </summary>
         private void Expander_Expanded(object sender, RoutedEventArgs e)
         {
@@ -204,6 +203,7 @@ namespace RF_CORE_MANAGEMENT
                 this.KeyDown -= new KeyEventHandler(Grid_KeyDown);
                 return;
             }
+            this.KeyDown -= new KeyEventHandler(Grid_KeyDown);
             this.KeyDown += new KeyEventHandler(Grid_KeyDown);
         }
 
@@ -620,13 +620,13 @@ namespace RF_CORE_MANAGEMENT
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The grid key handler is attached only while the labeling tab is selected; each time
-            // that tab is reselected another subscription is added.
+            // The grid key handler is attached, once, only while the labeling tab is selected.
             if (GRAND_TAB.SelectedItem != GRAND_TAB_LABELING)
             {
                 GRAND_TAB.KeyDown -= new KeyEventHandler(Grid_KeyDown);
                 return;
             }
+            GRAND_TAB.KeyDown -= new KeyEventHandler(Grid_KeyDown);
             GRAND_TAB.KeyDown += new KeyEventHandler(Grid_KeyDown);
 
 
