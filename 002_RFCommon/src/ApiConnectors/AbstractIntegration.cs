@@ -475,7 +475,7 @@ namespace RFCommon.ApiConnectors
 
                                 logSavePRs += $@"({thisObject.IDSerial}
                             ,CURRENT_TIMESTAMP
-                            ,{RawRow.PriceBalanceExternal?.ToString() ?? "NULL"}
+                            ,{(RawRow.PriceBalanceExternal != null ? Convert.ToString(RawRow.PriceBalanceExternal, CultureInfo.InvariantCulture) : "NULL")}
                             ,60
                             ,{GM.gm.__CURRENT_USER.ID}),";
                                 counter++;
