@@ -38,6 +38,9 @@ namespace RFCore.Tests
             var rows = await new ArmSoftIntegration { ImportOnlyActive = true }.GetRawInventoryTableAndMap(Body);
 
             Assert.Equal("INV-1", rows.Single().IDInventory);
+            // An asset with no state at all is kept.
+            var stateless = await new ArmSoftIntegration { ImportOnlyActive = true }.GetRawInventoryTableAndMap(@"{ ""rows"": [ { ""FANum"": ""INV-4"", ""Name"": ""Shelf"" } ] }");
+            Assert.Equal("INV-4", stateless.Single().IDInventory);
         }
 
         [Fact]

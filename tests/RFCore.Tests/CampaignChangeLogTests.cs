@@ -44,5 +44,19 @@ namespace RFCore.Tests
             Assert.False(await CardSave.SaveCampaign(null));
             Assert.Equal("C_NAME_CANNOT_BE_EMPTY", Assert.Single(toasts).MessageResource);
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task CampaignWhoseInsertFailsIsNotSaved()
+        {
+            var toasts = TestSupport.NewModelCollectingToasts();
+            GM.DBSettings = new SqlConnectionSettings(false) { DB = "RFCORE" }; // LocalDB, which Mono cannot open
+            GM.gm.__CAMPAIGNS = new System.Collections.ObjectModel.ObservableCollection<Campaign>();
+            GM.gm.__CURRENT_CAMPAIGN = new Campaign { CampaignName = "Spring" };
+
+            Assert.False(await CardSave.SaveCampaign(null));
+            Assert.Equal(0, GM.gm.__CURRENT_CAMPAIGN.ID);
+            Assert.Empty(GM.gm.__CAMPAIGNS);
+            Assert.Equal("C_NOT_SAVED", Assert.Single(toasts).MessageResource);
+        }
     }
 }

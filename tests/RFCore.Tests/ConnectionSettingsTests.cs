@@ -1,4 +1,5 @@
 using System.Data.SqlClient;
+using System.Threading.Tasks;
 using RFCommon;
 using TetrFramework;
 using Xunit;
@@ -31,6 +32,21 @@ namespace RFCore.Tests
 
             Assert.Same(settings, TetrServerActions.sqlsett);
             Assert.Contains("Initial Catalog=B", TetrServerActions.sqlsett.ConnString);
+        }
+
+        // A connection that fails to open with an error other than a SQL Server one (Mono has no LocalDB) ends the
+        // query with null; it used to retry forever.
+        [Fact]
+        public void QueryOnAConnectionThatCannotOpenGivesUpWithNull()
+        {
+            GM.DBSettings = new SqlConnectionSettings(false) { DB = "RFCORE" };
+
+            var select = Task.Run(() => Actions.PopulateSELECT("SELECT 1"));
+            var scalar = Task.Run(() => Actions.PopulateSCALAR("SELECT 1"));
+
+            Assert.True(Task.WaitAll(new Task[] { select, scalar }, 30000));
+            Assert.Null(select.Result);
+            Assert.Null(scalar.Result);
         }
     }
 }
