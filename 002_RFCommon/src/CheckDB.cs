@@ -46,7 +46,7 @@ namespace RFCommon
             ("Transactions", "[ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY", new[] { "IDSerial int", "IDZoneSender int", "IDZoneReceiver int", "IDResponsibleSender int", "IDResponsibleReceiver int", "Date datetime", "PrintCount int", "PrintDate datetime", "ReceiverAccepted bit", "ReceiverAcceptionDate datetime", "SuperiorAccepted bit", "SuperiorAcceptedDate datetime" }),
             ("axW_Attributes", "[id] int IDENTITY(1,1) NOT NULL PRIMARY KEY", new[] { "AttributeName nvarchar(max)", "AttributeIcon varbinary(max)", "AttributeNameXML nvarchar(max)", "AttributeType tinyint NOT NULL DEFAULT 0", "HasSuffix bit", "AttributeSuffixXML nvarchar(max)", "IsImportant bit", "OrdinalNo int", "IsFilter bit", "IsGlobalFilter bit", "IsSticker bit" }),
             ("MobileEquipment", "[ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY", new[] { "Name nvarchar(max)" }),
-            // The mapping-based product import (MainWindow.6) merges into it: IndividualObject's [MSSSQLType] columns.
+            // The mapping-based product import (MainWindow.ProductImport) merges into it: IndividualObject's [MSSSQLType] columns.
             ("axProducts", "[ID] bigint IDENTITY(1,1) NOT NULL PRIMARY KEY", new[] { "IDInventory nvarchar(max)", "IDObjectFamily int", "Price money", "Remarks nvarchar(max)", "SerialIMEI nvarchar(max)", "IsDeleted bit" }),
             ("Readers", "[ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY", new[] { "DeviceName nvarchar(max)", "DeviceIP nvarchar(100)", "DeviceSerialNo nvarchar(max)", "AntennaQty int", "IDWorkingDevice int" }),
             // Photos lived here up to version 51; the photo delete paths still name this table.

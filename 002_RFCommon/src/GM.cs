@@ -14,7 +14,7 @@ namespace RFCommon
     /// <summary>
     /// The application-wide model: one instance (gm) shared by every window and card, and the
     /// MainWindow's DataContext. The static part holds the database name, the connection settings
-    /// and the language. This file has the static members, the events and the methods; GM.2.cs
+    /// and the language. This file has the static members, the events and the methods; GM.Data.cs
     /// has the instance data.
     /// </summary>
     public partial class GM : BaseViewModel
