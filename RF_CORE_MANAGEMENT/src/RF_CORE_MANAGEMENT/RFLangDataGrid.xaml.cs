@@ -75,7 +75,7 @@ namespace RF_CORE_MANAGEMENT
         /// The registered name matches the CLR property Biz_GridHeaderVisibility; the XAML
         /// binding resolves by that name, so renaming either breaks the header binding.
         /// </summary>
-        public static readonly DependencyProperty GridHeaderHeightProperty = DependencyProperty.Register("Biz_GridHeaderVisibility", typeof(DataGridHeadersVisibility), typeof(RFLangDataGrid), new UIPropertyMetadata(DataGridHeadersVisibility.Column));
+        public static readonly DependencyProperty GridHeaderVisibilityProperty = DependencyProperty.Register("Biz_GridHeaderVisibility", typeof(DataGridHeadersVisibility), typeof(RFLangDataGrid), new UIPropertyMetadata(DataGridHeadersVisibility.Column));
 
         public static readonly DependencyProperty Biz_LabelFontSizeProperty = DependencyProperty.Register("Biz_LabelFontSize", typeof(double), typeof(RFLangDataGrid), new UIPropertyMetadata(12.0));
 
@@ -101,8 +101,8 @@ namespace RF_CORE_MANAGEMENT
 
         public DataGridHeadersVisibility Biz_GridHeaderVisibility
         {
-            get { return (DataGridHeadersVisibility)GetValue(GridHeaderHeightProperty); }
-            set { SetValue(GridHeaderHeightProperty, value); }
+            get { return (DataGridHeadersVisibility)GetValue(GridHeaderVisibilityProperty); }
+            set { SetValue(GridHeaderVisibilityProperty, value); }
         }
 
         public double Biz_LabelFontSize
