@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J35: the imported grid's legacy ANSI-Armenian text becomes Unicode.
+    // The imported grid's legacy ANSI-Armenian text becomes Unicode.
     public class AnsiToUnicodeTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J36: the ArmSoft fixed-asset list (JSON body of the HTTP reply) becomes raw rows for ProcessRawData.
+    // The ArmSoft fixed-asset list (JSON body of the HTTP reply) becomes raw rows for ProcessRawData.
     public class ArmSoftImportTests
     {
         const string Body = @"{ ""fetchID"": ""f1"", ""totalrows"": 3, ""rows"": [

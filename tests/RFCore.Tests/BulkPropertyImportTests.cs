@@ -6,8 +6,8 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J34: bulk property update from a 2/3-column sheet (RegistraObjectProperties). The sheet is
-    // read by the J32 reader; the other save paths need Zone/Responsible/IndividualObject (WPF).
+    // Bulk property update from a 2/3-column sheet (RegistraObjectProperties). The sheet is
+    // read by the Excel sheet reader; the other save paths need Zone/Responsible/IndividualObject (WPF).
     public class BulkPropertyImportTests
     {
         [Fact]

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J25 campaign card save/history: a snapshot is taken on load (DeepCopyReflection) and the saved
-    // change log lists what differs from it (GetDifferenceOfClassInstances). The object card (J16)
+    // Campaign card save/history: a snapshot is taken on load (DeepCopyReflection) and the saved
+    // change log lists what differs from it (GetDifferenceOfClassInstances). The object card
     // does the same with IndividualObject, which needs WPF.
     public class CampaignChangeLogTests
     {
@@ -34,7 +34,7 @@ namespace RFCore.Tests
             Assert.Empty(ClassComparer.GetDifferenceOfClassInstances(campaign.DeepCopyReflection(), campaign));
         }
 
-        // J25, J50: both campaign cards save through CardSave, which refuses a campaign without a name before any SQL.
+        // Both campaign cards save through CardSave, which refuses a campaign without a name before any SQL.
         [Fact]
         public async System.Threading.Tasks.Task CampaignWithoutNameIsNotSaved()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J12, J14: every statement that creates or upgrades <DB>, <DB>_IM and <DB>_LOGS is valid T-SQL.
+    // Every statement that creates or upgrades <DB>, <DB>_IM and <DB>_LOGS is valid T-SQL.
     public class CheckDBTests
     {
         [Fact]
@@ -20,7 +20,7 @@ namespace RFCore.Tests
             }
         }
 
-        // J37, J39: the reports put IDs 1-5 on the found sheet, 6-8 on found not in place, 9-10 on missing.
+        // The reports put IDs 1-5 on the found sheet, 6-8 on found not in place, 9-10 on missing.
         [Theory]
         [InlineData("Found (by device)", 1, 5)]
         [InlineData("Found (other location, by device)", 6, 8)]

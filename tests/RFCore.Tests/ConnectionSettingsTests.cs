@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J11: the connection string every query opens (SqlConnectionSettings, held once as GM.DBSettings).
+    // The connection string every query opens (SqlConnectionSettings, held once as GM.DBSettings).
     public class ConnectionSettingsTests
     {
         [Theory]

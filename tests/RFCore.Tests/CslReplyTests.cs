@@ -4,7 +4,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J40: a CSL fixed reader's XML reply, read the way CSL_SendRequest reads it (XmlDeserializeFromString<CSL>).
+    // A CSL fixed reader's XML reply, read the way CSL_SendRequest reads it (XmlDeserializeFromString<CSL>).
     public class CslReplyTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J32: simple Excel inventory import — the sheet reader (UsefulExtensions) and the
+    // Simple Excel inventory import — the sheet reader (UsefulExtensions) and the
     // per-row rules of ExcelSimpleIntegration that map the read table.
     public class ExcelImportTests
     {

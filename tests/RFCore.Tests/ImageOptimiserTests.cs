@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J47: images are scaled down to their image type's limits (CONVERTER_BITMAP_BYTE.SaveImageAfterOptimizing
+    // Images are scaled down to their image type's limits (CONVERTER_BITMAP_BYTE.SaveImageAfterOptimizing
     // with a CLASS_IMAGE_TYPE); the bulk photo import's thumbnails come from Methods.GetSmallerImage2.
     public class ImageOptimiserTests
     {

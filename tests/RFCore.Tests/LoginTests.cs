@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J8: login compares SHA-256(user name + password) with the stored hash; "remember me" keeps the password reversed.
+    // Login compares SHA-256(user name + password) with the stored hash; "remember me" keeps the password reversed.
     public class LoginTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J33: mapping-based product import reads the sheet with the mapping's header row number and
+    // Mapping-based product import reads the sheet with the mapping's header row number and
     // footer row count (myXL_EPPlus.GetDataTableFromExcel).
     public class ProductMappingImportTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // J23 (and the other master-data cards with multilingual names): the card writes the name list
+    // The status card (and the other master-data cards with multilingual names): the card writes the name list
     // with Tetr_LangXMLlistToStringApp, the loader reads it back with Tetr_XMLToListFromStringApp.
     public class StatusNameLanguagesTests
     {
