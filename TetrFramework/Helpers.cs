@@ -46,7 +46,7 @@ namespace TetrFramework
         public static Dictionary<string, (object, object)> GetDifferenceOfClassInstances<T>(T original, T current)
         {
             var result = new Dictionary<string, (object, object)>();
-            var type = (object)current != null ? current.GetType() : (object)original != null ? original.GetType() : null;
+            var type = current != null ? current.GetType() : original != null ? original.GetType() : null;
             if (type == null) return result;
 
             foreach (var p in Properties(type).Where(p => IsSimple(p.PropertyType)))

@@ -64,7 +64,7 @@ namespace Xceed.Wpf.Toolkit
         {
             var picker = (ColorPicker)d;
             var color = (Color?)e.NewValue;
-            picker._swatch.Fill = color.HasValue ? new SolidColorBrush(color.Value) : (Brush)Brushes.Transparent;
+            picker._swatch.Fill = color.HasValue ? new SolidColorBrush(color.Value) : Brushes.Transparent;
         }
     }
 }
