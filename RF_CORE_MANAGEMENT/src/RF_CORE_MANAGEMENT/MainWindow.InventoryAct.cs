@@ -50,7 +50,7 @@ namespace RF_CORE_MANAGEMENT
             }
             else
                 Objects = GM.gm.__OBJECTS_INDIVIDUAL.ToList();
-            // Widths for columns 2 to 6. The loop at line 77 reads index iw - 2, so the array
+            // Widths for columns 2 to 6. The loop below reads index iw - 2, so the array
             // needs at least five entries. Later code overrides the widths of columns 2 to 4.
             int[] EXCELCOLUMNWIDTH = new int[] { 5, 10, 10, 8, 12, 10 };
             string[] PROPERTIES = new string[] { "Հ/Հ", "Օբյեկտի անվանումը և համառոտ բնութագիրը", "Թողարկման (Կառուցման) տարեթիվր", "Տեխնիկական բնութագիրը", "Փաստացի առկայությունր", "Հաշվապահական հաշվարման տվյալներով" };
