@@ -336,7 +336,7 @@ namespace RF_CORE_MANAGEMENT
                                             SqlText(t.tagid), // {1}
                                             (-1 * t.rssi), //{2}
                                             (i.IDZone.HasValue ? i.IDZone.ToString() : "NULL"), //{3},
-                                            (104), //{4},
+                                            (int)LogAction.AddTag, //{4},
                                             (GM.gm?.__CURRENT_DEVICE?.ID ?? 44), //{5}
                                             SqlText(t.capturepoint_id ?? "InputAntenna44"), //{6},
                                             GM.gm.__CURRENT_USER.ID); //{7}
@@ -438,7 +438,7 @@ namespace RF_CORE_MANAGEMENT
                        ,{4}
                        ,{5}
                        ,{6}
-                       )", GM._DB_, GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, CBX_ASSIGN_ZONES.SelectedValue!=null? CBX_ASSIGN_ZONES.SelectedValue.ToString() : "NULL", 108, "NULL", CBX_ASSIGN_RESP.SelectedValue != null?CBX_ASSIGN_RESP.SelectedValue.ToString() : "NULL", GM.gm.__CURRENT_USER.ID);
+                       )", GM._DB_, GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, CBX_ASSIGN_ZONES.SelectedValue!=null? CBX_ASSIGN_ZONES.SelectedValue.ToString() : "NULL", (int)LogAction.ChangeproductAttributes, "NULL", CBX_ASSIGN_RESP.SelectedValue != null?CBX_ASSIGN_RESP.SelectedValue.ToString() : "NULL", GM.gm.__CURRENT_USER.ID);
                 Actions.PopulateNonQuery(qLog);
             }
         }

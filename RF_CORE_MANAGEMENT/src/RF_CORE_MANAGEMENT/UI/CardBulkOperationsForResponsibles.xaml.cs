@@ -42,7 +42,7 @@ namespace RF_CORE_MANAGEMENT.UI
                        ,{4}
                        ,{5}
                        ,{6}
-                       )", GM._DB_, iObj.IDSerial, "NULL", 108, "NULL", gm.BulkSelectedResponsibleId, gm.__CURRENT_USER.ID)))
+                       )", GM._DB_, iObj.IDSerial, "NULL", (int)LogAction.ChangeproductAttributes, "NULL", gm.BulkSelectedResponsibleId, gm.__CURRENT_USER.ID)))
                 {
                     OKcount++;
 

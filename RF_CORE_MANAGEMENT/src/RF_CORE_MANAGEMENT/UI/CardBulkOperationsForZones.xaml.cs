@@ -42,7 +42,7 @@ namespace RF_CORE_MANAGEMENT.UI
                        ,{4}
                        ,{5}
                        ,{6}
-                       )", GM._DB_, iObj.IDSerial, gm.BulkSelectedZoneId, 108, "NULL", "NULL", gm.__CURRENT_USER.ID)))
+                       )", GM._DB_, iObj.IDSerial, gm.BulkSelectedZoneId, (int)LogAction.ChangeproductAttributes, "NULL", "NULL", gm.__CURRENT_USER.ID)))
                 {
                     OKcount++;
 
