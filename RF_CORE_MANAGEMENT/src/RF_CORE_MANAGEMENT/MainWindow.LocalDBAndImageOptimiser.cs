@@ -338,7 +338,7 @@ namespace RF_CORE_MANAGEMENT
                                         // aspect ratio, for example 1600x1200 with maxSizePixel
                                         // 300 gives 400x300. Small images are scaled up as well,
                                         // never only down.
-                                        using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)))
+                                        using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round(proportion * newpixel, 0)), newpixel)))
                                             originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(resized);
                                         GM.gm.CurrentSmallerImage = originalImage;
                                     }
@@ -356,7 +356,7 @@ namespace RF_CORE_MANAGEMENT
                                         // bytes.
                                         while (blength > OPT_Max_KB)
                                         {
-                                            using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round((double)proportion * newpixel, 0)), newpixel)))
+                                            using (Bitmap resized = new Bitmap(img2, new System.Drawing.Size(Convert.ToInt32(Math.Round(proportion * newpixel, 0)), newpixel)))
                                                 originalImage = CONVERTER_BITMAP_BYTE.Image_To_ByteArray(resized);
                                             blength = originalImage.Length;
                                             newpixel = Convert.ToInt32(Math.Round(newpixel * 0.8, 0));

@@ -269,7 +269,7 @@ namespace RF_CORE_MANAGEMENT
         {
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(prop); i++)
             {
-                DependencyObject child = VisualTreeHelper.GetChild((prop), i) as DependencyObject;
+                DependencyObject child = VisualTreeHelper.GetChild(prop, i);
 
                 if (child == null)
                     continue;

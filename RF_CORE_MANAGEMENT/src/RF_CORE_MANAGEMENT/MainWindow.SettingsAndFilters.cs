@@ -755,7 +755,7 @@ namespace RF_CORE_MANAGEMENT
             var importedSource = DG_IMPORTED.ItemsSource;
             await Task.Run(() =>
             {
-                if ((importedSource as DataView) is not
+                if (importedSource is not
                     DataView dataView)
                 {
                     return;

@@ -295,7 +295,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void StackPanel_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            var item = ((FrameworkElement)(AutoGrid.StackPanel)sender).DataContext as RFCommon.CLASS_IMAGE_EDITABLE;
+            var item = ((AutoGrid.StackPanel)sender).DataContext as RFCommon.CLASS_IMAGE_EDITABLE;
             RFCommon.TetrWindowZoomImage www = new RFCommon.TetrWindowZoomImage(item.ImageBinSource, 600d);
             www.Show();
         }

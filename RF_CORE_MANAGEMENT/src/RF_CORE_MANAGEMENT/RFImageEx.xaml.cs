@@ -299,7 +299,7 @@ namespace RF_CORE_MANAGEMENT
                 // The aspect ratio keeps the proportions while the height is fixed to
                 // SizeInPixels. For example, an 800x600 image with SizeInPixels 100 gives a ratio
                 // of 1.333, which becomes 133x100 after rounding.
-                var widthScale = ((double)bimapsource.Width / (double)bimapsource.Height);
+                var widthScale = (bimapsource.Width / bimapsource.Height);
                 byte[] optimized = CONVERTER_BITMAP_BYTE.BitmapSource_to_ByteArray(CONVERTER_BITMAP_BYTE.PhotoOptimizer.BIZ_CREATE_RESIZED_IMAGESOURCE(bimapsource, Convert.ToInt32(Math.Round(thisIMAGECLASS.SizeInPixels * widthScale)), thisIMAGECLASS.SizeInPixels) as BitmapSource);
                 thisIMAGECLASS.ImageBin = optimized;
                 thisIMAGECLASS.NewSizeInBytes = optimized!=null?optimized.Length:0;
@@ -524,7 +524,7 @@ namespace RF_CORE_MANAGEMENT
            var sourceBitmap = BackImage.Source as BitmapSource;
             var copy = CONVERTER_BITMAP_BYTE.BitmapSource_to_ByteArray(sourceBitmap);
             var bimapsource = CONVERTER_BITMAP_BYTE.ByteArray_to_BitmapSource(copy);
-            var widthScale = ((double)bimapsource.Width / (double)bimapsource.Height);
+            var widthScale = (bimapsource.Width / bimapsource.Height);
             // The picker colour is turned into a string and parsed back into a Color.
             var finalColor = (Color)ColorConverter.ConvertFromString(colorPicker.SelectedColor.ToString());
             var PIXELTOWORK = 20;

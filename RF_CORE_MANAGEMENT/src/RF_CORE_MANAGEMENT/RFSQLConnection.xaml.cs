@@ -245,7 +245,7 @@ namespace RF_CORE_MANAGEMENT
                             // connection ran without it; a port only takes effect when written
                             // into the server path, as in "host,61433".
                             RFCommon.Properties.Settings.Default.Port = Convert.ToInt32(this.BizServerPort);
-                            RFCommon.Properties.Settings.Default.TimeOut = Convert.ToInt32(this.BizServerTimeout);
+                            RFCommon.Properties.Settings.Default.TimeOut = this.BizServerTimeout;
                             RFCommon.Properties.Settings.Default.Save();
                             // The running program takes the saved server, user, password and
                             // database at once through its one connection holder.

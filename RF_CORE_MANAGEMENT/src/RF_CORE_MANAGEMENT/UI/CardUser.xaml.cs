@@ -49,7 +49,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
         private void SaveUser_Click(object sender, RoutedEventArgs e)
         {
-            RFCommon.User CurrUser = RFCommon.GM.gm.__CURRENT_OPENED_USER as RFCommon.User;
+            RFCommon.User CurrUser = RFCommon.GM.gm.__CURRENT_OPENED_USER;
 
             // An ID of 0 is taken as not yet stored; nothing is written and no notification
             // appears.

@@ -49,7 +49,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
                 // The XML round trip adds a separate object, so later edits to the current
                 // equipment do not change the list entry.
-                gm.__MOBILE_EQUIPMENT.Add(((MobileEquipment)gm.__CURRENT_MOBILE_EQUIPMENT.XmlSerializeToString().XmlDeserializeFromString<MobileEquipment>()));
+                gm.__MOBILE_EQUIPMENT.Add(gm.__CURRENT_MOBILE_EQUIPMENT.XmlSerializeToString().XmlDeserializeFromString<MobileEquipment>());
             }
             else
             {
