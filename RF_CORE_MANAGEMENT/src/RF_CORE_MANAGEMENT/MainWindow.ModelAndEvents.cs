@@ -376,14 +376,11 @@ namespace RF_CORE_MANAGEMENT
             commands.Add("123456789");
             commands.Add("1234567891231");
 
-            List<ImageWithName> commands_loop = new List<ImageWithName>();
-            commands_loop = commands.Select(m => new ImageWithName
+            R12.ItemsSource = commands.Select(m => new ImageWithName
             {
                 ImageSource = read.Draw(m, 100, 30).Image_To_ByteArray().ByteArray_to_BitmapSource(),
                 Name = m,
             }).ToList();
-
-            R12.ItemsSource = commands_loop;
         }
 
         private void LanguageChangedInMain(object sender, EventArgs e)

@@ -350,9 +350,7 @@ namespace RF_CORE_MANAGEMENT
                     // only keeps the caller from blocking while the work is queued.
                     this.Dispatcher.Invoke(() =>
                     {
-                        DataView dv = new DataView(t);
-
-                        GM.gm.imp_view = dv;
+                        GM.gm.imp_view = new DataView(t);
 
                         #region columns
                         // Builds the fixed import layout: inventory id, category id, category,

@@ -230,9 +230,7 @@ namespace RF_CORE_MANAGEMENT
         {
             get { 
                 
-                var result = (int)GetValue(BizIDProperty);
-                
-                return result;
+                return (int)GetValue(BizIDProperty);
             }
             set => SetValue(BizIDProperty, value);
         }
@@ -245,9 +243,7 @@ namespace RF_CORE_MANAGEMENT
             get
             {
 
-                var result = (int)GetValue(BizRelatedIDProperty);
-
-                return result;
+                return (int)GetValue(BizRelatedIDProperty);
             }
             set => SetValue(BizRelatedIDProperty, value);
         }

@@ -208,8 +208,7 @@ namespace RF_CORE_MANAGEMENT
                 builder.UserID = this.BizServerUser ?? String.Empty;
                 builder.Password = this.BizServerPswd ?? String.Empty;
 
-                string strPath = builder.ConnectionString;
-                conn.ConnectionString = strPath;
+                conn.ConnectionString = builder.ConnectionString;
 
                 sqlCommand.Connection = conn;
                 // The connection is not closed or disposed after a successful test, so it stays

@@ -195,8 +195,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     SaveZone.Visibility = Visibility.Visible;
                     // The filter source keeps only persisted zones: ID 0 is unsaved and ID -1 is a
                     // failed insert.
-                    var realzones = new ObservableCollection<Zone>(GM.gm.__ZONES.Where(z => z.ID != -1 && z.ID != 0));
-                    GM.gm.__ZONESTempForFillter = realzones;
+                    GM.gm.__ZONESTempForFillter = new ObservableCollection<Zone>(GM.gm.__ZONES.Where(z => z.ID != -1 && z.ID != 0));
                     GM.gm.OnRefreshRefreshTrees();
                     GM.gm.RaisePropertyChanged(nameof(GM.gm.__ZONES_4_TREE));
 

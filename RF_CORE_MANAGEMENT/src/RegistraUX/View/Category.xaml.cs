@@ -24,8 +24,7 @@ namespace RegistraUX.View
             // The button sits in a grid row; the row's Item is the bound category. A
             // non-ObjectFamily item becomes null through the as cast.
             var row = FindParent<DataGridRow>((Button)sender);
-            var pop = row.Item;
-            gm.__CURRENT_CATEGORY = pop as ObjectFamily;
+            gm.__CURRENT_CATEGORY = row.Item as ObjectFamily;
             gm.OnPlaceAControlIntoDrawer(new CategoryCard());
         }
     }
