@@ -618,18 +618,18 @@ namespace RF_CORE_MANAGEMENT {
 
 
                                 int durationMilliseconds = 2000; // Total duration in milliseconds
-                                int increments = 20; // Number of increments (20 ms each)
+                                int stepMilliseconds = 20; // Milliseconds per step
 
                                 // 2000 / 20 gives 100 steps of 1.0 each, so the bar goes from 0 to
                                 // 100 over about two seconds.
-                                int steps = durationMilliseconds / increments; // Calculate the number of steps
+                                int steps = durationMilliseconds / stepMilliseconds; // Calculate the number of steps
 
                                 double increment = 100.0 / steps; // Calculate the increment for each step
 
                                 // The sleep runs on the worker thread, so the pause only limits
                                 // how fast the next photo can be taken and does not block the UI.
                                 for (int i = 0; i < steps; i++) {
-                                    Thread.Sleep(increments); // Wait for 20 ms
+                                    Thread.Sleep(stepMilliseconds); // Wait for 20 ms
                                     Dispatcher.Invoke(() => ButtonProgressBar.Value += increment); // Update the ProgressBar value
                                 }
 

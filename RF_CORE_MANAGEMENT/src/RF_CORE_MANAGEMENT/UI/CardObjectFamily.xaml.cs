@@ -387,13 +387,13 @@ namespace RF_CORE_MANAGEMENT.UI
                                 };
                             });
 
-                            int x = 2000;
-                            int parts = 20;
-                            int DelayTimeInMilliseconds = x / parts;
-                            double increment = 100.0 / DelayTimeInMilliseconds;
-                            for (int i = 0; i < DelayTimeInMilliseconds; i++)
+                            int totalWaitMilliseconds = 2000;
+                            int stepMilliseconds = 20;
+                            int steps = totalWaitMilliseconds / stepMilliseconds;
+                            double increment = 100.0 / steps;
+                            for (int i = 0; i < steps; i++)
                             {
-                                System.Threading.Thread.Sleep(parts);
+                                System.Threading.Thread.Sleep(stepMilliseconds);
                                 Dispatcher.Invoke(() =>
                                 {
                                     ButtonProgressBar.Value += increment;
