@@ -78,9 +78,9 @@ namespace RF_CORE_MANAGEMENT
                     // data rows gets 1, 2 and 3.
                     GM.gm.imp_t.Columns.Add(new DataColumn() { ColumnName = "IDRow", DataType = typeof(int) });
                     int i = 1;
-                    foreach (DataRow var in GM.gm.imp_t.Rows)
+                    foreach (DataRow row in GM.gm.imp_t.Rows)
                     {
-                        var["IDRow"] = i++;
+                        row["IDRow"] = i++;
                     }
                     DG_IMPORTED.ItemsSource = GM.gm.imp_t.DefaultView;
                 }
@@ -283,7 +283,7 @@ namespace RF_CORE_MANAGEMENT
 
         public void GLOBAL_EDIT(object sender, RoutedEventArgs e)
         {
-            var btn = (sender as Button).Tag?.ToString();
+            var tag = (sender as Button).Tag?.ToString();
             var row = (sender as Button).FindParent<DataGridRow>().Item;
 
             // Every "current" selection is cleared before one is set, so only the edited row's
@@ -297,7 +297,7 @@ namespace RF_CORE_MANAGEMENT
             {
                 // A button with no Tag edits the equipment itself; any Tag value, whatever its
                 // text, selects the tagged view instead.
-                if (btn == null)
+                if (tag == null)
                 {
                     GM.gm.__CURRENT_MOBILE_EQUIPMENT = row as MobileEquipment;
                     GM.gm.OnPlaceAControlIntoDrawer(new CardMobileEquipment());
@@ -323,14 +323,14 @@ namespace RF_CORE_MANAGEMENT
         public void EDIT_ZONE_BTN(object sender, RoutedEventArgs e)
         {
 
-            var btn = (sender as Button).Tag?.ToString();
+            var tag = (sender as Button).Tag?.ToString();
             var row = (sender as Button).FindParent<DataGridRow>().Item;
 
             if (row is Zone)
             {
                 // The same rule applies here: no Tag opens the zone card, any Tag opens the zone
                 // tags editor.
-                if (btn == null)
+                if (tag == null)
                 {
                     GM.gm.__CURRENT_ZONE = row as Zone;
                     GM.gm.OnPlaceAControlIntoDrawer(new CardZone());
@@ -347,7 +347,7 @@ namespace RF_CORE_MANAGEMENT
 
         public void EDIT_RESPONSIBLE_BTN(object sender, RoutedEventArgs e)
         {
-            var btn = (sender as Button).Tag?.ToString();
+            var tag = (sender as Button).Tag?.ToString();
             var row = (sender as Button).FindParent<DataGridRow>().Item;
 
             if (row is Responsible)
@@ -372,7 +372,7 @@ namespace RF_CORE_MANAGEMENT
 
         private void STATUS_EDIT(object sender, RoutedEventArgs e)
         {
-            var btn = (sender as Button).Tag?.ToString();
+            var tag = (sender as Button).Tag?.ToString();
             var row = (sender as Button).FindParent<DataGridRow>().Item;
 
             if (row is InventoryStatus)
@@ -586,13 +586,13 @@ namespace RF_CORE_MANAGEMENT
             {
                 try
                 {
-                    CheckDB ffcf = new CheckDB();
+                    CheckDB checkDb = new CheckDB();
                     this.SETTINGS_LBL_CREATION_NEW_DATABASE_STATUS_2.Visibility = Visibility.Visible;
                     // The trimmed name is passed, while the connection object keeps the untrimmed
                     // text, which is what the success message then shows.
-                    bool resre = ffcf.CreateNewDB(GM.gm.__CREATE_NEW_SQL_CONNECTION.Database.Trim(), GM.gm.__CREATE_NEW_SQL_CONNECTION, newLOGIN.Text,
+                    bool created = checkDb.CreateNewDB(GM.gm.__CREATE_NEW_SQL_CONNECTION.Database.Trim(), GM.gm.__CREATE_NEW_SQL_CONNECTION, newLOGIN.Text,
                         newPQ1.Password);
-                    if (resre)
+                    if (created)
                     {
                         this.SETTINGS_LBL_CREATION_NEW_DATABASE_STATUS_2.Foreground = new SolidColorBrush(Colors.Green);
                         this.SETTINGS_LBL_CREATION_NEW_DATABASE_STATUS_2.Content = $"The database {GM.gm.__CREATE_NEW_SQL_CONNECTION?.Database} has been successfully created";
