@@ -68,14 +68,14 @@ namespace RF_CORE_MANAGEMENT
                 // still produce different names, but two exports in the same second produce the
                 // same one.
                 var FILEPATH = new FileInfo(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Inventory_Act_" + DateTime.Now.ToString("yyyy-MM-dd-HH-ss") + ".xlsx");
-                var okk = new System.Windows.Forms.SaveFileDialog { FileName = FILEPATH.FullName };
-                System.Windows.Forms.DialogResult result = okk.ShowDialog();
+                var saveFileDialog = new System.Windows.Forms.SaveFileDialog { FileName = FILEPATH.FullName };
+                System.Windows.Forms.DialogResult result = saveFileDialog.ShowDialog();
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     // The dialog can return OK with an empty name. In that case the default path
                     // built above is kept.
-                    if (!string.IsNullOrEmpty(okk.FileName))
-                        FILEPATH = new FileInfo(okk.FileName);
+                    if (!string.IsNullOrEmpty(saveFileDialog.FileName))
+                        FILEPATH = new FileInfo(saveFileDialog.FileName);
                     // ExcelPackage opened on an existing file would load that workbook and add the
                     // sheet next to its contents. Deleting first makes every export start from an
                     // empty workbook. The read-only flag is cleared because Delete fails on

@@ -51,13 +51,13 @@ namespace RF_CORE_MANAGEMENT
 
             var all_info = new FileInfo(exportFilePath + "-ALL.xlsx");
             // The dialog opens pre-filled with the ALL workbook's path.
-            var all = new System.Windows.Forms.SaveFileDialog { FileName = all_info.FullName };
+            var saveFileDialog = new System.Windows.Forms.SaveFileDialog { FileName = all_info.FullName };
 
-            var result = all.ShowDialog();
+            var result = saveFileDialog.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {
                 // The chosen name is the ALL workbook; the other four files share its prefix.
-                all_info = new FileInfo(all.FileName);
+                all_info = new FileInfo(saveFileDialog.FileName);
                 exportFilePath = Path.Combine(all_info.DirectoryName, Path.GetFileNameWithoutExtension(all_info.Name));
                 if (exportFilePath.EndsWith("-ALL")) exportFilePath = exportFilePath.Substring(0, exportFilePath.Length - 4);
                 // Save ALL WORKSHEET
