@@ -153,18 +153,18 @@ namespace RF_CORE_MANAGEMENT
                     // Only families where the selected person holds at least one object are
                     // listed, in the order of __OBJECT_FAMILIES. The query is lazy, so the filter
                     // runs again each time it is enumerated.
-                    IEnumerable<ObjectFamily> amk = GM.gm.__OBJECT_FAMILIES
+                    IEnumerable<ObjectFamily> familiesOfResponsible = GM.gm.__OBJECT_FAMILIES
                      .Where(o => o.IndividualObjects.Count(io => io.IDResponsible == GM.gm.ProcessIDResponsible) > 0);
                     int iterationRow = individualsRow + 1;
                     int iterationNumber = 1;
-                    foreach (var itm in amk)
+                    foreach (var family in familiesOfResponsible)
                     {
                         excelWorksheet.Cells[iterationRow, individualsCol + 0].Value = iterationNumber;
-                        excelWorksheet.Cells[iterationRow, individualsCol + 1].Value = itm.ObjectFamilyName;
+                        excelWorksheet.Cells[iterationRow, individualsCol + 1].Value = family.ObjectFamilyName;
                         excelWorksheet.Cells[iterationRow, individualsCol + 1].Style.WrapText = true;
                         // The count per family is always at least 1, because the filter above
                         // drops families with none.
-                        excelWorksheet.Cells[iterationRow, individualsCol + 2].Value = itm.IndividualObjects.Count(io => io.IDResponsible == GM.gm.ProcessIDResponsible);
+                        excelWorksheet.Cells[iterationRow, individualsCol + 2].Value = family.IndividualObjects.Count(io => io.IDResponsible == GM.gm.ProcessIDResponsible);
                         // Left alignment is applied to columns B through H of each data row.
                         for (int i = individualsCol; i <= individualsCol + 6; i++)
                         {
