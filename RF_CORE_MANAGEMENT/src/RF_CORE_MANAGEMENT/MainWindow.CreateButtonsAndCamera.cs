@@ -577,7 +577,7 @@ namespace RF_CORE_MANAGEMENT
             }
         }
 
-        public void mTakePhotoButton_Click(Object ssender, RoutedEventArgs ed)
+        public void mTakePhotoButton_Click(object sender, RoutedEventArgs e)
         {
             if (mISampleGrabberCall == null)
             {
@@ -642,16 +642,16 @@ namespace RF_CORE_MANAGEMENT
         #endregion
         public void EDIT_INDIVIDUAL_OBJECT_Click(object sender, RoutedEventArgs e)
         {
-            DataGridRow parentCard = (sender as Button).FindParent<DataGridRow>();
-            if (parentCard == null)
+            DataGridRow row = (sender as Button).FindParent<DataGridRow>();
+            if (row == null)
                 return;
             if (gm.__CURRENT_INDIVIDUAL_OBJECT != null)
             { gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory = gm.__CURRENT_INDIVIDUAL_OBJECT.TempIDInventory; }
-            if (parentCard.Item is IndividualObject)
+            if (row.Item is IndividualObject)
             {
-                IndividualObject card = (IndividualObject)parentCard.Item;
-                card.IsOpeningOneObject = true;
-                gm.__CURRENT_INDIVIDUAL_OBJECT = card;
+                IndividualObject individualObject = (IndividualObject)row.Item;
+                individualObject.IsOpeningOneObject = true;
+                gm.__CURRENT_INDIVIDUAL_OBJECT = individualObject;
                 gm.OnPlaceAControlIntoDrawer(new OneObjectUI());
 
             }
@@ -771,10 +771,10 @@ namespace RF_CORE_MANAGEMENT
                     }
 
                     gm.search_in_objects_dictionary = sentenses.Where(o => o.Length > 19).Select(o => o.ToUpper()).ToHashSet();
-                    IEnumerable<string> identify_containings_socially = gm.search_in_objects_dictionary.Where((str) => Regex.IsMatch(str, @"[ ,․.\-()\\/]"));
+                    IEnumerable<string> termsWithSeparators = gm.search_in_objects_dictionary.Where((str) => Regex.IsMatch(str, @"[ ,․.\-()\\/]"));
                     if (gm.search_in_objects_dictionary.Count > 0)
                     {
-                        if (identify_containings_socially.FirstOrDefault() == null)
+                        if (termsWithSeparators.FirstOrDefault() == null)
                         {
                             viewS.Filter = w => GetFilterPredicateInEPCArray(w);
                             return;
