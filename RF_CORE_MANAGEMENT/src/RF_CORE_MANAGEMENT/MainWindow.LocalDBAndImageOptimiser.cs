@@ -322,7 +322,7 @@ namespace RF_CORE_MANAGEMENT
                             byte[] finalImage = new byte[0];
 
                             int sizekb;
-                            int offset;
+                            int progressPercent;
 
                             if (OPT_OptimizeToPixels || OPT_OptimizeToTotalSize)
                             {//optimize to pixel value...
@@ -393,8 +393,8 @@ namespace RF_CORE_MANAGEMENT
                             // Rounding the ratio to two places first keeps the percentage a whole
                             // number from 0 to 100, for example 37 of 120 gives 0.31, which
                             // becomes 31.
-                            offset = Convert.ToInt32(Math.Round((double)ctr / (double)total, 2) * 100);
-                            ((BackgroundWorker)sender).ReportProgress(offset);
+                            progressPercent = Convert.ToInt32(Math.Round((double)ctr / (double)total, 2) * 100);
+                            ((BackgroundWorker)sender).ReportProgress(progressPercent);
 
                             // The update writes to ImageFieldTarget while the read came from
                             // ImageFieldSource. The source is left untouched, so running again
