@@ -206,21 +206,21 @@ namespace RF_CORE_MANAGEMENT
             get => (Visibility)GetValue(BizOrdinalNoVisibilityProperty);
             set => SetValue(BizOrdinalNoVisibilityProperty, value);
         }
-        public static readonly DependencyProperty BizTitLeProperty =
+        public static readonly DependencyProperty BizTitleProperty =
          DependencyProperty.Register("BizTitle", typeof(string), typeof(RFImageEx));
 
         public string BizTitle
         {
             // Reading the title has a side effect. When it equals "ICON" in any letter case, the
             // icon colour controls become visible. This getter never collapses them again.
-            get { var result = (string)GetValue(BizTitLeProperty);
+            get { var result = (string)GetValue(BizTitleProperty);
 
                 if (result?.ToUpper() == "ICON")
                     BizIconColorVisibility = Visibility.Visible;
 
                 return result;
                     }
-            set => SetValue(BizTitLeProperty, value);
+            set => SetValue(BizTitleProperty, value);
         }
 
         public static readonly DependencyProperty BizIDProperty =
@@ -536,7 +536,7 @@ namespace RF_CORE_MANAGEMENT
 
         }
 
-        protected virtual void RaiseChangeColorlickEvent()
+        protected virtual void RaiseChangeColorClickEvent()
         {
             ChangeColor();
             var newEventArgs = new RoutedEventArgs(RFImageEx.__ChangeColorClickEvent);
@@ -573,7 +573,7 @@ namespace RF_CORE_MANAGEMENT
             }
             if ((sender as Button).Name == "ChangeColorX")
             {
-                RaiseChangeColorlickEvent();
+                RaiseChangeColorClickEvent();
             }
             
         }
@@ -626,15 +626,15 @@ namespace RF_CORE_MANAGEMENT
             // shown.
             if (classIMAGE_EDITABLE != null && this.Tag != null && classIMAGE_EDITABLE.ID > -1)
             {
-                if (int.TryParse(this.Tag.ToString(), out int imagenColocada))
+                if (int.TryParse(this.Tag.ToString(), out int imageRowId))
                 {
-                    var dt = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRowOriginal = {1};", GM._DB_, imagenColocada);
+                    var query = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRowOriginal = {1};", GM._DB_, imageRowId);
                     // Both branches build the same query against the _IM database.
                     if(GM.DB_MIN_VERSION > 51)
                     {
-                        dt = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRowOriginal = {1};", GM._DB_, imagenColocada);
+                        query = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRowOriginal = {1};", GM._DB_, imageRowId);
                     }
-                    var dtImage = Actions.PopulateSELECT(dt);
+                    var dtImage = Actions.PopulateSELECT(query);
                     if (dtImage != null && dtImage.Rows.Count == 1 && dtImage.Rows[0][0] != DBNull.Value) //load the new image by file data id
                     {
                         var obj = dtImage.Rows[0][0] as byte[];
@@ -727,17 +727,17 @@ namespace RF_CORE_MANAGEMENT
             if (classIMAGE_EDITABLE != null && this.Tag != null && classIMAGE_EDITABLE.ID > -1)
             {
 
-                if (int.TryParse(this.Tag.ToString(), out int imagenColocada))
+                if (int.TryParse(this.Tag.ToString(), out int imageRowId))
                 {
-                    var dt = string.Format("SELECT ImageBin FROM [{0}].[dbo].[Images] WHERE IDRow = {1};", GM._DB_, imagenColocada);
+                    var query = string.Format("SELECT ImageBin FROM [{0}].[dbo].[Images] WHERE IDRow = {1};", GM._DB_, imageRowId);
                     // When DB_MIN_VERSION is above 51, the image is read from the database with
                     // the _IM suffix.
                     if (GM.DB_MIN_VERSION > 51)
                     {
-                        dt = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRow = {1};", GM._DB_, imagenColocada);
+                        query = string.Format("SELECT ImageBin FROM [{0}_IM].[dbo].[Images] WHERE IDRow = {1};", GM._DB_, imageRowId);
 
                     }
-                    var dtImage = Actions.PopulateSELECT(dt);
+                    var dtImage = Actions.PopulateSELECT(query);
                     if (dtImage != null && dtImage.Rows.Count == 1 && dtImage.Rows[0][0] != DBNull.Value) //load the new image by file data id
                     {
                         image = dtImage.Rows[0][0] as byte[];
