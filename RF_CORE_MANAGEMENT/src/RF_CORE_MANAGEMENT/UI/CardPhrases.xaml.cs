@@ -193,7 +193,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 RFPhrase exists = GM.gm.__PHRASES.FirstOrDefault(o => o.StandardText.ToLower() == GM.gm.__CURRENT_PHRASE.StandardText.ToLower() && !(o.ID == GM.gm.__CURRENT_PHRASE.ID));
                 if (exists == null)
                 {
-                    string SQLInsert = @"UPDATE [{0}].[dbo].[Phrases]  
+                    string SQLUpdate = @"UPDATE [{0}].[dbo].[Phrases]  
                           SET StandardText=N'{1}'
                              ,BackgroundColor = N'{2}'
 	                         ,ForegroundColor = N'{3}'
@@ -203,7 +203,7 @@ namespace RF_CORE_MANAGEMENT.UI
                              ,Characteristic = N'{7}'
                              ,ImageThumb = {8}
                              WHERE ID={9}";
-                    if (Actions.PopulateNonQuery(string.Format(SQLInsert, GM.DBSettings.DB
+                    if (Actions.PopulateNonQuery(string.Format(SQLUpdate, GM.DBSettings.DB
                         , SqlText(GM.gm.__CURRENT_PHRASE.StandardText)
                         , SqlText(GM.gm.__CURRENT_PHRASE.BackgroundColor)
                         , SqlText(GM.gm.__CURRENT_PHRASE.ForegroundColor)
