@@ -58,7 +58,7 @@ namespace RF_CORE_MANAGEMENT
                 // monitor started; otherwise the window opens with none of them.
                 InitializeModel();
             }
-            this.MouseLeftButtonDown += new MouseButtonEventHandler(MainWindow_MouseLeftButtonDown);
+            this.MouseLeftButtonDown += new MouseButtonEventHandler(MainWindowUX_MouseLeftButtonDown);
         }
 
         private bool CheckConnection()
@@ -95,7 +95,7 @@ namespace RF_CORE_MANAGEMENT
 
         }
 
-        void MainWindow_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) { DragMove(); }
+        void MainWindowUX_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) { DragMove(); }
 
         private void CloseApp_Click(object sender, RoutedEventArgs e) => this.Close();
 

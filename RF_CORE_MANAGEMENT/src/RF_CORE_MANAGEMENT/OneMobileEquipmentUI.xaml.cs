@@ -27,11 +27,11 @@ namespace RF_CORE_MANAGEMENT
 
             bTimer.Interval = 200.0;
             bTimer.Elapsed += bTimer_Elapsed;
-            DataContextChanged += OneObjectUI_DataContextChanged;
+            DataContextChanged += OneMobileEquipmentUI_DataContextChanged;
             ___listen_Keyboard = true;
 
         }
-        private void OneObjectUI_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void OneMobileEquipmentUI_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // Focus goes to HelperText so that key presses land on this control and feed
             // Grid_KeyDown.

@@ -40,13 +40,13 @@ namespace RF_CORE_MANAGEMENT
             bTimer.Interval = 200;
             bTimer.Elapsed += bTimer_Elapsed;
 
-            DataContextChanged += OneObjectUI_DataContextChanged;
+            DataContextChanged += OneZoneTagsUI_DataContextChanged;
 
             ___listen_Keyboard = true;
 
         }
 
-        private void OneObjectUI_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void OneZoneTagsUI_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (Visibility == Visibility.Visible)
             {
@@ -161,8 +161,8 @@ namespace RF_CORE_MANAGEMENT
                 // A tag id may belong to only one object's TagsBox across all individual objects.
                 // A duplicate is refused before anything is added. Rows with an empty id skip this
                 // check.
-                var zero = GM.gm.__OBJECTS_INDIVIDUAL.SelectMany(o => o.TagsBox).Select(o => o.tagid).Contains(tagid);
-                if (zero)
+                var tagTaken = GM.gm.__OBJECTS_INDIVIDUAL.SelectMany(o => o.TagsBox).Select(o => o.tagid).Contains(tagid);
+                if (tagTaken)
                 {
                     MessageBox.Show(TryFindResource("C_TAG_IS_ALREADY_AVAILABLE") as string);
                     return;
