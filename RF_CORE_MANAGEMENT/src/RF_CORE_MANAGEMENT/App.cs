@@ -36,7 +36,7 @@ namespace RF_CORE_MANAGEMENT
     {
         public App()
         {
-            AppDomain.CurrentDomain.UnhandledException += MyHandler;
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
             // The list is static, so it is cleared before the three cultures are added.
             m_Languages.Clear();
@@ -53,7 +53,7 @@ namespace RF_CORE_MANAGEMENT
 
         public event EventHandler DataRowLoadingEvent;
 
-        private static void MyHandler(object sender, UnhandledExceptionEventArgs args)
+        private static void OnUnhandledException(object sender, UnhandledExceptionEventArgs args)
         {
             var e = (Exception)args.ExceptionObject;
             var trace = new StackTrace();
@@ -320,13 +320,13 @@ namespace RF_CORE_MANAGEMENT
 
         private void PART_Popup_Opened(object sender, EventArgs e)
         {
-            ComboBox? k = FindVisualParent<ComboBox>(
+            ComboBox? comboBox = FindVisualParent<ComboBox>(
                             sender as System.Windows.Controls.Primitives.Popup);
             // Opening the popup clears the search box and makes this combo box the one whose items
             // are filtered.
-            k.SetValue(TetrComboBox.Biz_PopupSearchProperty, string.Empty);
+            comboBox.SetValue(TetrComboBox.Biz_PopupSearchProperty, string.Empty);
             _searchstr = null;
-            currcombobox = k;
+            currcombobox = comboBox;
             OnUserFinish(null, null);
         }
 
