@@ -296,8 +296,8 @@ namespace RF_CORE_MANAGEMENT
         private void StackPanel_MouseDown(object sender, MouseButtonEventArgs e)
         {
             var item = ((AutoGrid.StackPanel)sender).DataContext as RFCommon.CLASS_IMAGE_EDITABLE;
-            RFCommon.TetrWindowZoomImage www = new RFCommon.TetrWindowZoomImage(item.ImageBinSource, 600d);
-            www.Show();
+            RFCommon.TetrWindowZoomImage zoomWindow = new RFCommon.TetrWindowZoomImage(item.ImageBinSource, 600d);
+            zoomWindow.Show();
         }
     }
 }

@@ -702,16 +702,16 @@ namespace RF_CORE_MANAGEMENT {
                 }
             }
 
-            var individuaal = GM.gm.__CURRENT_INDIVIDUAL_OBJECT;
-            if(individuaal.AllImageClasses == null) {
+            var individualObject = GM.gm.__CURRENT_INDIVIDUAL_OBJECT;
+            if(individualObject.AllImageClasses == null) {
                 // When photos were not loaded yet they are fetched here and the UI waits on
                 // .Result; this call passes ID, while the Loaded handler passes IDSerial.
-                individuaal.AllImageClasses = Fetcher.GetAllImagesOfIndividualObject(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, "0", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory + " " + GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ObjectFamilyName).Result;
+                individualObject.AllImageClasses = Fetcher.GetAllImagesOfIndividualObject(GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial, "0", GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDInventory + " " + GM.gm.__CURRENT_INDIVIDUAL_OBJECT.ObjectFamilyName).Result;
             }
 
             // If the fetch yields null, the photo goes into a new collection that is not stored on
             // the asset, so it is not kept.
-            var f = individuaal.AllImageClasses ?? new ObservableCollection<CLASS_IMAGE_EDITABLE>();
+            var f = individualObject.AllImageClasses ?? new ObservableCollection<CLASS_IMAGE_EDITABLE>();
 
             f.Add(new CLASS_IMAGE_EDITABLE {
                 ShowOrdinalNo = true,
