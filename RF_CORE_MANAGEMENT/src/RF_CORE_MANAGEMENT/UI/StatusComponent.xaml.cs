@@ -65,10 +65,10 @@ namespace RF_CORE_MANAGEMENT.UI
                 return;
 
 
-            Byte? selectedItem =
+            Byte? selectedStatusId =
                 (((ComboBox)sender).SelectedItem as InventoryStatus)?.ID;
 
-            if (selectedItem == null)
+            if (selectedStatusId == null)
                 return;
 
 
@@ -86,7 +86,7 @@ namespace RF_CORE_MANAGEMENT.UI
 
                     // Statuses ACCOUNTING and CORRECT need at least one tag on the item; an item
                     // with an empty TagsBox is refused and the selection is cleared.
-                    if ((selectedItem == (Byte)InventoryStatus.IDStatusEnum.ACCOUNTING || selectedItem == (Byte)InventoryStatus.IDStatusEnum.CORRECT) && ion.TagsBox.Count == 0)
+                    if ((selectedStatusId == (Byte)InventoryStatus.IDStatusEnum.ACCOUNTING || selectedStatusId == (Byte)InventoryStatus.IDStatusEnum.CORRECT) && ion.TagsBox.Count == 0)
                     {
                         gm.OnToast(new RFAlert()
                         {
@@ -105,7 +105,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     if (Actions.PopulateNonQuery(
                         $@"INSERT INTO [{GM._DB_}].[dbo].[StatusLog] ([IDSerial] , [SavedStatusDateTime] , [IDZoneFoundIn] , [IDCampaign] , [IDStatus], [IsFound], [IDUser], [StatusInCampaign])
                                     VALUES
-                                    ({ion.IDSerial}, CURRENT_TIMESTAMP, {ion.IDZoneFoundIn} , {gm.ProcessIDCampaign} , {(Byte)ion.Status}, {(ion.IsFound != null && ion.IsFound.Value ? "1" : "NULL")}, {gm.__CURRENT_USER.ID}, {(selectedItem != null ? selectedItem.ToString() : "NULL")});"))
+                                    ({ion.IDSerial}, CURRENT_TIMESTAMP, {ion.IDZoneFoundIn} , {gm.ProcessIDCampaign} , {(Byte)ion.Status}, {(ion.IsFound != null && ion.IsFound.Value ? "1" : "NULL")}, {gm.__CURRENT_USER.ID}, {(selectedStatusId != null ? selectedStatusId.ToString() : "NULL")});"))
                         gm.OnToast(new RFAlert()
                         {
                             MessageResource = "C_SAVED",
