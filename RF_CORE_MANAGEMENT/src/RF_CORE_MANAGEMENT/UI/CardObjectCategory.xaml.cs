@@ -121,10 +121,10 @@ namespace RF_CORE_MANAGEMENT.UI
             {
                 gm.OnToast(new TetrFramework.RFAlert() { MessageResource = "C_DEACTIVATED", Color = TetrFramework.ColorEnum.Success });
 
-                var objcontroller = gm.__CATEGORIES.FirstOrDefault(o => o.ID == gm.__CURRENT_CATEGORY.ID);
-                if (objcontroller != null)
+                var category = gm.__CATEGORIES.FirstOrDefault(o => o.ID == gm.__CURRENT_CATEGORY.ID);
+                if (category != null)
                 {
-                    gm.__CATEGORIES.Remove(objcontroller);
+                    gm.__CATEGORIES.Remove(category);
                 }
 
                 gm.__CURRENT_CATEGORY = null;

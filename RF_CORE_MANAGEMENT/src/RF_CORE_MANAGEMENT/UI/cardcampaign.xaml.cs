@@ -73,19 +73,19 @@ namespace RF_CORE_MANAGEMENT.UI
         private static void OnFirstPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == null) return;
-            CardCampaign l_cf = sender as CardCampaign;
-            int ii = (int)e.NewValue;
-            if (l_cf != null && (ii>0))
+            CardCampaign card = sender as CardCampaign;
+            int campaignId = (int)e.NewValue;
+            if (card != null && (campaignId>0))
             {
-                int nObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[TagsLog] WHERE IDCampaign={ii}").ToString());
-                int oObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[StatusLog] WHERE IDCampaign={ii}").ToString());
+                int nObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[TagsLog] WHERE IDCampaign={campaignId}").ToString());
+                int oObjects = Convert.ToInt32(Actions.PopulateSCALAR($"SELECT COUNT(*) FROM [{RFCommon.GM._DB_}].[dbo].[StatusLog] WHERE IDCampaign={campaignId}").ToString());
                 if ((nObjects + oObjects) == 0)
                 {
-                    l_cf.DeleteIsVisible = Visibility.Visible;
+                    card.DeleteIsVisible = Visibility.Visible;
                 }
                 else
                 {
-                    l_cf.DeleteIsVisible = Visibility.Collapsed;
+                    card.DeleteIsVisible = Visibility.Collapsed;
                 }
             }
         }
