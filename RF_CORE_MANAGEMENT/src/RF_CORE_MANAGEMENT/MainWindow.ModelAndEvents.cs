@@ -358,7 +358,7 @@ namespace RF_CORE_MANAGEMENT
         private void DrawBarCodesForR12()
         {
             // Each entry becomes a Code128 image with a checksum, drawn at 100 by 30.
-            BarcodeDraw read = BarcodeDrawFactory.Code128WithChecksum;
+            BarcodeDraw barcodeDraw = BarcodeDrawFactory.Code128WithChecksum;
             var commands = new List<string>();
             commands.Add("%%Restore");
             commands.Add("%%PowerOff");
@@ -378,7 +378,7 @@ namespace RF_CORE_MANAGEMENT
 
             R12.ItemsSource = commands.Select(m => new ImageWithName
             {
-                ImageSource = read.Draw(m, 100, 30).Image_To_ByteArray().ByteArray_to_BitmapSource(),
+                ImageSource = barcodeDraw.Draw(m, 100, 30).Image_To_ByteArray().ByteArray_to_BitmapSource(),
                 Name = m,
             }).ToList();
         }

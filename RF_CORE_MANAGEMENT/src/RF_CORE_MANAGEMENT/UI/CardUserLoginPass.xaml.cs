@@ -61,7 +61,7 @@ namespace RF_CORE_MANAGEMENT.UI
                 int _upper_case_count = 0;
                 int _number_count = 0;
                 int _symbol_count = 0;
-                string _oter_symbol_count = "";
+                string _other_symbols = "";
 
                 const string UPPER_CASE = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
                 const string LOWER_CASE = "abcdefghijklmnopqrstuvwxyz";
@@ -92,7 +92,7 @@ namespace RF_CORE_MANAGEMENT.UI
                     }
                     else
                     {
-                        _oter_symbol_count += _simb_;
+                        _other_symbols += _simb_;
                     }
                 }
 
@@ -120,10 +120,10 @@ namespace RF_CORE_MANAGEMENT.UI
                     _msgs += $"The password mast contain at least 1 symbol.\r\n";
                 }
 
-                if (_oter_symbol_count.Length > 0)
+                if (_other_symbols.Length > 0)
                 {
                     _is_ok = false;
-                    _msgs += $"The password can`t contain this symbols " + _oter_symbol_count + " .\r\n";
+                    _msgs += $"The password can`t contain this symbols " + _other_symbols + " .\r\n";
                 }
 
             }
