@@ -207,7 +207,7 @@ namespace RF_CORE_MANAGEMENT
             this.KeyDown += new KeyEventHandler(Grid_KeyDown);
         }
 
-        private void Button_Click_13(object sender, RoutedEventArgs e)
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
             // The network manager is shut down before the application so its work stops first.
             networkManager.Destory();
@@ -215,7 +215,7 @@ namespace RF_CORE_MANAGEMENT
             Application.Current.Shutdown();
         }
 
-        private void Button_Click_14(object sender, RoutedEventArgs e)
+        private void MaximizeRestoreButton_Click(object sender, RoutedEventArgs e)
         {
             if (Application.Current.MainWindow.WindowState == WindowState.Normal)
             {
@@ -225,7 +225,7 @@ namespace RF_CORE_MANAGEMENT
             Application.Current.MainWindow.WindowState = WindowState.Normal;
         }
 
-        private void Button_Click_15(object sender, RoutedEventArgs e)
+        private void MinimizeButton_Click(object sender, RoutedEventArgs e)
         {
             Application.Current.MainWindow.WindowState = WindowState.Minimized;
         }
@@ -423,13 +423,13 @@ namespace RF_CORE_MANAGEMENT
 
 
 
-        private void Button_Click_18(object sender, RoutedEventArgs e)
+        private void GoToLabelingButton_Click(object sender, RoutedEventArgs e)
         {
             GRAND_TAB.SelectedItem = GRAND_TAB_LABELING;
             TAB_LABELING.SelectedItem = SUB_TAB_LABELING;
         }
 
-        private void Button_Click_19(object sender, RoutedEventArgs e)
+        private void GoToOperativeButton_Click(object sender, RoutedEventArgs e)
         {
             GRAND_TAB.SelectedItem = GRAND_TAB_OPERATIVE;
         }
@@ -632,7 +632,7 @@ namespace RF_CORE_MANAGEMENT
 
         }
 
-        private void Button_Click_21(object sender, RoutedEventArgs e)
+        private void DeveloperDefaultsButton_Click(object sender, RoutedEventArgs e)
         {
             SET_DB.Text = "BX_RF";
             SET_PQ.Password = "<password>";
