@@ -145,7 +145,7 @@ namespace RF_CORE_MANAGEMENT
             mWebCamParametrsTab.AddHandler(CheckBox.UncheckedEvent, new RoutedEventHandler(mParametrSlider_Checked));
 
         }
-        private void Button_Click_16(object sender, RoutedEventArgs e)
+        private void TurnOnCameraButton_Click(object sender, RoutedEventArgs e)
         {
             InitializeCamera();
         }
