@@ -403,7 +403,7 @@ namespace RF_CORE_MANAGEMENT
 
 
 
-        private void Button_Click_10(object sender, RoutedEventArgs e)
+        private void SetObjectToSearchButton_Click(object sender, RoutedEventArgs e)
         {
             var item = TetrVisualHelper.FindParent<DataGridRow>((Button)sender).Item as RFCommon.IndividualObject;
 
@@ -429,7 +429,7 @@ namespace RF_CORE_MANAGEMENT
             return result;
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void EditRowObjectButton_Click(object sender, RoutedEventArgs e)
         {
             var item = TetrVisualHelper.FindParent<DataGridRow>((Button)sender).Item as RFCommon.IndividualObject;
 
@@ -644,7 +644,7 @@ namespace RF_CORE_MANAGEMENT
             CheckCred();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void SearchDevicesButton_Click(object sender, RoutedEventArgs e)
         {
             IPAddress broadcastAddr = IPAddress.Broadcast;
 
