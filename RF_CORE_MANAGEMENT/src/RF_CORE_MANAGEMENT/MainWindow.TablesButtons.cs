@@ -35,7 +35,7 @@ namespace RF_CORE_MANAGEMENT
             }
         }
                
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void FindTagsButton_Click(object sender, RoutedEventArgs e)
         {            
             var b = ((Button)sender);
             var _t = b.Tag.ToString();
@@ -81,7 +81,7 @@ namespace RF_CORE_MANAGEMENT
 
         #endregion
 
-        private void Button_Click_7(object sender, RoutedEventArgs e)
+        private void AddBarcodeButton_Click(object sender, RoutedEventArgs e)
         {
             var __Sender = ((Button)sender);
 
@@ -125,7 +125,7 @@ namespace RF_CORE_MANAGEMENT
             ___listen_Keyboard = false;
         }
 
-        private void Button_Click_8(object sender, RoutedEventArgs e)
+        private void RemoveBarcodeButton_Click(object sender, RoutedEventArgs e)
         {
             var __Sender = ((Button)sender);
 
@@ -168,7 +168,7 @@ namespace RF_CORE_MANAGEMENT
             e.Cancel = true;
         }
 
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void RemoveTagButton_Click(object sender, RoutedEventArgs e)
         {
             CSLTagEPC dr = ((Button)sender).FindParent<DataGridRow>().Item as CSLTagEPC;
 
@@ -200,7 +200,7 @@ namespace RF_CORE_MANAGEMENT
 
         }
 
-        private void Button_Click_11(object sender, RoutedEventArgs e)
+        private void SelectResponsibleButton_Click(object sender, RoutedEventArgs e)
         {
             GM.gm.__CURRENT_RESPONSIBLE = ((Button)sender).FindParent<DataGridRow>().Item as Responsible;
         }
