@@ -1223,71 +1223,71 @@ namespace RFCommon
                 //Դրան տեղափոխվելուն պես արդեն կա ID-ն դե
                 if (me.TagsBox.Count > 0)
                 {
-                    var queryzzz2 = @"";
+                    var tagsLogValues = @"";
                     foreach (var tg in GM.gm.__CURRENT_INDIVIDUAL_OBJECT.TagsBox.Where(o => o.JustTaken))
                     {
 
-                        var bcTagzzz2 = (tg as BarcodeTag);
+                        var barcodeTag = (tg as BarcodeTag);
 
-                        if (bcTagzzz2 != null)
+                        if (barcodeTag != null)
                         {
-                            queryzzz2 += $@"(CURRENT_TIMESTAMP
+                            tagsLogValues += $@"(CURRENT_TIMESTAMP
                        ,{id}
-                       ,CONVERT(varbinary(max), '{EscapeSql(bcTagzzz2.tagid)}')
+                       ,CONVERT(varbinary(max), '{EscapeSql(barcodeTag.tagid)}')
                        ,null
-                       ,{-1 * bcTagzzz2.rssi}
+                       ,{-1 * barcodeTag.rssi}
                        ,{me.IDZone?.ToString() ?? "NULL"}
                        ,{(int)LogAction.AddTag}
                        ,null
                        ,{(GM.gm?.__CURRENT_DEVICE?.ID ?? 44)}
-                       ,N'{EscapeSql(bcTagzzz2.capturepoint_id ?? "RF")}'
-                       ,{(int)bcTagzzz2.TagType}
+                       ,N'{EscapeSql(barcodeTag.capturepoint_id ?? "RF")}'
+                       ,{(int)barcodeTag.TagType}
                        ,'{EscapeSql(me.CommentsIds)}' ),";
                         }
 
                         //manual
-                        var mnlTagzzz2 = (tg as ManualTag);
+                        var manualTag = (tg as ManualTag);
 
-                        if (mnlTagzzz2 != null)
+                        if (manualTag != null)
                         {
-                            queryzzz2 += $@"(CURRENT_TIMESTAMP
+                            tagsLogValues += $@"(CURRENT_TIMESTAMP
                        ,{id}
-                       ,CONVERT(varbinary(max), '{EscapeSql(mnlTagzzz2.tagid)}')
+                       ,CONVERT(varbinary(max), '{EscapeSql(manualTag.tagid)}')
                        ,null
                        ,0
                        ,{me.IDZone?.ToString() ?? "NULL"}
                        ,{(int)LogAction.AddTag}
                        ,null
                        ,{(GM.gm?.__CURRENT_DEVICE?.ID ?? 44)}
-                       ,N'{EscapeSql(mnlTagzzz2.capturepoint_id ?? "M")}',
-                       {(int)mnlTagzzz2.TagType}
+                       ,N'{EscapeSql(manualTag.capturepoint_id ?? "M")}',
+                       {(int)manualTag.TagType}
                        ,'{EscapeSql(me.CommentsIds)}'),";
                         }
 
 
 
-                        var epcTagzzz2 = (tg as EPCTag);
+                        var epcTag = (tg as EPCTag);
 
-                        if (epcTagzzz2 != null)
+                        if (epcTag != null)
                         {
-                            queryzzz2 += $@"(CURRENT_TIMESTAMP
+                            tagsLogValues += $@"(CURRENT_TIMESTAMP
                        ,{id}
-                       ,CONVERT(varbinary(max), '0x'+'{EscapeSql(epcTagzzz2.tagid)}', 1)
+                       ,CONVERT(varbinary(max), '0x'+'{EscapeSql(epcTag.tagid)}', 1)
                        ,null
-                       ,{-1 * epcTagzzz2.rssi}
+                       ,{-1 * epcTag.rssi}
                        ,{me.IDZone?.ToString() ?? "NULL"}
                        ,{(int)LogAction.AddTag}
                        ,null
                        ,{(GM.gm?.__CURRENT_DEVICE?.ID ?? 44)}
-                       ,N'{EscapeSql(epcTagzzz2.capturepoint_id ?? "RF")}'
-                       ,{(int)epcTagzzz2.TagType}
+                       ,N'{EscapeSql(epcTag.capturepoint_id ?? "RF")}'
+                       ,{(int)epcTag.TagType}
                        ,'{EscapeSql(me.CommentsIds)}'),";
                         }
                     }
 
-                    if ((queryzzz2?.Length ?? 0) > 0)
+                    if ((tagsLogValues?.Length ?? 0) > 0)
                     {
-                        queryzzz2 = queryzzz2.Substring(0, queryzzz2.Length - 1);
+                        tagsLogValues = tagsLogValues.Substring(0, tagsLogValues.Length - 1);
 
 
 
@@ -1306,7 +1306,7 @@ namespace RFCommon
                        ,[CommentsIds]
                    )
                  VALUES
-                       {queryzzz2}";
+                       {tagsLogValues}";
 
                         if (Actions.PopulateNonQuery(query))
                         {
@@ -1411,18 +1411,18 @@ namespace RFCommon
             var t = new Transaction();
             t.IDSerial = Convert.ToInt32(this.IDSerial);
 
-            bool chzn = false, chzt = false; //change Resp, change Zone
+            bool responsibleChanged = false, zoneChanged = false;
 
             if (GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences.ContainsKey("IDZone"))
             {
-                chzt = true; //Zone is changed
+                zoneChanged = true;
                 t.IDZoneSender = (int)(GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences["IDZone"].Item1 ?? 0);
                 t.IDZoneReceiver = (int)(GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences["IDZone"].Item2 ?? 0);
             }
 
             if (GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences.ContainsKey("IDResponsible"))
             {
-                chzn = true; //Resp is changed
+                responsibleChanged = true;
                 t.IDResponsibleSender = (int)(GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences["IDResponsible"].Item1 ?? 0);
                 t.IDResponsibleReceiver = (int)(GM.gm.__CURRENT_INDIVIDUAL_OBJECT_Differences["IDResponsible"].Item2 ?? 0);
             }
@@ -1433,7 +1433,7 @@ namespace RFCommon
                 t.IDResponsibleReceiver = GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDResponsible;
             }
 
-            if (chzn || chzt)
+            if (responsibleChanged || zoneChanged)
             {
                 t.Date = DateTime.Now;
 
