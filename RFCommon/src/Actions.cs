@@ -228,13 +228,13 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
             // Starting at 1205 lets the loop run the first attempt. After that it repeats only
             // while the last SqlException was number 1205 (chosen as deadlock victim), for at most
             // 5 attempts.
-            var kkk = 1205;//deadlock victim
+            var sqlErrorNumber = 1205;//deadlock victim
             using (var conserv = new SqlConnection(GM.DBSettings.ConnString))
             {
                 if (conserv == null) return null;
                 // Any other SqlException number ends the loop, and the method falls through to
                 // return null.
-                while (kkk == 1205 && retry < 5)
+                while (sqlErrorNumber == 1205 && retry < 5)
                 {
                     try
                     {
@@ -248,13 +248,13 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                         sqlAdapter.Fill(ds);
 
                         conserv.Dispose();
-                        kkk = 0;
+                        sqlErrorNumber = 0;
                         GM.Log += " conn ok";
                         return ds;
                     }
                     catch (SqlException exs)
                     {
-                        kkk = exs.Number;
+                        sqlErrorNumber = exs.Number;
                         // Open throws on a connection that is already open, so it is closed before
                         // the next pass reopens it.
                         if (conserv != null && conserv.State == ConnectionState.Open)
@@ -278,7 +278,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                         Debugger.Break();
                         GM.Log += " err158: " + exs2.Message;
                         Console.WriteLine("SQLER8:" + exs2.Message + "|" + exs2.StackTrace);
-                        kkk = 0;
+                        sqlErrorNumber = 0;
                     }
                 }
             }
@@ -294,13 +294,13 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
             var retry = 0;
             var ds = new DataTable();
             ds.TableName = "Simple";
-            var kkk = 1205;//deadlock victim
+            var sqlErrorNumber = 1205;//deadlock victim
             using (var conserv = new SqlConnection(GM.DBSettings.ConnString))
             {
                 if (conserv == null) return (null, null);
                 // Both catch blocks return, so the first failure of any kind ends the method and
                 // the loop body runs once.
-                while (kkk == 1205 && retry < 5)
+                while (sqlErrorNumber == 1205 && retry < 5)
                 {
                     try
                     {
@@ -313,13 +313,13 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                         sqlAdapter.Fill(ds);
 
                         conserv.Dispose();
-                        kkk = 0;
+                        sqlErrorNumber = 0;
                         GM.Log += " conn ok";
                         return (ds, null);
                     }
                     catch (SqlException exs)
                     {
-                        kkk = exs.Number;
+                        sqlErrorNumber = exs.Number;
 
                         if (conserv != null && conserv.State == ConnectionState.Open)
                         {
@@ -364,7 +364,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
             StopOnNoConnection();
 
             int retry = 0;
-            var ok = 1205;
+            var sqlErrorNumber = 1205;
 
             using (var conn = new SqlConnection())
             {
@@ -372,7 +372,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                 // Retries only after deadlock error 1205, with up to 10 attempts and a 200 ms
                 // pause between them. Any other SqlException number stops the loop and the method
                 // returns null.
-                while (ok == 1205 && retry < 10)
+                while (sqlErrorNumber == 1205 && retry < 10)
                 {
                     try
                     {
@@ -383,13 +383,13 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                         sqlCommand.CommandTimeout = 1500;
 
                         var val = sqlCommand.ExecuteScalar();
-                        ok = 0;
+                        sqlErrorNumber = 0;
 
                         return val;
                     }
                     catch (SqlException ex)
                     {
-                        ok = ex.Number;
+                        sqlErrorNumber = ex.Number;
 
                         if (conn != null && conn.State == ConnectionState.Open)
                         {
@@ -405,7 +405,7 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                     catch (Exception e)
                     {
                         Console.WriteLine("SQLER11:" + e.Message + "|" + e.StackTrace);
-                        ok = 0;
+                        sqlErrorNumber = 0;
                     }
 
 
@@ -419,12 +419,12 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
             StopOnNoConnection();
 
             var retry = 0;
-            var kkk = 1205; //deadlock victim
+            var sqlErrorNumber = 1205; //deadlock victim
             object val = null;
             using var conn = new SqlConnection();
             conn.ConnectionString = GM.DBSettings.ConnString;
             // Both catch blocks return, so a failure is reported after the first attempt.
-            while (kkk == 1205 && retry < 10)
+            while (sqlErrorNumber == 1205 && retry < 10)
             {
                 try
                 {
@@ -433,12 +433,12 @@ TO DISK = '/var/opt/mssql/data/{dbLiteral}_{DateTime.Now.ToString("yyyy-MM-dd-HH
                     sqlCommand.CommandTimeout = 1500;
 
                     val = sqlCommand.ExecuteScalar();
-                    kkk = 0;
+                    sqlErrorNumber = 0;
                     return (null, val);
                 }
                 catch (SqlException ex)
                 {
-                    kkk = ex.Number;
+                    sqlErrorNumber = ex.Number;
 
                     if (conn != null && conn.State == ConnectionState.Open)
                     {
