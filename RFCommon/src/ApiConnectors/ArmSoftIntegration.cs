@@ -46,12 +46,12 @@ namespace RFCommon.ApiConnectors
         /// </summary>
         public override async Task<List<RawObjectRow>> GetRawInventoryTableAndMap(object rawObject)
         {
-            string filesText;
+            string responseText;
             List<RawObjectRow> objectRows = new List<RawObjectRow>();
             if (rawObject != null)
             {
                 // ToString is expected to yield the raw response body.
-                filesText = rawObject.ToString();
+                responseText = rawObject.ToString();
                 await Task.Run(() =>
                 {
                     ArmSoftIntegrationApi.InventoryListResponse jsonObj = null;
@@ -60,7 +60,7 @@ namespace RFCommon.ApiConnectors
                         // A parse failure is reported by toast only. jsonObj stays null, and
                         // FetchedRawRows is then set to an empty list.
                         jsonObj = Newtonsoft.Json.JsonConvert
-                            .DeserializeObject<ArmSoftIntegrationApi.InventoryListResponse>(filesText);
+                            .DeserializeObject<ArmSoftIntegrationApi.InventoryListResponse>(responseText);
                     }
                     catch
                     {

@@ -111,10 +111,9 @@ namespace RFCommon.ApiConnectors
                 var sr = arr[0][0]?.ToString();
                 if (sr != null)
                 {
-                    var settings = sr;
                     try
                     {
-                        Settings = JsonConvert.DeserializeObject<ConnectionSettings>(settings);
+                        Settings = JsonConvert.DeserializeObject<ConnectionSettings>(sr);
                     }
                     catch
                     {
@@ -197,7 +196,7 @@ namespace RFCommon.ApiConnectors
             {
                 using (var httpClient = new HttpClient())
                 {
-                    ArmSoftIntegrationApi.IgnoreBadCertificates();
+                    ArmSoftIntegrationApi.AcceptOnlyValidCertificates();
 
                     using (var request = new HttpRequestMessage(HttpMethod.Post, Envelope.EndPoint.Address + "/api/Login/WithSecret"))
                     {
@@ -266,13 +265,13 @@ namespace RFCommon.ApiConnectors
         /// </summary>
         public static async Task<string> GetArmSoftIntegrationInventoryListAsString(string token)
         {
-            string loginResp = String.Empty;
+            string inventoryJson = String.Empty;
 
             try
             {
                 using (var httpClient = new HttpClient())
                 {
-                    ArmSoftIntegrationApi.IgnoreBadCertificates();
+                    ArmSoftIntegrationApi.AcceptOnlyValidCertificates();
 
                     using (var request = new HttpRequestMessage(HttpMethod.Post, Envelope.EndPoint.Address + GetFANum_RelativeUrl))
                     {
@@ -303,8 +302,8 @@ namespace RFCommon.ApiConnectors
                             var response = await httpClient.SendAsync(request);
                             if (response.IsSuccessStatusCode)
                             {
-                                loginResp = await response.Content.ReadAsStringAsync();
-                                Console.WriteLine(loginResp);
+                                inventoryJson = await response.Content.ReadAsStringAsync();
+                                Console.WriteLine(inventoryJson);
                             }
                             else
                             {
@@ -323,9 +322,9 @@ namespace RFCommon.ApiConnectors
                                 httpRequestException.StackTrace);
             }
 
-            if (!string.IsNullOrEmpty(loginResp))
+            if (!string.IsNullOrEmpty(inventoryJson))
             {
-                return loginResp;
+                return inventoryJson;
             }
 
             return null;
@@ -335,7 +334,7 @@ namespace RFCommon.ApiConnectors
         /// Replaces the process-wide ServicePointManager callback, which affects every HTTPS
         /// connection the app makes. It accepts only certificates with no policy errors.
         /// </summary>
-        public static void IgnoreBadCertificates()
+        public static void AcceptOnlyValidCertificates()
         {
             ServicePointManager.ServerCertificateValidationCallback = delegate(
                 Object obj, X509Certificate certificate, X509Chain chain,
