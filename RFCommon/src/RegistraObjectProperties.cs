@@ -209,12 +209,12 @@ namespace RFCommon
                 {
 
                     string tagHex = "NULL";
-                    string action = "87";
+                    string tagNature = "87";
                     if (!string.IsNullOrEmpty(tag))
                     {
                         // A 24-character tag is read as hex: '0x' is prefixed and style 1 converts
                         // it to 12 bytes of binary. Any other length is stored as the bytes of the
-                        // text itself, and the action code changes from 87 to 88.
+                        // text itself, and the nature code changes from 87 to 88.
                         if (tag.Length == 24)
                         {
                             tagHex = "CONVERT(varbinary(max), '0x'+'" + SqlText(tag) + "', 1)";
@@ -222,7 +222,7 @@ namespace RFCommon
                         else
                         {
                             tagHex = "CONVERT(varbinary(max), '" + SqlText(tag) + "')";
-                            action = "88";
+                            tagNature = "88";
                         }
                     }
 
@@ -232,7 +232,7 @@ namespace RFCommon
                        ,{108}
                        ,NULL
                        
-                       ,{action}
+                       ,{tagNature}
                        ,{tagHex}
                        ,{GM.gm.__CURRENT_USER.ID}
                        ),";

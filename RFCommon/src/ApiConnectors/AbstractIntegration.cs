@@ -248,8 +248,8 @@ namespace RFCommon.ApiConnectors
                         }
                     }
 
-                    var ff = FetchedRawRows?.Count ?? 0;
-                    if (ff == 0) return;
+                    var rowCount = FetchedRawRows?.Count ?? 0;
+                    if (rowCount == 0) return;
 
                     var logInsertingFF = $@"
             DECLARE @FirstTable TABLE ([IDObjectFamily] int, [DateRegistered] datetime, [IDInventory] nvarchar(max), [Price] money, [SerialIMEI] nvarchar(max), [Remarks] nvarchar(max));
@@ -263,11 +263,11 @@ namespace RFCommon.ApiConnectors
 
                     foreach (var RawRow in FetchedRawRows)
                     {
-                        var _newID = RawRow?.IDInventory;
+                        var inventoryID = RawRow?.IDInventory;
 
                         var idObjectFamily = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(of => of.ObjectFamilyName.Replace("'", "`").ToUpper() == Extensions.GetNotEmptyString(RawRow.ObjectName, RawProperty.Object).ToUpper())?.ID ?? 0;
 
-                        GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(_newID ?? "%%%%%Ж%%%%", out IndividualObject thisObject);
+                        GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(inventoryID ?? "%%%%%Ж%%%%", out IndividualObject thisObject);
 
                         if (thisObject == null)
                         {
@@ -336,19 +336,19 @@ namespace RFCommon.ApiConnectors
 
                         if (Extensions.HaveSomeChangesThatNeedToSaveInLog(obj, newZoneID, newRespID, tagID))
                         {
-                            string tagIDCopy = "NULL";
-                            string logType = "87";
+                            string tagHexSql = "NULL";
+                            string tagNature = "87";
 
                             if (!string.IsNullOrWhiteSpace(tagID))
                             {
                                 if (tagID.Length == 24)
                                 {
-                                    tagIDCopy = $"CONVERT(varbinary(max), '0x'+'{SqlText(tagID)}', 1)";
+                                    tagHexSql = $"CONVERT(varbinary(max), '0x'+'{SqlText(tagID)}', 1)";
                                 }
                                 else
                                 {
-                                    tagIDCopy = $"CONVERT(varbinary(max), '{SqlText(tagID)}')"; // nvarchar
-                                    logType = "88"; // means TN attached to entry
+                                    tagHexSql = $"CONVERT(varbinary(max), '{SqlText(tagID)}')"; // nvarchar
+                                    tagNature = "88"; // means TN attached to entry
                                 }
                             }
 
@@ -358,8 +358,8 @@ namespace RFCommon.ApiConnectors
                        ,108
                        ,NULL
                        ,{(newRespID > 0 ? newRespID.ToString() : "NULL")}
-                       ,{logType}
-                       ,{tagIDCopy}
+                       ,{tagNature}
+                       ,{tagHexSql}
                        ,{GM.gm.__CURRENT_USER.ID}
                        ),";
 
@@ -404,9 +404,9 @@ namespace RFCommon.ApiConnectors
                     SELECT * FROM (VALUES ";
                     foreach (var RawRow in FetchedRawRows)
                     {
-                        var _IDext = RawRow?.IDInventory;
+                        var inventoryID = RawRow?.IDInventory;
 
-                        GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(_IDext ?? "%%%%%Ж%%%%", out IndividualObject thisObject);
+                        GM.gm.__OBJECTS_INDIVIDUAL_DIC.TryGetValue(inventoryID ?? "%%%%%Ж%%%%", out IndividualObject thisObject);
                         var thisLifeCycle = GetIDLifeCycleFromString(RawRow.LifeCycle);
 
                         if (thisObject != null)

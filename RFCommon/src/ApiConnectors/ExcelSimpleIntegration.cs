@@ -410,17 +410,17 @@ namespace RFCommon.ApiConnectors
                 // A log row is written when there is any of a zone, a responsible or a tag.
                 if (idorespns > 0 | idozone > 0 | !string.IsNullOrEmpty(tagid))
                 {
-                    string tz = "NULL";
-                    string typ = "87";
+                    string tagHexSql = "NULL";
+                    string tagNature = "87";
                     if (!string.IsNullOrEmpty(tagid))
                     {
                         // A 24-character tag is taken as hex text. Conversion style 1 requires the
                         // '0x' prefix and yields 12 bytes with IDNature 87. Any other length is
                         // stored as the raw bytes of the text with IDNature 88.
-                        if (tagid.Length == 24) { tz = "CONVERT(varbinary(max), '0x'+'" + SqlText(tagid) + "', 1)"; }
+                        if (tagid.Length == 24) { tagHexSql = "CONVERT(varbinary(max), '0x'+'" + SqlText(tagid) + "', 1)"; }
                         else
                         {
-                            tz = "CONVERT(varbinary(max), '" + SqlText(tagid) + "')"; typ = "88";
+                            tagHexSql = "CONVERT(varbinary(max), '" + SqlText(tagid) + "')"; tagNature = "88";
                         }
                     }
 
@@ -430,8 +430,8 @@ namespace RFCommon.ApiConnectors
                        ,108
                        ,NULL
                        ,{(idorespns>0 ? idorespns.ToString(): "NULL")}
-                       ,{(typ)}
-                       ,{(tz)}
+                       ,{(tagNature)}
+                       ,{(tagHexSql)}
                        ,{gm.__CURRENT_USER.ID}
                        ),";
                     nlogs++;
