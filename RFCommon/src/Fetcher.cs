@@ -390,7 +390,7 @@ WHERE type IN (0,1);";
         public static async Task<ObservableCollection<Zone>> GetZones()
         {
 
-            ObservableCollection<Zone> mmm = new ObservableCollection<Zone>();
+            ObservableCollection<Zone> zones = new ObservableCollection<Zone>();
             // Takes tags from TagsLog rows with IDAction 253 per zone. Nature 87 is hex-encoded
             // with CONVERT style 2, and other natures use style 0. Each SAGG column is one
             // nature's comma list; the tags are built from them below.
@@ -436,9 +436,9 @@ WHERE type IN (0,1);";
                 IDext = m.Field<string>("IDext"),
                 HasImage = m.Field<bool>("HasImage")
             }).OrderBy(o => o.ZoneName).ToList().ToObservableCollection() ?? new ObservableCollection<Zone>();
-            mmm = temp2;
+            zones = temp2;
 
-            foreach (var zz in mmm)
+            foreach (var zz in zones)
                 foreach (var ee in temp1.Where(o => o.ID == zz.ID))
                 {
                     // Every saved tag of the zone is copied into its TagsBox.
@@ -447,7 +447,7 @@ WHERE type IN (0,1);";
                 }
             // Stores the zone list, ordered by full name, in __ZONES as a side effect. The filter
             // copies below exclude the -1 and 0 placeholders.
-            ObservableCollection<Zone> temp = await Task.FromResult(mmm).ContinueWith(t => GM.gm.__ZONES = t.Result.OrderBy(o => o.FullZoneName).ToObservableCollection() ?? new ObservableCollection<Zone>());
+            ObservableCollection<Zone> temp = await Task.FromResult(zones).ContinueWith(t => GM.gm.__ZONES = t.Result.OrderBy(o => o.FullZoneName).ToObservableCollection() ?? new ObservableCollection<Zone>());
 
             GM.gm.__ZONESTempForFillter = new ObservableCollection<Zone>(temp.Where(z => z.ID != -1 && z.ID != 0))?.OrderBy(o => o.FullZoneName).ToObservableCollection() ?? new ObservableCollection<Zone>();
             GM.gm.__ZONESFilltered = GM.gm.__ZONESTempForFillter;
@@ -456,7 +456,7 @@ WHERE type IN (0,1);";
 
         public static async Task<ObservableCollection<Transaction>> GetTransactions()
         {
-            ObservableCollection<Transaction> mmm = new ObservableCollection<Transaction>();
+            ObservableCollection<Transaction> transactions = new ObservableCollection<Transaction>();
 
             DataTable d = Actions.PopulateSELECT(@"SELECT 
                                 ID,
@@ -475,7 +475,7 @@ WHERE type IN (0,1);";
                          FROM [" + GM._DB_ + @"].[dbo].[Transactions]");
 
 
-            mmm = d?.AsEnumerable().Select(m => new Transaction()
+            transactions = d?.AsEnumerable().Select(m => new Transaction()
             {
                 ID = m.Field<int>("ID"),
                 IDSerial = m.Field<int>("IDSerial"),
@@ -492,7 +492,7 @@ WHERE type IN (0,1);";
                 SuperiorAcceptedDate = m.Field<DateTime?>("SuperiorAcceptedDate")
             }).OrderBy(o => o.ID).ToObservableCollection() ?? new ObservableCollection<Transaction>();
 
-            return await Task.FromResult(mmm);
+            return await Task.FromResult(transactions);
         }
 
         /// <summary>
@@ -512,25 +512,25 @@ WHERE type IN (0,1);";
                     GROUP BY IDSerial) TGS ON ME.ID=TGS.IDSerial
                 ORDER BY ME.Name");
 
-            ObservableCollection<MobileEquipment> mmm = new ObservableCollection<MobileEquipment>();
+            ObservableCollection<MobileEquipment> equipment = new ObservableCollection<MobileEquipment>();
             foreach (DataRow m in d?.Rows.Cast<DataRow>() ?? Enumerable.Empty<DataRow>())
             {
                 var me = new MobileEquipment() { ID = m.Field<int>("ID"), Name = m.Field<string>("Name") };
                 if (!string.IsNullOrWhiteSpace(m.Field<string>("SGGGG")))
                     foreach (ITag tag in CollectTags(m.Field<string>("SGGGG"), 0, me.ID))
                         me.TagsBox.Add(tag);
-                mmm.Add(me);
+                equipment.Add(me);
             }
-            return mmm;
+            return equipment;
         }
 
         public static ObservableCollection<Positions> GetPositions()
         {
-            ObservableCollection<Positions> mmm = new ObservableCollection<Positions>();
+            ObservableCollection<Positions> positions = new ObservableCollection<Positions>();
 
             DataTable d = Actions.PopulateSELECT("SELECT ID, PositionName ,IDParent FROM [" + GM._DB_ + "].[dbo].[Positions]");
 
-            mmm = d?.AsEnumerable().Select(m => new Positions()
+            positions = d?.AsEnumerable().Select(m => new Positions()
             {
                 ID = m.Field<int>("ID"),
                 PositionName = m.Field<string>("PositionName"),
@@ -538,9 +538,9 @@ WHERE type IN (0,1);";
             }).OrderBy(o => o.PositionName).ToObservableCollection() ?? new ObservableCollection<Positions>();
 
             // The filter copies leave out IDs -1 and 0, the placeholder rows.
-            GM.gm.__POSITIONSTemp = mmm.Where(z => z.ID != -1 && z.ID != 0).ToObservableCollection();
+            GM.gm.__POSITIONSTemp = positions.Where(z => z.ID != -1 && z.ID != 0).ToObservableCollection();
             GM.gm.__POSITIONSFilter = GM.gm.__POSITIONSTemp;
-            return mmm;
+            return positions;
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ WHERE type IN (0,1);";
         /// </summary>
         public static ObservableCollection<User> GetUsers()
         {
-            ObservableCollection<User> mmm = new ObservableCollection<User>();
+            ObservableCollection<User> users = new ObservableCollection<User>();
 
             DataTable d = Actions.PopulateSELECT(@"SELECT 
                             ID, 
@@ -564,7 +564,7 @@ WHERE type IN (0,1);";
                             Psd
                         FROM [" + GM._DB_ + @"].[dbo].[Responsibles] 
                     WHERE IsDeleted IS NULL AND IsUser = 1");
-            mmm = new ObservableCollection<User>(d.AsEnumerable().Select(m => new User()
+            users = new ObservableCollection<User>(d.AsEnumerable().Select(m => new User()
             {
                 ID = m.Field<int>("ID"),
                 UserName = m.Field<string>("Username"),
@@ -576,11 +576,11 @@ WHERE type IN (0,1);";
                 UserRights = m.Field<string>("RightsXML").Tetr_DeserializeFromString<UserRights>() ?? new UserRights(),
                 pqhash = m.Field<string>("Psd"),
             }).ToList()) ?? new ObservableCollection<User>();
-            return mmm;
+            return users;
         }
         public static ObservableCollection<Responsible> GetResponsibles()
         {
-            ObservableCollection<Responsible> mmm = new ObservableCollection<Responsible>();
+            ObservableCollection<Responsible> responsibles = new ObservableCollection<Responsible>();
 
             // The -1 and 0 placeholder rows are added for selection lists, and the filter copies
             // drop them again.
@@ -591,7 +591,7 @@ WHERE type IN (0,1);";
                 UNION 
             SELECT ID, IDParent, IDZone, FullName, IDext, IDPosition ,CASE WHEN Image IS NULL THEN CAST(0 as bit) ELSE CAST(1 as bit) END as HasImage, IsUser FROM [" + GM._DB_ + "].[dbo].[Responsibles] WHERE IsDeleted IS NULL");
 
-            mmm = d?.AsEnumerable().Select(m => new Responsible()
+            responsibles = d?.AsEnumerable().Select(m => new Responsible()
             {
                 ID = m.Field<int>("ID"),
                 IDParent = m.Field<int?>("IDParent"),
@@ -602,16 +602,16 @@ WHERE type IN (0,1);";
                 HasImage = m.Field<bool>("HasImage"),
                 IsUser = new bool?(m.Field<bool?>("IsUser").GetValueOrDefault())
             }).OrderBy(o => o.Name).ToObservableCollection() ?? new ObservableCollection<Responsible>();
-            GM.gm.__RESPONSIBLESTemp = mmm.Where(z => z.ID != -1 && z.ID != 0).ToObservableCollection();
+            GM.gm.__RESPONSIBLESTemp = responsibles.Where(z => z.ID != -1 && z.ID != 0).ToObservableCollection();
             GM.gm.__RESPONSIBLESFilter = GM.gm.__RESPONSIBLESTemp;
-            return mmm;
+            return responsibles;
         }
         public static ObservableCollection<Campaign> GetCampaigns()
         {
-            ObservableCollection<Campaign> mmm = new ObservableCollection<Campaign>();
+            ObservableCollection<Campaign> campaigns = new ObservableCollection<Campaign>();
 
             DataTable d = Actions.PopulateSELECT("SELECT * FROM [" + GM._DB_ + "].[dbo].[Campaigns] ");
-            mmm = d?.AsEnumerable().Select(m => new Campaign()
+            campaigns = d?.AsEnumerable().Select(m => new Campaign()
             {
                 ID = m.Field<int>("ID"),
                 IDParent = m.Field<int?>("IDParent"),
@@ -619,7 +619,7 @@ WHERE type IN (0,1);";
                 StartDate = m.Field<DateTime?>("StartDate"),
                 EndDate = m.Field<DateTime?>("EndDate")
             }).ToList().ToObservableCollection() ?? new ObservableCollection<Campaign>();
-            return mmm;
+            return campaigns;
         }
         public static CLASS_IMAGE_EDITABLE GetImageOfObjectFamily(int IDFamily)
         {
@@ -674,10 +674,10 @@ WHERE type IN (0,1);";
             // Prefers the thumbnail and falls back to the full image. Returns null when the row is
             // missing.
             DataTable d = Actions.PopulateSELECT($"SELECT CASE WHEN ImageThumb IS NOT NULL THEN  ImageThumb ELSE Image END as imageFinal FROM [{GM._DB_}].[dbo].[ObjectFamilies] WHERE ID ={IDObjectFamily} ");
-            Byte[] ddd = null;
+            Byte[] image = null;
             if (d != null && d.Rows.Count > 0)
-                ddd = d.Rows[0].Field<Byte[]>("imageFinal");
-            return await Task.FromResult(ddd);
+                image = d.Rows[0].Field<Byte[]>("imageFinal");
+            return await Task.FromResult(image);
         }
         public static async Task<ObservableCollection<DATA_UNIT_Class>> GetUnits()
         {
@@ -698,34 +698,34 @@ WHERE type IN (0,1);";
             // Prefers the thumbnail and falls back to the Phrases column. Returns null when no row
             // matches.
             DataTable d = Actions.PopulateSELECT($"SELECT CASE WHEN ImageThumb IS NOT NULL THEN  ImageThumb ELSE Phrases END as imageFinal FROM [{GM._DB_}].[dbo].[Phrases] WHERE ID ={IDPhrases} ");
-            Byte[] ddd = null;
+            Byte[] image = null;
             if (d != null && d.Rows.Count > 0)
-                ddd = d.Rows[0].Field<Byte[]>("imageFinal");
-            return await Task.FromResult(ddd);
+                image = d.Rows[0].Field<Byte[]>("imageFinal");
+            return await Task.FromResult(image);
         }
         public static async Task<Byte[]> GetImageOffResponsible(int IDResponsible)
         {
             DataTable d = Actions.PopulateSELECT($"SELECT CASE WHEN ImageThumb IS NOT NULL THEN  ImageThumb ELSE Image END as imageFinal FROM [{GM._DB_}].[dbo].[Responsibles] WHERE ID ={IDResponsible} ");
-            Byte[] ddd = null;
+            Byte[] image = null;
             if (d != null && d.Rows.Count > 0)
-                ddd = d.Rows[0].Field<Byte[]>("imageFinal");
-            return await Task.FromResult(ddd);
+                image = d.Rows[0].Field<Byte[]>("imageFinal");
+            return await Task.FromResult(image);
         }
         public static async Task<Byte[]> GetImageOffZone(int IDZones)
         {
             DataTable d = Actions.PopulateSELECT($"SELECT CASE WHEN ImageThumb IS NOT NULL THEN  ImageThumb ELSE Image END as imageFinal FROM [{GM._DB_}].[dbo].[Zones] WHERE ID ={IDZones} ");
-            Byte[] ddd = null;
+            Byte[] image = null;
             if (d != null && d.Rows.Count > 0)
-                ddd = d.Rows[0].Field<Byte[]>("imageFinal");
-            return await Task.FromResult(ddd);
+                image = d.Rows[0].Field<Byte[]>("imageFinal");
+            return await Task.FromResult(image);
         }
         public static async Task<ObservableCollection<RFPhrase>> GetPhrases()
         {
-            ObservableCollection<RFPhrase> mmm = new ObservableCollection<RFPhrase>();
+            ObservableCollection<RFPhrase> phrases = new ObservableCollection<RFPhrase>();
             // Missing colours default to White background and Black foreground.
             DataTable d = Actions.PopulateSELECT("SELECT * FROM [" + GM._DB_ + "].[dbo].[Phrases] ORDER BY StandardText");
 
-            mmm = d?.AsEnumerable().Select(m => new RFPhrase()
+            phrases = d?.AsEnumerable().Select(m => new RFPhrase()
             {
                 ID = m.Field<int>("ID"),
                 StandardText = m.Field<string>("StandardText"),
@@ -750,15 +750,15 @@ WHERE type IN (0,1);";
                     ShowColorPart = false
                 }
             }).ToObservableCollection() ?? new ObservableCollection<RFPhrase>();
-            return await Task.FromResult(mmm);
+            return await Task.FromResult(phrases);
         }
         public static async Task<ObservableCollection<InventoryStatus>> GetStatuses()
         {
-            ObservableCollection<InventoryStatus> mmm;
+            ObservableCollection<InventoryStatus> statuses;
 
             DataTable d = Actions.PopulateSELECT("SELECT * FROM [" + GM._DB_ + "].[dbo].[Statuses]");
 
-            mmm = d.AsEnumerable().Select(m => new InventoryStatus()
+            statuses = d.AsEnumerable().Select(m => new InventoryStatus()
             {
                 ID = new byte?((m.Field<Byte>("ID"))),
                 StatusName = m.Field<string>("StatusName"),
@@ -772,7 +772,7 @@ WHERE type IN (0,1);";
                 IsConsideredFound = m.Field<bool?>("IsConsideredFound").GetValueOrDefault(),
             }).ToObservableCollection() ?? new ObservableCollection<InventoryStatus>();
 
-            return await Task.FromResult(mmm);
+            return await Task.FromResult(statuses);
         }
         public static async Task<ObservableCollection<ObjectFamily>> GetObjectFamilies(string IsCategory)
         {
@@ -780,7 +780,7 @@ WHERE type IN (0,1);";
             // points to it. A family can be deleted only when no TaggedProducts row uses it. Rows
             // with both name and IDext empty, and deleted rows, are excluded. A missing icon uses
             // enum value 2315.
-            ObservableCollection<ObjectFamily> mmm = Actions.PopulateSELECT(
+            ObservableCollection<ObjectFamily> families = Actions.PopulateSELECT(
                 $@"SELECT -1 AS ID, '-- select --' AS ObjectFamilyName, CAST(0 as bit) AS HasTag, CAST(0 as bit) AS HasBarcode, CAST(0 as bit) AS IsDeleted, CAST(0 as bit) AS NonTaggable, NULL as IDCategory, NULL as IDext, NULL as Icon, NULL as Color
 , CAST(0 as bit) as HasImage
 , CAST(0 as bit) as CanBeDeleted  
@@ -821,7 +821,7 @@ WHERE type IN (0,1);";
 
                 CanBeDeleted = m.Field<bool?>("CanBeDeleted").GetValueOrDefault(),
             }).ToObservableCollection() ?? new ObservableCollection<ObjectFamily>();
-            return await Task.FromResult(mmm);
+            return await Task.FromResult(families);
         }
         /// <summary>
         /// A per-campaign status above 0 overrides the device-derived nature. Otherwise the nature
@@ -901,13 +901,13 @@ WHERE type IN (0,1);";
 
                 // Collects the duplicated inventory numbers so they can be reported. The message
                 // is cut to 400 characters so a long list does not flood the toast.
-                List<string> dupliocatedSerials2 = GM.gm.__OBJECTS_INDIVIDUAL.Where(x => !string.IsNullOrWhiteSpace(x.IDInventory))
+                List<string> duplicatedInventoryIDs = GM.gm.__OBJECTS_INDIVIDUAL.Where(x => !string.IsNullOrWhiteSpace(x.IDInventory))
                       .GroupBy(x => x.IDInventory)
                       .Where(g => g.Count() > 1)
                       .Select(y => y.Key)
                       .ToList();
-                var fglds = string.Join(",", dupliocatedSerials2) ?? "";
-                GM.gm.OnToast(new RFAlert() { Message = fglds.Substring(0, Math.Min(fglds.Length, 400)) + " Դուբլիկատ գույքահամարներ են հայտնաբերվել" });
+                var duplicatesText = string.Join(",", duplicatedInventoryIDs) ?? "";
+                GM.gm.OnToast(new RFAlert() { Message = duplicatesText.Substring(0, Math.Min(duplicatesText.Length, 400)) + " Դուբլիկատ գույքահամարներ են հայտնաբերվել" });
                 // Keeps only the first object of each duplicated inventory number. The other
                 // objects stay in __OBJECTS_INDIVIDUAL but cannot be looked up by key.
                 GM.gm.__OBJECTS_INDIVIDUAL_DIC = GM.gm.__OBJECTS_INDIVIDUAL
@@ -932,7 +932,7 @@ WHERE type IN (0,1);";
             }
             // Computed after the rights filter, so a non-admin sees only their own out-of-place
             // objects for the current process zone.
-            GM.gm.__OBJECTS_INDIVIDUAL_NOT_IN_PLACE = GM.gm.__OBJECTS_INDIVIDUAL.Where(o => (byte?)o.IDRichStatus == 6 && o.IDZoneFoundIn == GM.gm.ProcessIDZone)?.ToObservableCollection();
+            GM.gm.__OBJECTS_INDIVIDUAL_NOT_IN_PLACE = GM.gm.__OBJECTS_INDIVIDUAL.Where(o => o.IDRichStatus == 6 && o.IDZoneFoundIn == GM.gm.ProcessIDZone)?.ToObservableCollection();
             GM.gm.RaiseFilterChanged();
         }
         /// <summary>
@@ -1467,9 +1467,8 @@ LIFECYCLES as
         public static int GetPhotoCountTotal(DataRow m)
         {
             int PCount = m.Field<int>("PhotoCount");
-            ObjectFamily rf = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(x => x.ID == m.Field<int?>("IDObjectFamily").GetValueOrDefault(-1));
-            var res = PCount + ((rf?.HasImage ?? false) == true ? 1 : 0);
-            return res;
+            ObjectFamily family = GM.gm.__OBJECT_FAMILIES.FirstOrDefault(x => x.ID == m.Field<int?>("IDObjectFamily").GetValueOrDefault(-1));
+            return PCount + ((family?.HasImage ?? false) == true ? 1 : 0);
         }
         /// <summary>
         /// Writes a StatusLog row for the current campaign only when the requested status differs
@@ -1563,7 +1562,7 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
             List<(long IDSerial, int? IDResponsible, string IDExt)> Responsibles = new();
             // The newest TagsLog row per serial that has a responsible set, found by the highest
             // IDRow. The responsible's IDExt is joined in for external references.
-            string qStatuses = @"SELECT IDSerial, IDResponsible, DateRegistered, R.IDExt FROM 
+            string qResponsibles = @"SELECT IDSerial, IDResponsible, DateRegistered, R.IDExt FROM 
 (SELECT m.*, ROW_NUMBER() OVER (PARTITION BY IDSerial ORDER BY IDRow DESC) AS rn
     FROM [" + GM._DB_ + @"].[dbo].[TagsLog] AS m WHERE m.IDResponsible IS NOT NULL AND ISNULL(IDSerial,0)>0) ORESP
 	LEFT JOIN [" + GM._DB_ + @"].[dbo].[Responsibles] R ON R.ID = ORESP.IDResponsible 
@@ -1574,18 +1573,18 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 {
                     objectsList.ToList().ForEach(x => x.IDResponsible = null);
                 }
-                Responsibles = Actions.PopulateSELECT(qStatuses).AsEnumerable().
+                Responsibles = Actions.PopulateSELECT(qResponsibles).AsEnumerable().
                     Select(m => (m.Field<Int64>("IDSerial"),
                     m.Field<Int32?>("IDResponsible"),
                     m.Field<string>("IDExt")
                     )).ToList();
-                foreach (var status in Responsibles)
+                foreach (var responsible in Responsibles)
                 {
-                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == status.IDSerial);
+                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == responsible.IDSerial);
                     if (targetIO is not null)
                     {
-                        targetIO.IDResponsible = status.IDResponsible;
-                        targetIO.IDExtResp = status.IDExt;
+                        targetIO.IDResponsible = responsible.IDResponsible;
+                        targetIO.IDExtResp = responsible.IDExt;
                     }
                 }
             });
@@ -1595,7 +1594,7 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
             List<(long IDSerial, int? IDZone, string IDEXt)> Zones = new();
             // The newest TagsLog row per serial that has a zone set. The alias R here refers to
             // Zones, so IDExt is the zone's external ID.
-            string qStatuses = @"SELECT IDSerial, OZONE.IDZone, DateRegistered, R.IDExt  FROM 
+            string qZones = @"SELECT IDSerial, OZONE.IDZone, DateRegistered, R.IDExt  FROM 
 (SELECT m.*, ROW_NUMBER() OVER (PARTITION BY IDSerial ORDER BY IDRow DESC) AS rn
     FROM [" + GM._DB_ + @"].[dbo].[TagsLog] AS m WHERE m.IDZone IS NOT NULL AND ISNULL(IDSerial,0)>0) OZONE
     LEFT JOIN [" + GM._DB_ + @"].[dbo].[Zones] R ON R.ID = OZONE.IDZone 
@@ -1606,25 +1605,25 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 {
                     objectsList.ToList().ForEach(x => x.IDZone = null);
                 }
-                Zones = Actions.PopulateSELECT(qStatuses).AsEnumerable().
+                Zones = Actions.PopulateSELECT(qZones).AsEnumerable().
                     Select(m => (m.Field<Int64>("IDSerial"),
                     m.Field<Int32?>("IDZone"),
                     m.Field<string>("IDExt")
                     )).ToList();
-                foreach (var status in Zones)
+                foreach (var zone in Zones)
                 {
-                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == status.IDSerial);
+                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == zone.IDSerial);
                     if (targetIO is not null)
                     {
-                        targetIO.IDZone = status.IDZone;
-                        targetIO.IDExtZone = status.IDEXt;
+                        targetIO.IDZone = zone.IDZone;
+                        targetIO.IDExtZone = zone.IDEXt;
                     }
                 }
             });
         }
         public static async Task FillLifeCycles(ObservableCollection<IndividualObject> objectsList, bool forceReload = false)
         {
-            List<(long IDSerial, LifeCycle? LifeCycle)> Zones = new();
+            List<(long IDSerial, LifeCycle? LifeCycle)> lifeCycles = new();
 
             await Task.Run(() =>
             {
@@ -1632,7 +1631,7 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 {
                     objectsList.ToList().ForEach(x => x.IDZone = null);
                 }
-                foreach (var status in Zones)
+                foreach (var status in lifeCycles)
                 {
                     var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == status.IDSerial);
                     if (targetIO is not null)
@@ -1659,13 +1658,13 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 {
                     objectsList.ToList().ForEach(x => x.PhotoCount = 0);
                 }
-                using (var vv = Actions.PopulateSELECT(qPhotos))
+                using (var photoTable = Actions.PopulateSELECT(qPhotos))
                 {
-                    if (vv is not null)
+                    if (photoTable is not null)
                     {
                         // Every row is passed through GetPhotoCountTotal, so the family image
                         // lookup needs __OBJECT_FAMILIES to be loaded first.
-                        Photos = vv.AsEnumerable().Select(m => (m.Field<Int32>("IDSerial"), GetPhotoCountTotal(m))).ToList();
+                        Photos = photoTable.AsEnumerable().Select(m => (m.Field<Int32>("IDSerial"), GetPhotoCountTotal(m))).ToList();
 
                         foreach (var photocount in Photos)
                         {
@@ -1682,15 +1681,15 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                         // A NULL result is treated as lack of access to the _IM database. The
                         // batch then grants the configured user schema rights on the _IM and _LOGS
                         // databases. A toast is shown only if that grant itself fails.
-                        var phexce_and_image = Actions.PopulateNonQueryWithException(@" USE " + GM._DB_ + @"_IM;
+                        var grantException = Actions.PopulateNonQueryWithException(@" USE " + GM._DB_ + @"_IM;
                            GRANT SELECT, INSERT, UPDATE, DELETE, ALTER ON SCHEMA :: dbo TO " + GM.DBSettings.User + @";
                         USE " + GM._DB_ + @"_LOGS;
                            GRANT SELECT, INSERT, UPDATE, DELETE, ALTER ON SCHEMA :: dbo TO " + GM.DBSettings.User + ";");
 
-                        if (phexce_and_image != null)
+                        if (grantException != null)
                             GM.gm.OnToast(new RFAlert()
                             {
-                                Message = "Image database is not reachable. Please check db user access level for " + GM._DB_ + "_IM database. \r\n" + phexce_and_image.Message,
+                                Message = "Image database is not reachable. Please check db user access level for " + GM._DB_ + "_IM database. \r\n" + grantException.Message,
                                 Color = ColorEnum.Alert
                             });
 
@@ -1704,7 +1703,7 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
 
             // The newest TagsLog row per serial that carries either a phrase comment or custom
             // comment IDs.
-            string qStatuses = $@"SELECT IDSerial, IDComment, CommentsIds, PHR.StandardText, DateRegistered FROM 
+            string qComments = $@"SELECT IDSerial, IDComment, CommentsIds, PHR.StandardText, DateRegistered FROM 
 (SELECT m.*, ROW_NUMBER() OVER (PARTITION BY IDSerial ORDER BY IDRow DESC) AS rn
     FROM [" + GM._DB_ + "].[dbo].[TagsLog] AS m WHERE (ISNULL(m.IDComment,0)>0 OR m.CommentsIds IS NOT NULL) AND ISNULL(IDSerial,0)>0) COMMNTS" +
             @"
@@ -1717,23 +1716,23 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 {
                     objectsList.ToList().ForEach(x => x.IDComment = default);
                 }
-                comments = Actions.PopulateSELECT(qStatuses).AsEnumerable().
+                comments = Actions.PopulateSELECT(qComments).AsEnumerable().
                     Select(m => (m.Field<Int64>("IDSerial"),
                     m.Field<Int32?>("IDComment"),
                     m.Field<String>("StandardText"),
                     m.Field<String>("CommentsIds")
                     )).ToList();
-                foreach (var status in comments)
+                foreach (var comment in comments)
                 {
-                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == status.idserial);
+                    var targetIO = objectsList.FirstOrDefault(x => x.IDSerial == comment.idserial);
                     if (targetIO is not null)
                     {
-                        targetIO.IDComment = status.idcomment;
-                        targetIO.Comment = status.comment;
+                        targetIO.IDComment = comment.idcomment;
+                        targetIO.Comment = comment.comment;
                         // Puts the phrase ID first, then the custom IDs. Example: IDComment 5 and
                         // CommentsIds "7,9" give "5,7,9". With no phrase, only the custom part
                         // remains.
-                        targetIO.CommentsIds = (status.idcomment.HasValue ? $"{status.idcomment}," : null) + status.customComment;
+                        targetIO.CommentsIds = (comment.idcomment.HasValue ? $"{comment.idcomment}," : null) + comment.customComment;
                     }
                 }
             });
