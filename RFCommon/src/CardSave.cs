@@ -29,14 +29,14 @@ namespace RFCommon
                     DateTime sDate = GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now;
                     DateTime eDate = GM.gm.__CURRENT_CAMPAIGN.EndDate ?? DateTime.Now;
                     #region Insert the campaign
-                    string x = $@"BEGIN TRAN CAMP2
+                    string insertQuery = $@"BEGIN TRAN CAMP2
                         INSERT INTO [{GM.DBSettings.DB}].[dbo].[Campaigns] (IDParent, CampaignName, StartDate, EndDate, Created) 
                             VALUES  ({GM.gm.__CURRENT_CAMPAIGN.IDParent?.ToString() ?? "NULL"}, N'{GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''")}', 
                             { (GM.gm.__CURRENT_CAMPAIGN.StartDate is null ? "NULL" : (" CONVERT(datetime,'" + sDate.ToString("yyyy-MM-dd HH:mm:ss") + "',120)"))}, 
                             {( GM.gm.__CURRENT_CAMPAIGN.EndDate is null ? "NULL" : (" CONVERT(datetime, '" + eDate.ToString("yyyy-MM-dd HH:mm:ss") + "', 120)"))}, CURRENT_TIMESTAMP);
                         SELECT CAST(SCOPE_IDENTITY() AS INT);   
                      COMMIT TRAN CAMP2";
-                    var newId = Actions.PopulateSCALAR(x)?.ToString();
+                    var newId = Actions.PopulateSCALAR(insertQuery)?.ToString();
                     if (string.IsNullOrEmpty(newId)) { status?.Invoke(false); GM.gm.OnToast(new RFAlert() { MessageResource = "C_NOT_SAVED", Color = ColorEnum.Error }); return false; }
                     GM.gm.__CURRENT_CAMPAIGN.ID = Convert.ToInt32(newId);
                     #endregion
@@ -55,14 +55,14 @@ namespace RFCommon
             }
             else if (GM.gm.__CAMPAIGNS.FirstOrDefault(c => c.CampaignName.ToLower() == GM.gm.__CURRENT_CAMPAIGN.CampaignName?.ToLower() && c.ID!= GM.gm.__CURRENT_CAMPAIGN.ID) is null)
             {
-                string xx = @"UPDATE [{0}].[dbo].[Campaigns]  
+                string updateQuery = @"UPDATE [{0}].[dbo].[Campaigns]  
                       SET CampaignName=N'{1}'
                         ,StartDate={2} 
                         ,EndDate={3} 
                          WHERE ID={4}";
 
                 if (Actions.PopulateNonQuery(
-                    string.Format(xx,
+                    string.Format(updateQuery,
                         GM.DBSettings.DB,
                         GM.gm.__CURRENT_CAMPAIGN.CampaignName?.Replace("'", "''"),
                         (GM.gm.__CURRENT_CAMPAIGN.StartDate == null ? "NULL" : "CONVERT(datetime,'" + (GM.gm.__CURRENT_CAMPAIGN.StartDate ?? DateTime.Now).ToString("yyyy-MM-dd") + "',120)"),
@@ -136,7 +136,7 @@ namespace RFCommon
                         // Single quotes are doubled so that names and codes containing apostrophes
                         // stay valid SQL. The SELECT after the INSERT returns the inserted ID, and
                         // that ID is taken as the new row's ID.
-                        string AddOBJXML = @"BEGIN TRAN OBJFAM3
+                        string insertCategoryQuery = @"BEGIN TRAN OBJFAM3
                          INSERT INTO [" + GM._DB_ + @"].[dbo].[ObjectFamilies] 
                            ([ObjectFamilyName],[IDExt],[HasTag],[HasBarcode],[IsDeleted],[IsCategory],[IDCategory],
                             [Icon],[Image],[Color])  
@@ -157,7 +157,7 @@ namespace RFCommon
                         int Result = 0;
                         // A null or non-numeric scalar leaves Result at 0, which is then handled
                         // as a failed save.
-                        int.TryParse(Actions.PopulateSCALAR(AddOBJXML)?.ToString(), out Result);
+                        int.TryParse(Actions.PopulateSCALAR(insertCategoryQuery)?.ToString(), out Result);
                         if (Result > 0)
                         {
                             OF.ID = Result;
@@ -223,10 +223,10 @@ namespace RFCommon
                         {
                             // The parent of a category that has just been saved is marked in
                             // memory as not deletable.
-                            var objcontroller = gm.__CATEGORIES.FirstOrDefault(o => o.ID == gm.__CURRENT_CATEGORY.IDCategory);
-                            if (objcontroller != null)
+                            var parentCategory = gm.__CATEGORIES.FirstOrDefault(o => o.ID == gm.__CURRENT_CATEGORY.IDCategory);
+                            if (parentCategory != null)
                             {
-                                objcontroller.CanBeDeleted = false;
+                                parentCategory.CanBeDeleted = false;
                             }
                             await TetrServerActions.SaveLog(
                                 gm.__CURRENT_CATEGORY.GetType(),
