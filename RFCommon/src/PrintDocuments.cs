@@ -235,12 +235,12 @@ namespace RFCommon
         {
             var template = PrintTemplates.PrintTemplatesRepository[1];
             var doc = current_AllReport;
-            int lineHeight = 15;
+            int rowsPerPage = 15;
             // Index of the first data row on this page. It uses the middle-page extra rows left
             // over from the previous page. The first page holds 15 rows and each middle page holds
             // 15 + 4 = 19. For example, page 0 starts at 0, page 1 at 15*1 - 0 = 15, and page 2 at
             // 19*2 - 4 = 34 = 15 + 19.
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             var rectWidths = new int[] { 50, 150, 200, 150, 100, 100, 80, 150 };
             string[] rectTitles =                {
                     "N", "Գույքի համար", "Հիմնական միջոցի անվանում",
@@ -373,11 +373,11 @@ namespace RFCommon
                             // Rows still to print from this page on, using the same row counts as
                             // the index above. For example, with 40 objects on page 2: 40 - (2*19
                             // - 4) = 6.
-                            int rowsLeft = doc.IndividualObjects.Count - (currPageNo * (lineHeight + addRowsForMiddlePage) - addRowsForMiddlePage);
+                            int rowsLeft = doc.IndividualObjects.Count - (currPageNo * (rowsPerPage + addRowsForMiddlePage) - addRowsForMiddlePage);
                             // isOnePage is only ever set while currPageNo is 1, that is, on the
                             // second call of this handler. Once set, it forces the first-page and
                             // last-page blocks together and stops further pages.
-                            if (rowsLeft <= lineHeight)
+                            if (rowsLeft <= rowsPerPage)
                             {
                                 if (currPageNo == 1)
                                 {
@@ -401,7 +401,7 @@ namespace RFCommon
                                 // One iteration more than the row count, because iteration 0 draws
                                 // the column titles. Past the end of the list, each row is a blank
                                 // IndividualObject, so the grid is always drawn full height.
-                                for (int i = 0; i < lineHeight + addRowsForMiddlePage + 1; i++)
+                                for (int i = 0; i < rowsPerPage + addRowsForMiddlePage + 1; i++)
                                 {
                                     if (index <= doc.IndividualObjects.Count - 1)
                                     {
@@ -498,7 +498,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -530,11 +530,11 @@ namespace RFCommon
         {
             var template = PrintTemplates.PrintTemplatesRepository[1];
             var doc = current_AllReport;
-            int lineHeight = 15;
+            int rowsPerPage = 15;
             // Same row arithmetic as the full report, but applied to
             // MissingAndAdditionalIndividualObjects. For example, page 1 starts at 15 and page 2
             // at 34.
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             // Seven column widths, while rectTitles has eight entries. Only titles 0 to 2 are
             // printed as plain headers, and column 3 opens the grouped block drawn below.
             var rectWidths = new int[] { 50, 150, 200, 145, 145, 145, 145 };
@@ -655,8 +655,8 @@ namespace RFCommon
                             }
                             // Counts only the missing and additional objects, so the number of
                             // pages follows this shorter list.
-                            int rowsLeft = doc.MissingAndAdditionalIndividualObjects.Count - (currPageNo * (lineHeight + addRowsForMiddlePage) - addRowsForMiddlePage);
-                            if (rowsLeft <= lineHeight)
+                            int rowsLeft = doc.MissingAndAdditionalIndividualObjects.Count - (currPageNo * (rowsPerPage + addRowsForMiddlePage) - addRowsForMiddlePage);
+                            if (rowsLeft <= rowsPerPage)
                             {
                                 if (currPageNo == 1)
                                 {
@@ -677,7 +677,7 @@ namespace RFCommon
 
                             if (rowsLeft >= 1)
                             {
-                                for (int i = 0; i < lineHeight + addRowsForMiddlePage + 1; i++)
+                                for (int i = 0; i < rowsPerPage + addRowsForMiddlePage + 1; i++)
                                 {
                                     if (index <= doc.MissingAndAdditionalIndividualObjects.Count - 1)
                                     {
@@ -817,7 +817,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -850,8 +850,8 @@ namespace RFCommon
             var doc = PrintDocuments.current_AllZoneAttachReport;
             // 28 rows per page with no middle-page extra rows. Each page therefore starts 28 rows
             // further: page 0 at 0, page 1 at 28.
-            int lineHeight = 28;
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int rowsPerPage = 28;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             var rectWidths = new int[] { 50, 150, 300, 250 };
             string[] rectTitles =
                 {
@@ -907,8 +907,8 @@ namespace RFCommon
                                 addRowsForMiddlePage = 0;
                             }
 
-                            int rowsLeft = doc.ObjectsByZone.Count - (currPageNo * (lineHeight + addRowsForMiddlePage) - addRowsForMiddlePage);
-                            if (rowsLeft <= lineHeight)
+                            int rowsLeft = doc.ObjectsByZone.Count - (currPageNo * (rowsPerPage + addRowsForMiddlePage) - addRowsForMiddlePage);
+                            if (rowsLeft <= rowsPerPage)
                             {
                                 if (currPageNo == 1)
                                 {
@@ -929,7 +929,7 @@ namespace RFCommon
 
                             if (rowsLeft > 0)
                             {
-                                for (int i = 0; i < lineHeight + addRowsForMiddlePage + 1; i++)
+                                for (int i = 0; i < rowsPerPage + addRowsForMiddlePage + 1; i++)
                                 {
                                     if (index <= doc.ObjectsByZone.Count - 1)
                                     {
@@ -1011,7 +1011,7 @@ namespace RFCommon
                                 // here, unlike the "<=" in the first two. With exactly 28 rows
                                 // left, this counts as not yet the last page, so one more page is
                                 // requested.
-                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -1042,10 +1042,10 @@ namespace RFCommon
         {
             var template = PrintTemplates.PrintTemplatesRepository[0];
             var doc = currentTransfer;
-            int lineHeight = 18;
+            int rowsPerPage = 18;
             // 18 rows on the first page and 23 on middle pages (18 + 5). For example, page 1
             // starts at 18 and page 2 at 23*2 - 5 = 41.
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             var rectWidths = new int[] { 50, 150, 300, 125, 125 };
             string[] rectTitles =
                 {
@@ -1117,8 +1117,8 @@ namespace RFCommon
                                 addRowsForMiddlePage = 0;
                             }
 
-                            int rowsLeft = doc.IndividualObjects.Count - (currPageNo * (lineHeight + addRowsForMiddlePage) - addRowsForMiddlePage);
-                            if (rowsLeft <= lineHeight)
+                            int rowsLeft = doc.IndividualObjects.Count - (currPageNo * (rowsPerPage + addRowsForMiddlePage) - addRowsForMiddlePage);
+                            if (rowsLeft <= rowsPerPage)
                             {
                                 if (currPageNo == 1)
                                 {
@@ -1140,7 +1140,7 @@ namespace RFCommon
 
                             if (rowsLeft > 0)
                             {
-                                for (int i = 0; i < lineHeight + addRowsForMiddlePage + 1; i++)
+                                for (int i = 0; i < rowsPerPage + addRowsForMiddlePage + 1; i++)
                                 {
                                     if (index <= doc.IndividualObjects.Count - 1)
                                     {
@@ -1220,7 +1220,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -1291,8 +1291,8 @@ namespace RFCommon
             var doc = currentOrder;
             // This page has no table, so its row variables are unused. Nothing here sets
             // HasMorePages to true, so the order always prints on one page.
-            int lineHeight = addRowsForMiddlePage;
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int rowsPerPage = addRowsForMiddlePage;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             var rectWidths = new int[] { 50, 150, 300, 250 };
             string[] rectTitles =
                 {
@@ -1400,8 +1400,8 @@ namespace RFCommon
             var template = PrintTemplates.PrintTemplatesRepository[6];
             var doc = currentAllByObjectFamily;
             // 27 families per page, and no middle-page extra rows.
-            int lineHeight = 27;
-            int index = (lineHeight + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
+            int rowsPerPage = 27;
+            int index = (rowsPerPage + addRowsForMiddlePage) * currPageNo - addRowsForMiddlePage;
             var rectWidths = new int[] { 50, 400, 80, 220 };
             string[] rectTitles =
                 {
@@ -1453,8 +1453,8 @@ namespace RFCommon
                             // The +1 reserves one line for the totals row. For example, with 27
                             // families one row is still left after the first page, so a second
                             // page is produced to hold the totals.
-                            int rowsLeft = doc.ObjectFamilis.Count - (currPageNo * (lineHeight + addRowsForMiddlePage) - addRowsForMiddlePage) + 1;
-                            if (rowsLeft <= lineHeight)
+                            int rowsLeft = doc.ObjectFamilis.Count - (currPageNo * (rowsPerPage + addRowsForMiddlePage) - addRowsForMiddlePage) + 1;
+                            if (rowsLeft <= rowsPerPage)
                             {
                                 if (currPageNo == 1)
                                 {
@@ -1475,7 +1475,7 @@ namespace RFCommon
 
                             if (rowsLeft > 0)
                             {
-                                for (int i = 0; i < lineHeight + addRowsForMiddlePage + 1; i++)
+                                for (int i = 0; i < rowsPerPage + addRowsForMiddlePage + 1; i++)
                                 {
                                     if (index <= doc.ObjectFamilis.Count - 1)
                                     {
@@ -1519,9 +1519,9 @@ namespace RFCommon
                                                     case 3:
                                                         // Special case on the final page: the last line of
                                                         // the loop gets other text in this column.
-                                                        if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                                        if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                                         {
-                                                            if (i == lineHeight + addRowsForMiddlePage)
+                                                            if (i == rowsPerPage + addRowsForMiddlePage)
                                                             {
                                                                 opEx = "aaaaaaaaaaaaaa";
                                                             }
@@ -1546,9 +1546,9 @@ namespace RFCommon
                                                 // family and prints the totals row. It shows the
                                                 // label, AllQuantity and AllSum accumulated over all
                                                 // pages.
-                                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                                 {
-                                                    if (i == lineHeight + addRowsForMiddlePage)
+                                                    if (i == rowsPerPage + addRowsForMiddlePage)
                                                     {
                                                         switch (j)
                                                         {
@@ -1611,7 +1611,7 @@ namespace RFCommon
                                 e.HasMorePages = true;
                                 isFirstPage = false;
                                 isMiddlePage = true;
-                                if (rowsLeft <= lineHeight + addRowsForMiddlePage)
+                                if (rowsLeft <= rowsPerPage + addRowsForMiddlePage)
                                 {
                                     isMiddlePage = false;
                                     isLastPage = true;
@@ -1736,40 +1736,39 @@ namespace RFCommon
         public static void MakeElement(DATA_GRAPHIC_ELEMENT ge, string data, int x, int y, object sender, PrintPageEventArgs e)
         {
             int newx = Convert.ToInt32(Math.Round(x * 0.96, 0));
-            int newy = y;
-            StringAlignment a = StringAlignment.Near;
-            StringAlignment b = StringAlignment.Near;
+            StringAlignment horizontalAlignment = StringAlignment.Near;
+            StringAlignment verticalAlignment = StringAlignment.Near;
 
             // Alignment is matched by enum name. Any other name keeps Near, which means left or
             // top.
             switch (ge.ElementAlignment.ToString())
             {
                 case "Left":
-                    a = StringAlignment.Near;
+                    horizontalAlignment = StringAlignment.Near;
                     break;
                 case "Right":
-                    a = StringAlignment.Far;
+                    horizontalAlignment = StringAlignment.Far;
                     break;
                 case "Center":
-                    a = StringAlignment.Center;
+                    horizontalAlignment = StringAlignment.Center;
                     break;
             }
             switch (ge.ElementVerticalAlignment.ToString())
             {
                 case "Top":
-                    b = StringAlignment.Near;
+                    verticalAlignment = StringAlignment.Near;
                     break;
                 case "Bottom":
-                    b = StringAlignment.Far;
+                    verticalAlignment = StringAlignment.Far;
                     break;
                 case "Center":
-                    b = StringAlignment.Center;
+                    verticalAlignment = StringAlignment.Center;
                     break;
             }
-            StringFormat sf = new StringFormat() { Alignment = a, LineAlignment = b };
+            StringFormat sf = new StringFormat() { Alignment = horizontalAlignment, LineAlignment = verticalAlignment };
 
             // The rectangle uses x as given, so template X coordinates are used unscaled.
-            Rectangle rec = new Rectangle(new Point(x, newy), new Size(ge.ElementWidth, ge.ElementHeight));
+            Rectangle rec = new Rectangle(new Point(x, y), new Size(ge.ElementWidth, ge.ElementHeight));
             float fontSize = (float)(ge.Font.FontSize * 0.8);
 
             e.Graphics.DrawRectangle(new Pen(new SolidBrush(ge.ElementRectangle.RBorderColor.MediaColor_to_DrawingColor())), rec);

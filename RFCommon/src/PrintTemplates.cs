@@ -2280,7 +2280,7 @@ namespace RFCommon
                 LANG = "Русский";
             }
             // Stays "" on every path that finds nothing, so callers never receive null.
-            string returnXXX = "";
+            string result = "";
             if (val != "")
             {
                 try
@@ -2294,9 +2294,9 @@ namespace RFCommon
                         System.Xml.Linq.XDocument doc = System.Xml.Linq.XDocument.Parse(val);
                         // Searches at any depth. If several elements match, the last one found
                         // wins. Value joins the text of all nested nodes.
-                        foreach (var Ttag in doc.Descendants(LANG))
+                        foreach (var element in doc.Descendants(LANG))
                         {
-                            returnXXX = Ttag.Value.ToString();
+                            result = element.Value.ToString();
                         }
                     }
                 }
@@ -2305,7 +2305,7 @@ namespace RFCommon
 
                 }
             }
-            return returnXXX;
+            return result;
         }
         /// <summary>
         /// Builds one XML string of the form &lt;R&gt;&lt;CODE&gt;text&lt;/CODE&gt;...&lt;/R&gt;
@@ -2358,8 +2358,8 @@ namespace RFCommon
                 xmlDocument = System.Xml.Linq.XDocument.Parse(xOld);
                 // Looks only at direct children of the root, and only at the first one with that
                 // name.
-                var hasChildXYZ = xmlDocument.Root.Element(xElement);
-                if (hasChildXYZ == null)
+                var existingElement = xmlDocument.Root.Element(xElement);
+                if (existingElement == null)
                 {
                     xmlDocument.Root.Add(elementX);
                 }
@@ -2367,7 +2367,7 @@ namespace RFCommon
                 {
                     // Setting Value replaces all content of the existing element, including any
                     // nested elements.
-                    hasChildXYZ.Value = newValue;
+                    existingElement.Value = newValue;
                 }
             }
             else if (xOld == "" | !xOld.Contains("</R>") | xOld == null)
@@ -2398,14 +2398,14 @@ namespace RFCommon
                 xmlDocument = System.Xml.Linq.XDocument.Parse(xOld);
                 // Direct children only. An existing icon element is overwritten rather than
                 // duplicated.
-                var hasChildXYZ = xmlDocument.Root.Element(xElement);
-                if (hasChildXYZ == null)
+                var existingElement = xmlDocument.Root.Element(xElement);
+                if (existingElement == null)
                 {
                     xmlDocument.Root.Add(elementX);
                 }
                 else
                 {
-                    hasChildXYZ.Value = newValue;
+                    existingElement.Value = newValue;
                 }
             }
             else if (xOld == "" | !xOld.Contains("</R>") | xOld == null)
