@@ -260,17 +260,17 @@ namespace RFCommon
             MSG_ERROR_MESSAGE err;
             // The factory reset comes first so every later setting starts from known defaults.
             // Anything configured on the reader before this is lost.
-            MSG_SET_READER_CONFIG_RESPONSE rsetr = reader.SET_READER_CONFIG(reset, out err, 12000);
+            MSG_SET_READER_CONFIG_RESPONSE resetResponse = reader.SET_READER_CONFIG(reset, out err, 12000);
 
             // Each command below is checked three ways: a response with a non-success status, an
             // error message, or neither, which is treated as a timeout. Every failure closes the
             // connection before returning.
-            if (rsetr != null)
+            if (resetResponse != null)
             {
-                if (rsetr.LLRPStatus.StatusCode != ENUM_StatusCode.M_Success)
+                if (resetResponse.LLRPStatus.StatusCode != ENUM_StatusCode.M_Success)
                 {
-                    RFCommon.GM.gm.OnToast(new TetrFramework.RFAlert() { Message = rsetr.LLRPStatus.StatusCode.ToString(), Color = TetrFramework.ColorEnum.Warning });
-                    Console.WriteLine(rsetr.LLRPStatus.StatusCode.ToString());
+                    RFCommon.GM.gm.OnToast(new TetrFramework.RFAlert() { Message = resetResponse.LLRPStatus.StatusCode.ToString(), Color = TetrFramework.ColorEnum.Warning });
+                    Console.WriteLine(resetResponse.LLRPStatus.StatusCode.ToString());
                     reader.Close();
                     return;
                 }

@@ -139,12 +139,12 @@ namespace RFCommon
                     // Marks the log rows for this tag under action 254 as deleted rather than
                     // removing them. CONVERT style 2 reads an EPC id as hex digits without a 0x
                     // prefix, and style 0 takes the id's characters as bytes.
-                    var dell_q = "UPDATE [" + GM._DB_ + "].[dbo].[TagsLog]  " +
+                    var deleteQuery = "UPDATE [" + GM._DB_ + "].[dbo].[TagsLog]  " +
                                                  "SET IsDeleted = 1 " +
                                                  "WHERE IDAction=254 " +
                                                  "AND TagHex=CONVERT(varbinary(max), '" + tag.tagid?.Replace("'", "''") + "', " + (tag is EPCTag ? "2" : "0") + ")";
                     // The tag leaves TagsBox only after the database update reports success.
-                    if (Actions.PopulateNonQuery(dell_q))
+                    if (Actions.PopulateNonQuery(deleteQuery))
                     {
                         TagsBox.Remove(tag);
                         MessageBox.Show(Application.Current.TryFindResource("C_DELETED") as string);

@@ -83,15 +83,15 @@ namespace RFCommon
 
                 // Trims every cell of a copy, so all later lookups compare trimmed text. Cells
                 // become strings, and DBNull turns into an empty string.
-                DataTable t2c = Imported2ColumnTable.DefaultView.ToTable();
-                foreach (DataColumn dataColumn in t2c.Columns)
+                DataTable trimmedTable = Imported2ColumnTable.DefaultView.ToTable();
+                foreach (DataColumn dataColumn in trimmedTable.Columns)
                 {
-                    foreach (DataRow row in t2c.Rows)
+                    foreach (DataRow row in trimmedTable.Rows)
                     {
                         row[dataColumn.ColumnName] = row[dataColumn.ColumnName].ToString().Trim();
                     }
                 }
-                Imported2ColumnTable = t2c;
+                Imported2ColumnTable = trimmedTable;
                 RaisePropertyChanged("Imported2ColumnTable");
             }
         }
@@ -556,7 +556,7 @@ namespace RFCommon
                     Value = m.Field<string>(Imported2ColumnTable.Columns[1].ColumnName.Trim())
                 }));
                 GM.gm.OnToast(new RFAlert { Message = $"{dictionary.Count} Zones found", Color = ColorEnum.Green });
-                int cool = 0, notCool = 0;
+                int savedCount = 0, failedCount = 0;
                 foreach (var kv in dictionary.Where(o => !string.IsNullOrWhiteSpace(o.Key)))
                 {
                     // Unlike the other paths, this lookup is exact and case-sensitive. Rows with
@@ -581,15 +581,15 @@ namespace RFCommon
                                        ,{3}
                                        );", GM._DB_, individualObject.IDSerial, idLifeCycle, GM.gm.__CURRENT_USER.ID)))
                         {
-                            cool++;
+                            savedCount++;
                         }
                         else
                         {
-                            notCool++;
+                            failedCount++;
                         }
                     }
                 }
-                GM.gm.OnToast(new RFAlert { Message = $"OK: {cool} \n Not OK: {notCool}", Color = ColorEnum.Green });
+                GM.gm.OnToast(new RFAlert { Message = $"OK: {savedCount} \n Not OK: {failedCount}", Color = ColorEnum.Green });
 
             }
         }

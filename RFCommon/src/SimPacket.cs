@@ -172,13 +172,13 @@ namespace RFCommon
                 return false;
 
             }
-            var test=obj as SituationMatrix;
-            if (test == null)
+            var other=obj as SituationMatrix;
+            if (other == null)
             {
                 return false;
 
             }
-            return test.CellOK == CellOK && test.PaletteOK == PaletteOK && test.ForkTagOK == ForkTagOK;
+            return other.CellOK == CellOK && other.PaletteOK == PaletteOK && other.ForkTagOK == ForkTagOK;
         }
 
 

@@ -29,7 +29,7 @@ namespace RFCommon
             var hashCode = 0;
             // Starting from 0, the first step leaves just the tagid number. For example, 5
             // followed by type 2 gives 5*397 ^ 2 = 1987. Overflow wraps in an unchecked context.
-            hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
+            hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
             hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
@@ -58,7 +58,7 @@ namespace RFCommon
             // Only tagid, which is all Equals compares: equal tags read with another rssi, serial
             // or TagType must hash alike for Union/Distinct to drop them.
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
+            hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
 
             return hashCode;
         }
@@ -100,7 +100,7 @@ namespace RFCommon
             var hashCode = 0;
             hashCode = (hashCode * 397) ^ (int)this.serialID;
             hashCode = (hashCode * 397) ^ (int)this.rssi;
-            hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
+            hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
             hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
@@ -132,7 +132,7 @@ namespace RFCommon
             // Only tagid, which is all Equals compares: equal tags read with another rssi, serial
             // or TagType must hash alike for Union/Distinct to drop them.
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ this.tagid.GetSomeNumber();
+            hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
 
             return hashCode;
         }

@@ -233,15 +233,15 @@ namespace RFCommon
         /// Product of the character codes, starting from 1. For example, "ab" gives 97 * 98 = 9506.
         /// Null or "" returns 1, and the int arithmetic wraps on long strings.
         /// </summary>
-        public static int GetSomeNumber(this string str)
+        public static int GetCharCodeProduct(this string str)
         {
             if (str == null) return 1;
-            int someVal = 1;
+            int product = 1;
             for (int a = 0; a < str.Length; a++)
             {
-                someVal = someVal * str[a];
+                product = product * str[a];
             }
-            return someVal;
+            return product;
         }
         /// <summary>
         /// Lazy; keeps the first element for each key and preserves source order.

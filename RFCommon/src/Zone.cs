@@ -405,12 +405,12 @@ namespace RFCommon
                 {
                     // Same soft delete as for mobile equipment, but for action 253. TagHex uses
                     // CONVERT style 2 for EPC tags and style 0 for others.
-                    var dell_q = "UPDATE [" + GM._DB_ + "].[dbo].[TagsLog]  " +
+                    var deleteQuery = "UPDATE [" + GM._DB_ + "].[dbo].[TagsLog]  " +
                                                  "SET IsDeleted = 1 " +
                                                  "WHERE IDAction=253 " +
                                                  "AND TagHex=CONVERT(varbinary(max), '" + tag.tagid?.Replace("'", "''") + "', " + (tag is EPCTag ? "2" : "0") + ")";
                     // The tag is removed from TagsBox only when the update succeeds.
-                    if (Actions.PopulateNonQuery(dell_q))
+                    if (Actions.PopulateNonQuery(deleteQuery))
                     {
                         TagsBox.Remove(tag);
                         MessageBox.Show(Application.Current.TryFindResource("C_DELETED") as string);
@@ -483,16 +483,16 @@ namespace RFCommon
                     return null;
             }
         }
-        private int? GetTotalDescendants(Zone Zonayi)
+        private int? GetTotalDescendants(Zone zone)
         {
             int? sum = 0;
 
             if (Children.Count == 0) return null;
             else
             {
-                if (Zonayi.Children != null)
+                if (zone.Children != null)
                 {
-                    foreach (var child in Zonayi.Children)
+                    foreach (var child in zone.Children)
                     {
                         // Each child counts itself plus its own descendants. For example, two
                         // children, one of which has three children, give 2 + 3 = 5.

@@ -245,7 +245,7 @@ namespace RFCommon.ApiConnectors
             gm.OnToast(new RFAlert() { Message = $"{nobj} New objects found", Color = ColorEnum.Positive });
 
             //  individual (TaggedProducts) object renaming
-            int nreno = 0;
+            int renamedCount = 0;
             string changedobjectnamesstring = "";
             // Renames: when an existing tagged item (matched on column 0) carries a different name
             // in column 4, the family row is renamed and the item is pointed at the family whose
@@ -264,7 +264,7 @@ namespace RFCommon.ApiConnectors
                         Actions.PopulateNonQuery($"UPDATE [{_DB_}].[dbo].[TaggedProducts] SET [IDObjectFamily] = {newidofam} WHERE ID={ido.IDSerial}; -- Comment --- ID is IDSerial here");
                     }
 
-                    nreno++;
+                    renamedCount++;
                     changedobjectnamesstring += "\r\n" + r[4].ToString();
                 }
             }
