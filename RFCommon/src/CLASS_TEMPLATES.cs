@@ -374,13 +374,11 @@ namespace RFCommon
                 List<AlignmentX> mList = Enum.GetValues(typeof(AlignmentX)).Cast<AlignmentX>().ToList();
 
                 // idx += 1 only changes the lambda parameter, so each ID is the position plus one.
-                List<Combo_ITEMS> VordinalStatuses = mList.Select((m, idx) => new Combo_ITEMS
+                return mList.Select((m, idx) => new Combo_ITEMS
                 {
                     ID = idx += 1,
                     VALUETEXT = m.ToString()
                 }).ToList();
-
-                return VordinalStatuses;
             }
         }
 
@@ -393,13 +391,11 @@ namespace RFCommon
                 // 1, 2 and 3.
                 List<AlignmentY> mList = Enum.GetValues(typeof(AlignmentY)).Cast<AlignmentY>().ToList();
 
-                List<Combo_ITEMS> VordinalStatuses = mList.Select((m, idx) => new Combo_ITEMS
+                return mList.Select((m, idx) => new Combo_ITEMS
                 {
                     ID = idx += 1,
                     VALUETEXT = m.ToString()
                 }).ToList();
-
-                return VordinalStatuses;
             }
         }
         [XmlIgnore]
@@ -407,8 +403,7 @@ namespace RFCommon
         {
             get
             {
-                List<AlignmentX> mList = Enum.GetValues(typeof(AlignmentX)).Cast<AlignmentX>().ToList();
-                return mList;
+                return Enum.GetValues(typeof(AlignmentX)).Cast<AlignmentX>().ToList();
             }
         }
         [XmlIgnore]
@@ -416,8 +411,7 @@ namespace RFCommon
         {
             get
             {
-                List<AlignmentY> mList = Enum.GetValues(typeof(AlignmentY)).Cast<AlignmentY>().ToList();
-                return mList;
+                return Enum.GetValues(typeof(AlignmentY)).Cast<AlignmentY>().ToList();
             }
         }
         public int ElementWidth

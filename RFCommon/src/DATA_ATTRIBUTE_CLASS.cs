@@ -215,8 +215,7 @@ namespace RFCommon
             {
                 // Null when the type is not found, which ToString prints as an empty pair of
                 // brackets.
-                var l = GM.gm.__Attributes.__ATTRIBUTETYPES.FirstOrDefault(t => t.ID == AttributeType)?.ShortName;
-                return l;
+                return GM.gm.__Attributes.__ATTRIBUTETYPES.FirstOrDefault(t => t.ID == AttributeType)?.ShortName;
             }
         }
 

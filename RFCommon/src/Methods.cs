@@ -147,7 +147,7 @@ namespace RFCommon
                             cmdThumb.Parameters.Add("@ImageThumb3", SqlDbType.VarBinary, bytesThumb.Length).Value = bytesThumb;
                             // Whole kilobytes, truncated: 1,536,000 bytes gives 1500 and 1,000
                             // bytes gives 0.
-                            cmdThumb.Parameters.AddWithValue("@SizeKB3", (Convert.ToInt32((bytes?.Length / 1024) ?? 0)));
+                            cmdThumb.Parameters.AddWithValue("@SizeKB3", (bytes?.Length / 1024) ?? 0);
                             // Always -1 here, because only images with ID -1 reach this point.
                             cmdThumb.Parameters.AddWithValue("@IDRowOriginal", img.ID);
                             img.ID = Convert.ToInt32(cmdThumb.ExecuteScalar().ToString());

@@ -98,7 +98,7 @@ namespace RFCommon
         public override int GetHashCode()
         {
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ (int)this.serialID;
+            hashCode = (hashCode * 397) ^ this.serialID;
             hashCode = (hashCode * 397) ^ (int)this.rssi;
             hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
             hashCode = (hashCode * 397) ^ (byte)this.TagType;

@@ -264,8 +264,7 @@ namespace RFCommon
                 return @"/nophoto.png";
 
 
-            String base64String = Convert.ToBase64String(bytes);
-            return "data:image/png;base64," + base64String;
+            return "data:image/png;base64," + Convert.ToBase64String(bytes);
         }
 
         /// <summary>
@@ -332,8 +331,7 @@ namespace RFCommon
         {
             // Malformed XML throws from LoadXml. Null or empty input ends in default(T), because
             // the null element fails inside the deserializer's try block.
-            XmlElement root_element = t.Tetr_GetXmlElementFromString();
-            return root_element.Tetr_DeserializeFromXmlElement<T>();
+            return t.Tetr_GetXmlElementFromString().Tetr_DeserializeFromXmlElement<T>();
         }
 
         /// <summary>

@@ -508,8 +508,7 @@ namespace RFCommon.ApiConnectors
         /// </summary>
         string RemovePcsAndFlores2(string input)
         {
-            string result = Regex.Replace(input, RegexReplacerString, string.Empty);
-            return result;
+            return Regex.Replace(input, RegexReplacerString, string.Empty);
         }
 
         /// <summary>
