@@ -186,7 +186,7 @@ namespace RFCommon
             {
                 // Only types 1 and 3 show the possible-value area. Hidden, unlike Collapsed, still
                 // keeps its layout space.
-                if (AttributeType == 1 || AttributeType == 3)
+                if (AttributeType == (byte)AttributeNature.DropDown || AttributeType == (byte)AttributeNature.MultiChoice)
                     return Visibility.Visible;
                 else return Visibility.Hidden;
             }

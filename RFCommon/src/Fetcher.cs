@@ -110,7 +110,7 @@ namespace RFCommon
                     {
                         ID=1,
                         AttributeName="LegalDepartment",
-                        AttributeType=(byte)1,
+                        AttributeType=(byte)AttributeNature.DropDown,
                         AttributeNameXML = new List<XMLLangString>()
                         {
                             new XMLLangString(){ Translated="Իրավաբանական բաժանմունք/հասցե",LangCodeXX="[AM]"},
@@ -121,7 +121,7 @@ namespace RFCommon
                      {
                          ID=2,
                          AttributeName="PurchaseManager",
-                         AttributeType=(byte)1,
+                         AttributeType=(byte)AttributeNature.DropDown,
                          AttributeNameXML = new List<XMLLangString>()
                        {
                            new XMLLangString(){ Translated="Գնման պատասխանատու", LangCodeXX="[AM]"}
@@ -129,7 +129,7 @@ namespace RFCommon
                      new DATA_ATTRIBUTE_CLASS()
                      {
                          ID=3,
-                         AttributeName="SellerCompany",AttributeType=(byte)1,
+                         AttributeName="SellerCompany",AttributeType=(byte)AttributeNature.DropDown,
                          AttributeNameXML = new List<XMLLangString>()
                        {
                            new XMLLangString(){ Translated="Վաճառող ձեռնարկություն", LangCodeXX="[AM]"},
@@ -418,7 +418,7 @@ WHERE type IN (0,1);";
             var temp1 = d.AsEnumerable().Select(m =>
             {
                 // The SAGG columns rewritten as the "value,nature`value,nature" string CollectTags reads.
-                string tags = string.Join("`", new[] { ("SAGG", 87), ("SAGG0", 88), ("SAGG1", 89), ("SAGGManual", 91) }
+                string tags = string.Join("`", new[] { ("SAGG", (int)TagType.Epc), ("SAGG0", (int)TagType.BarcodeUnique), ("SAGG1", (int)TagType.BarcodeEan), ("SAGGManual", (int)TagType.Manual) }
                     .SelectMany(c => (m.Field<string>(c.Item1) ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t + "," + c.Item2)));
                 return new Zone()
                 {

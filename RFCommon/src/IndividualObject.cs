@@ -431,7 +431,7 @@ namespace RFCommon
             {
                 if (MessageBox.Show(Application.Current.TryFindResource("C_SURE_DELETE?") as string, "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    bool status = Actions.PopulateNonQuery($"UPDATE [{GM._DB_}].[dbo].[TagsLog]  SET IsDeleted = 1 WHERE IDAction=104 AND TagHex=CONVERT(varbinary(max), '{EscapeSql(tag.tagid)}', {(tag is EPCTag ? "2" : "0")})");
+                    bool status = Actions.PopulateNonQuery($"UPDATE [{GM._DB_}].[dbo].[TagsLog]  SET IsDeleted = 1 WHERE IDAction={(int)LogAction.AddTag} AND TagHex=CONVERT(varbinary(max), '{EscapeSql(tag.tagid)}', {(tag is EPCTag ? "2" : "0")})");
 
                     if (status)
                     {
@@ -1129,7 +1129,7 @@ namespace RFCommon
                                ,{GM.gm.__CURRENT_USER.ID}
                                ,CURRENT_TIMESTAMP
                                ,N'[IsDeleted] {"\""}{false}{"\""} -> {"\""}{true}{"\""}'
-                               ,{1}
+                               ,{(int)ClassType.IndividualObject}
                                );");
 
                     var available = GM.gm.__OBJECTS_INDIVIDUAL.FirstOrDefault(o => o.IDSerial == GM.gm.__CURRENT_INDIVIDUAL_OBJECT.IDSerial);

@@ -229,7 +229,7 @@ namespace RFCommon
                     query += $@"(CURRENT_TIMESTAMP
                        ,{objectIndividual.IDSerial}
                        
-                       ,{108}
+                       ,{(int)LogAction.ChangeproductAttributes}
                        ,NULL
                        
                        ,{tagNature}

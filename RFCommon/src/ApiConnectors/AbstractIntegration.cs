@@ -355,7 +355,7 @@ namespace RFCommon.ApiConnectors
                             logSaveProps += $@"(CURRENT_TIMESTAMP
                        ,{objID}
                        ,{(newZoneID > 0 ? newZoneID.ToString() : "NULL")}
-                       ,108
+                       ,{(int)LogAction.ChangeproductAttributes}
                        ,NULL
                        ,{(newRespID > 0 ? newRespID.ToString() : "NULL")}
                        ,{tagNature}

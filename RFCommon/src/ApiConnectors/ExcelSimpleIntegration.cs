@@ -427,7 +427,7 @@ namespace RFCommon.ApiConnectors
                     tagslogstring += $@"(CURRENT_TIMESTAMP
                        ,{idoserial}
                        ,{(idozone>0 ? idozone.ToString() : "NULL")}
-                       ,108
+                       ,{(int)LogAction.ChangeproductAttributes}
                        ,NULL
                        ,{(idorespns>0 ? idorespns.ToString(): "NULL")}
                        ,{(tagNature)}
