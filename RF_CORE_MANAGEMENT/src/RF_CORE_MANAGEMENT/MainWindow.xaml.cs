@@ -192,10 +192,7 @@ namespace RF_CORE_MANAGEMENT
             // ResumeStartup. The locked path below leaves them uninitialized.
             if (connIsOk && !startupDeferred)
             {
-                InitializeModel();
-                new RFCommon.Methods().WRITE_DEFAULT_VALUES();
-                InitializeLanguage();
-                InitializeCamera();
+                InitializeConnected();
                 return;
             }
 
@@ -242,6 +239,11 @@ namespace RF_CORE_MANAGEMENT
             {
                 (item as TabItem).IsEnabled = true;
             }
+            InitializeConnected();
+        }
+
+        private void InitializeConnected()
+        {
             InitializeModel();
             new RFCommon.Methods().WRITE_DEFAULT_VALUES();
             InitializeLanguage();
