@@ -206,10 +206,10 @@ namespace RFCommon
                     // that keeps its own code does not conflict with itself.
                     if (gm.__CATEGORIES.FirstOrDefault(o => o.IDext == OF.IDext && o.IDext != "-no cat id-" && o.IDext != "" && o.ID != OF.ID) == null)
                     {
-                        // This UPDATE does not include IDExt, so a changed external code is
-                        // checked here but not written.
+                        // The external code is written with the name, as in the INSERT.
                         if (Actions.PopulateNonQuery($@"UPDATE [{GM._DB_}].[dbo].[ObjectFamilies] 
                                 SET [ObjectFamilyName]=N'{OF.ObjectFamilyName.Replace("'", "''")}'
+                                    ,[IDExt]=N'{OF.IDext.Replace("'", "''")}'
                                     ,HasTag={(OF.HasTag ? "1" : "0")}
                                     ,HasBarcode ={(OF.HasBarcode ? "1" : "0")}
                                     ,IsDeleted= {(OF.IsDeleted ? "1" : "0")} 

@@ -1472,7 +1472,7 @@ LIFECYCLES as
         }
         /// <summary>
         /// Writes a StatusLog row for the current campaign only when the requested status differs
-        /// from the row it compares against, so repeated saves of the same status add no rows. NULL
+        /// from the newest row of the object in that campaign, so repeated saves of the same status add no rows. NULL
         /// and 0 count as equal because both sides go through ISNULL(...,0). The batch returns the
         /// new IDRow, or -2 when both the stored and the requested status are NULL.
         /// </summary>
@@ -1484,7 +1484,7 @@ DECLARE @rich tinyint;
 DECLARE @currentRich tinyint = {(statusID.HasValue ? $"{statusID}" : "NULL")};
 DECLARE @ids table(ID int);
 
-SELECT @rich = (SELECT TOP 1 StatusInCampaign FROM [{GM._DB_}].[dbo].[StatusLog] WHERE IDSerial={r.IDSerial} AND IDCampaign={GM.gm.ProcessIDCampaign} ORDER BY IDRow);
+SELECT @rich = (SELECT TOP 1 StatusInCampaign FROM [{GM._DB_}].[dbo].[StatusLog] WHERE IDSerial={r.IDSerial} AND IDCampaign={GM.gm.ProcessIDCampaign} ORDER BY IDRow DESC);
 IF((@rich IS NULL AND  @currentRich IS NOT NULL) OR ISNULL(@rich,0)<>ISNULL(@currentRich,0))
     INSERT INTO [{GM._DB_}].[dbo].[StatusLog] ([IDSerial] , [SavedStatusDateTime] , [IDZoneFoundIn] , [IDCampaign] , [IDStatus], [IsFound], [IDUser], [StatusInCampaign]) 
     OUTPUT INSERTED.IDRow INTO @ids

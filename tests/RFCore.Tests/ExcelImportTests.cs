@@ -50,6 +50,7 @@ namespace RFCore.Tests
 
         [Theory]
         [InlineData(2, "Chair")]   // 1-based column, trimmed
+        [InlineData(1, "A1")]      // the first column
         [InlineData(0, null)]      // column not mapped
         [InlineData(9, null)]      // column past the end of the row
         [InlineData(3, null)]      // empty cell
@@ -59,6 +60,22 @@ namespace RFCore.Tests
             var row = path.ToExcelToDataTableByEPPlus(true).Rows[0];
 
             Assert.Equal(expected, new ExcelSimpleIntegration().GetValueFromField(humanColumn, row));
+        }
+
+        [Fact]
+        public void UploadedLayoutGivesTagPriceAndRowNumber()
+        {
+            // The upload's table: inventory, category, product, zone and responsible columns, tag, price, then IDRow.
+            var table = new System.Data.DataTable();
+            for (int i = 0; i < 12; i++) table.Columns.Add("c" + i);
+            table.Rows.Add("A1", "C1", "Chairs", "P1", "Chair", "Z1", "Hall", "R1", "Ann", "E200", "12", "1");
+            var import = new ApiObjectsIntegration();
+
+            import.FillImportedRowsFromDataTable(table);
+
+            Assert.Equal("E200", import.Rows[0].TagsExternal);
+            Assert.Equal(12m, import.Rows[0].PriceBalanceExternal);
+            Assert.Equal(1, import.Rows[0].IDRow);
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RFCore.Tests
 {
-    // Login compares SHA-256(user name + password) with the stored hash; "remember me" keeps the password reversed.
+    // Login compares SHA-256(user name + password) with the stored hash; "remember me" now stores it encrypted, and one remembered before that, kept reversed, is still restored.
     public class LoginTests
     {
         [Fact]
@@ -13,7 +13,7 @@ namespace RFCore.Tests
         }
 
         [Fact]
-        public void RememberedPasswordIsStoredReversedAndRestored()
+        public void PasswordRememberedReversedIsRestored()
         {
             var stored = "pa55-Ջ".ReverseString();
 

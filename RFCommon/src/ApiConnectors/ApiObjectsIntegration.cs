@@ -19,14 +19,14 @@ namespace RFCommon.ApiConnectors
         public int NumberOfHeaderRows { get; set; }
         public int NumberOfFooterRows { get; set; }
         /// <summary>
-        /// Reads each DataRow by fixed column position, so every row needs at least 11 columns or
-        /// indexing throws. Replaces Rows entirely; an empty table gives an empty list.
+        /// Reads each DataRow by fixed column position, in the layout of the imported sheet (tag in
+        /// 9, price in 10, IDRow in 11), so every row needs at least 12 columns or indexing throws. Replaces Rows entirely; an empty table gives an empty list.
         /// </summary>
         public void FillImportedRowsFromDataTable(DataTable importedtable)
         {
             Rows = importedtable.AsEnumerable().Select(m => new RawObjectRow
             {
-                IDRow = Int32.TryParse(m[10]?.ToString(), out int w) ? w : -1,
+                IDRow = Int32.TryParse(m[11]?.ToString(), out int w) ? w : -1,
                 IDInventory = m[0]?.ToString(),
                 IDCategoryExternal = m[1]?.ToString(),
                 CategoryName = m[2]?.ToString(),
@@ -37,7 +37,7 @@ namespace RFCommon.ApiConnectors
                 IDResponsibleExternal = m[7]?.ToString(),
                 ResponsibleName = m[8]?.ToString(),
                 TagsExternal = m[9]?.ToString(),
-                PriceBalanceExternal = Decimal.TryParse(m[9]?.ToString(), out decimal d) ? d : 0                
+                PriceBalanceExternal = Decimal.TryParse(m[10]?.ToString(), out decimal d) ? d : 0                
             }).ToList();
         }
     }

@@ -301,7 +301,7 @@ namespace RF_CORE_MANAGEMENT
                     antrvats.Cells[i + 26, 5].Value = "անունը, ազգանունը";
                     #endregion
 
-                    // Save writes the package to excelFile. SaveAsync then writes the same package
+                    // Save writes the package to excelFile. The second Save writes the same package
                     // a second time.
                     pak.Save();
 

@@ -87,8 +87,9 @@ namespace RF_CORE_MANAGEMENT
                 catch (Exception ex)
                 {
                     // Any failure while building the projection lands here, so a wrong column
-                    // number shows a message instead of ending the app; imp_view may already be
-                    // set at this point.
+                    // number shows a message instead of ending the app; imp_view is cleared so
+                    // the save step does not import a missing or previous imp_t.
+                    GM.gm.imp_view = null;
                     MessageBox.Show(ex.Message + ". The table has to have at least 6 columns, or maybe your index is out of range, no such column available");
                 }
 
@@ -112,11 +113,16 @@ namespace RF_CORE_MANAGEMENT
         #endregion
 
         /// <summary>
-        /// The toast only reports whether a file had been loaded, not whether the import succeeded;
-        /// import errors are shown separately by DoWork.
+        /// Runs after the import. Error messages it returns are shown by DoWork, and an exception
+        /// it throws is shown here instead of the finished toast.
         /// </summary>
         private void Bw_Save_Columns_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (GM.gm.imp_view == null)
             {
                 GM.gm.OnToast(new RFAlert() { MessageResource = "C_MISSING_FILE", Color = ColorEnum.Red });
@@ -131,10 +137,10 @@ namespace RF_CORE_MANAGEMENT
         }
 
         /// <summary>
-        /// Runs on the worker thread. Because the method is async void, DoWork returns at the first
-        /// await, so RunWorkerCompleted can fire before the import has finished.
+        /// Runs on the worker thread and waits there for the import, so RunWorkerCompleted fires
+        /// after it has finished.
         /// </summary>
-        private async void Bw_Save_Columns_DoWork(object sender, DoWorkEventArgs e)
+        private void Bw_Save_Columns_DoWork(object sender, DoWorkEventArgs e)
         {
             if (GM.gm.imp_view == null)
             {
@@ -149,7 +155,7 @@ namespace RF_CORE_MANAGEMENT
                 var dfd = ff.Rows;
             }
 
-            var erroMessage = await ExcelSimpleIntegration.ExtractDataForImportingFromDataTableDirectly();
+            var erroMessage = ExcelSimpleIntegration.ExtractDataForImportingFromDataTableDirectly().GetAwaiter().GetResult();
             if (erroMessage != null)
             {
                 MessageBox.Show(erroMessage);

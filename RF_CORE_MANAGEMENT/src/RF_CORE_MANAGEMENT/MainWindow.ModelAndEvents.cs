@@ -86,7 +86,8 @@ namespace RF_CORE_MANAGEMENT
                 res = RFCommon.Actions.PopulateSELECTWithException($"SELECT TOP 1  * FROM {QuoteName(RFCommon.GM.DBSettings.DB)}.[dbo].[Phrases]");
             }
 
-            return res.ex == null ? true : false;
+            // With no ping answered no query runs, so the check fails.
+            return connected == true && res.ex == null;
         }
 
 
@@ -805,9 +806,11 @@ namespace RF_CORE_MANAGEMENT
 
         private void ConnectResult(AssignResult e)
         {
-            System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
-            this.Dispatcher.Invoke(new ConnectResultDeleg(ConnectResult), e);
+            // Called from the reader's thread, it runs itself once more on the UI thread.
+            if (!this.Dispatcher.CheckAccess())
+                this.Dispatcher.Invoke(new ConnectResultDeleg(ConnectResult), e);
         }
 
         public string LocalIPAddress()

@@ -52,7 +52,9 @@ namespace RF_CORE_MANAGEMENT
                     if (RFCommon.Properties.Settings.Default.RememberMe)
                     {
                         RFCommon.Properties.Settings.Default.MyNick = LOG_User.Text;
-                        RFCommon.Properties.Settings.Default.MyPwd = LOG_Pq.Password.ReverseString();
+                        // The password is stored encrypted for this Windows user, not readable in the settings file.
+                        RFCommon.Properties.Settings.Default.MyPwd = Convert.ToBase64String(System.Security.Cryptography.ProtectedData.Protect(
+                            System.Text.Encoding.UTF8.GetBytes(LOG_Pq.Password), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
                         RFCommon.Properties.Settings.Default.Save();
                     }
                     else

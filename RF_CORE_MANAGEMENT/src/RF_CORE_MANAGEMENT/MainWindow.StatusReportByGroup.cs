@@ -47,7 +47,7 @@ namespace RF_CORE_MANAGEMENT
 
             // Shared prefix for all five files. Each section appends its own suffix, such as
             // "-ALL.xlsx" or "-MISSING.xlsx".
-            var exportFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Inventory_Results_" + DateTime.Now.ToString("yyyy-MM-dd-HH-ss");
+            var exportFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Inventory_Results_" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
 
             var all_info = new FileInfo(exportFilePath + "-ALL.xlsx");
             // The dialog opens pre-filled with the ALL workbook's path.

@@ -326,7 +326,12 @@ namespace RF_CORE_MANAGEMENT
 
             UploadColumns_Click_pb.IsIndeterminate = true;
 
-            // If the dialog was cancelled, T is still null at this point.
+            // If the dialog was cancelled, T is still null and nothing is imported.
+            if (T == null)
+            {
+                UploadColumns_Click_pb.IsIndeterminate = false;
+                return;
+            }
             UploadExcelInventoryListUsingEPPlus(T);
 
             // The import continues on its own after this call, so this line can clear the progress
@@ -524,8 +529,10 @@ namespace RF_CORE_MANAGEMENT
                 }
                 catch (Exception ex)
                 {
-                    // An out-of-range column number in any mapping ends up here. GM.gm.imp_view
-                    // may already point at the new sheet while imp_t is incomplete.
+                    // An out-of-range column number in any mapping ends up here. imp_t may be
+                    // incomplete or from the previous sheet, so imp_view is cleared and the save
+                    // step has nothing to import.
+                    GM.gm.imp_view = null;
                     MessageBox.Show(ex.Message + "... maybe your index is out of range, no such column available");
                 }
             });

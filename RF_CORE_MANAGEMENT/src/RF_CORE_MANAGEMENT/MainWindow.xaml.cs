@@ -166,9 +166,17 @@ namespace RF_CORE_MANAGEMENT
             if (Settings.Default.RememberMe)
             {
                 LOG_User.Text = Settings.Default.MyNick;
-                // The stored password is kept reversed, and ReverseString restores it before it is
-                // placed in the box.
-                LOG_Pq.Password = UsefulExtensions.ReverseString(Settings.Default.MyPwd);
+                // The stored password is encrypted for this Windows user. One saved before that was
+                // kept reversed, and ReverseString restores it until the next login stores it encrypted.
+                try
+                {
+                    LOG_Pq.Password = System.Text.Encoding.UTF8.GetString(System.Security.Cryptography.ProtectedData.Unprotect(
+                        Convert.FromBase64String(Settings.Default.MyPwd), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
+                }
+                catch (Exception ex) when (ex is FormatException || ex is System.Security.Cryptography.CryptographicException)
+                {
+                    LOG_Pq.Password = UsefulExtensions.ReverseString(Settings.Default.MyPwd);
+                }
             }
 
             // With the remote database, startup completes once the network status handler has run

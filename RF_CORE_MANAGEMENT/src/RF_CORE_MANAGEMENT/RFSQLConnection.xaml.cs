@@ -157,7 +157,7 @@ namespace RF_CORE_MANAGEMENT
         private void SETTINGS_SERVER_BTN_CHECK_CONNECTION_Click(object sender, RoutedEventArgs e)
         {
             // The test runs only when FireFromControl is set and the chosen type is Microsoft SQL
-            // Server; MySQL is never tested here. The click event below is raised in every case.
+            // Server; MySQL is never tested here. The click events below are raised in every case.
             if (FireFromControl)
             {
                 if(BizDBType == Convert.ToByte(DBType.MSSQL))
@@ -170,6 +170,8 @@ namespace RF_CORE_MANAGEMENT
             // This raises Button.ClickEvent from the control itself, so parent handlers listening
             // for button clicks also see the check button as a click of this control.
             this.RaiseENTERClickEvent();
+            // Subscribers of Biz_CheckDatabaseClicked are told of the check.
+            this.RaiseClickEvent();
         }
 
         private void SETTINGS_SERVER_BTN_CONNECT_TO_TRIAL_DATABASE_Click(object sender, RoutedEventArgs e)
