@@ -1472,9 +1472,10 @@ LIFECYCLES as
         }
         /// <summary>
         /// Writes a StatusLog row for the current campaign only when the requested status differs
-        /// from the newest row of the object in that campaign, so repeated saves of the same status add no rows. NULL
-        /// and 0 count as equal because both sides go through ISNULL(...,0). The batch returns the
-        /// new IDRow, or -2 when both the stored and the requested status are NULL.
+        /// from the newest row of the object in that campaign, so repeated saves of the same status
+        /// add no rows. NULL and 0 count as equal because both sides go through ISNULL(...,0). The
+        /// batch returns the new IDRow, or -2 when both the stored and the requested status are
+        /// NULL.
         /// </summary>
         public static async Task<(Exception e, bool StatusIsSaved)> SaveStatusOfIndividualObject(byte? statusID, IndividualObject r, bool verbose = true)
         {

@@ -20,7 +20,8 @@ namespace RFCommon.ApiConnectors
         public int NumberOfFooterRows { get; set; }
         /// <summary>
         /// Reads each DataRow by fixed column position, in the layout of the imported sheet (tag in
-        /// 9, price in 10, IDRow in 11), so every row needs at least 12 columns or indexing throws. Replaces Rows entirely; an empty table gives an empty list.
+        /// 9, price in 10, IDRow in 11), so every row needs at least 12 columns or indexing throws.
+        /// Replaces Rows entirely; an empty table gives an empty list.
         /// </summary>
         public void FillImportedRowsFromDataTable(DataTable importedtable)
         {

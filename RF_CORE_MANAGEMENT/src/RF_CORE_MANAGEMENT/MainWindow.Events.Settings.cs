@@ -301,8 +301,8 @@ namespace RF_CORE_MANAGEMENT
                     antrvats.Cells[i + 26, 5].Value = "անունը, ազգանունը";
                     #endregion
 
-                    // Save writes the package to excelFile. The second Save writes the same package
-                    // a second time.
+                    // Save writes the package to excelFile, and the second Save writes it there
+                    // again.
                     pak.Save();
 
                     pak.Save();
