@@ -174,7 +174,7 @@ namespace RFCommon
                         OperationNature = (OperationNature)m.Field<Byte?>("OperationNature").GetValueOrDefault(),
                         TetrDocType = (TetrDocTypes)(m.Field<Int16?>("EntityNature").GetValueOrDefault()),
                         User = GM.gm._d_STAFF.TryGetValue(Convert.ToInt16(m.Field<int>("IDUser")), out var val) ? val : null,
-                        MetaData = m.Field<string>("MetaData") ?? GM.gm.GetClassTranslation(m.Field<int>("ClassType")),
+                        MetaData = m.Field<string>("MetaData") ?? GM.gm.GetClassTranslation(m.Field<int?>("ClassType").GetValueOrDefault(-1)),
                         ClassType = GM.gm.GetClassTranslation(m.Field<int?>("ClassType").GetValueOrDefault(-1))
                     }).ToObservableCollection();
                 });
@@ -214,10 +214,10 @@ namespace RFCommon
                 pqhash = m.Field<string>("Psd"),
             }).ToList().ToObservableCollection());
         }
-        public static async Task<(decimal totalSize, decimal totalSpaceUsed)> GetDBSizes(string db)
+        public static async Task<(decimal totalSpaceUsed, decimal totalSize)> GetDBSizes(string db)
         {
 
-            (decimal totalSize, decimal totalSpaceUsed) res = (0, 0);
+            (decimal totalSpaceUsed, decimal totalSize) res = (0, 0);
             // Doubling "]" keeps the name inside the [..] brackets of the USE statement.
             string dbName = db?.Replace("]", "]]");
             // size is in 8 KB pages, so dividing by 128.0 gives MB. Example: 2560 pages gives 20
@@ -1510,10 +1510,11 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
                 }
             else
             {
-                // With verbose false, this path always reports failure, even after the SQL has
-                // run.
-                GM.gm.OnToast(new RFAlert() { Message = (Application.Current.TryFindResource("C_NOT_SAVED") as string) + "\n" + res.e?.ToString(), Color = ColorEnum.Warning });
-                return await Task.FromResult((new Exception("not saved exception"), false));
+                // With verbose false, the result is the same as above; the toast is shown only on
+                // failure.
+                if (res.e != null)
+                    GM.gm.OnToast(new RFAlert() { Message = (Application.Current.TryFindResource("C_NOT_SAVED") as string) + "\n" + res.e?.ToString(), Color = ColorEnum.Warning });
+                return await Task.FromResult((res.e, res.e == null));
             }
 
         }
@@ -1630,7 +1631,7 @@ IF(@rich IS NULL AND  @currentRich IS NULL)
             {
                 if (forceReload)
                 {
-                    objectsList.ToList().ForEach(x => x.IDZone = null);
+                    objectsList.ToList().ForEach(x => x.IDLifeCycle = LifeCycle.NotDefined);
                 }
                 foreach (var status in lifeCycles)
                 {

@@ -26,11 +26,9 @@ namespace RFCommon
 
         public override int GetHashCode()
         {
+            // Only tagid, which is all Equals compares, so it hashes like an equal tag of any type.
             var hashCode = 0;
-            // Starting from 0, the first step leaves just the tagid number. For example, 5
-            // followed by type 2 gives 5*397 ^ 2 = 1987. Overflow wraps in an unchecked context.
             hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
-            hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
         }
@@ -82,10 +80,9 @@ namespace RFCommon
 
 
         /// <summary>
-        /// This hides Equals rather than overriding it. Calls made through object or TagBase, as in
-        /// collections, do not use it.
+        /// Overrides Equals, so collections and calls through object or TagBase use it too.
         /// </summary>
-        public new bool Equals(object obj)
+        public override bool Equals(object obj)
         {
             var t = obj as ITag;
             if (t != null)
@@ -97,11 +94,9 @@ namespace RFCommon
 
         public override int GetHashCode()
         {
+            // Only tagid, which is all Equals compares.
             var hashCode = 0;
-            hashCode = (hashCode * 397) ^ this.serialID;
-            hashCode = (hashCode * 397) ^ (int)this.rssi;
             hashCode = (hashCode * 397) ^ this.tagid.GetCharCodeProduct();
-            hashCode = (hashCode * 397) ^ (byte)this.TagType;
 
             return hashCode;
         }

@@ -90,11 +90,11 @@ namespace RFCommon
             if (_ascii == null) return _unicodeString;
             
             _unicodeString = _ascii.EncodeNonAsciiCharacters(500);
-            Debugger.Break();
+            if (Debugger.IsAttached) Debugger.Break();
 
             System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
             byte[] bytes = asciiEncoding.GetBytes(_ascii);
-            Debugger.Break();
+            if (Debugger.IsAttached) Debugger.Break();
 
             if (_asciiString == null) return _unicodeString;
             Encoding _asciiEncoding = Encoding.ASCII;
@@ -102,7 +102,7 @@ namespace RFCommon
             var _utf32Bytes = new byte[0];
             var _unicodeBytes = Encoding.Convert(_asciiEncoding, _unicodeEncoding, _utf32Bytes);
             _unicodeString = new string(new Char[_unicodeEncoding.GetCharCount(_unicodeBytes, 0, _unicodeBytes.Length)]);
-            Debugger.Break();
+            if (Debugger.IsAttached) Debugger.Break();
             return _unicodeString;
         }
 
@@ -200,7 +200,7 @@ namespace RFCommon
             }
             catch (Exception ex)
             {
-                GM.gm.OnToast(new RFAlert() { Message = ex.Message, Color = ColorEnum.Red });
+                GM.gm?.OnToast(new RFAlert() { Message = ex.Message, Color = ColorEnum.Red });
 
                
                 return null;

@@ -46,6 +46,9 @@ namespace RFCore.Tests
             Assert.Empty(TestSupport.Xlsx().ToExcelToDataTableByEPPlus(true).Columns);
             Assert.Null("/nonexistent/inventory.xlsx".ToExcelToDataTableByEPPlus(true));
             Assert.Equal(ColorEnum.Red, toasts.Last().Color);
+
+            GM.gm = null;   // no model to toast on: still null, not an exception
+            Assert.Null("/nonexistent/inventory.xlsx".ToExcelToDataTableByEPPlus(true));
         }
 
         [Theory]

@@ -68,7 +68,7 @@ namespace RF_CORE_MANAGEMENT
                                 GM.gm.currentCSL.TagList = GM.gm.currentCSL.TagList.Concat(new[] { t }).ToArray();
                             }
                         }
-                        Debugger.Break();
+                        if (Debugger.IsAttached) Debugger.Break();
                         return GM.gm.currentCSL;
                     }
                 }

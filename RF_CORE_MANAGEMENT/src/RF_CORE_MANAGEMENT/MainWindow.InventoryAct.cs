@@ -432,11 +432,11 @@ namespace RF_CORE_MANAGEMENT
                         worksheet.Cells[$"A{rowIndexOke + 40}"].Value = "հաշվարկները  ստուգեց";
 
                         if (GM.gm.ProcessIDZone > 0)
-                            newVar = "        " + GM.gm.__RESPONSIBLES.FirstOrDefault(r => r.IDZone == GM.gm.ProcessIDZone).Name;
+                            newVar = "        " + GM.gm.__RESPONSIBLES.FirstOrDefault(r => r.IDZone == GM.gm.ProcessIDZone)?.Name;
                         else
                             newVar = "________________________________";
                         if (GM.gm.ProcessIDZone > 0)
-                            newVar = GM.gm.__RESPONSIBLES.FirstOrDefault(r => r.IDZone == GM.gm.ProcessIDZone).Name;
+                            newVar = GM.gm.__RESPONSIBLES.FirstOrDefault(r => r.IDZone == GM.gm.ProcessIDZone)?.Name;
                         else
                             newVar = "__________________";
 

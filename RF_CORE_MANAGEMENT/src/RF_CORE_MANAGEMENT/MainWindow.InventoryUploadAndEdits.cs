@@ -451,6 +451,7 @@ namespace RF_CORE_MANAGEMENT
             if (GRAND_TAB.SelectedItem == GRAND_TAB_LABELING & TAB_LABELING.SelectedItem == SUB_TAB_INVENTORY)
             {
                 SUB_TAB_INVENTORY.Focus();
+                SUB_TAB_INVENTORY.KeyUp -= new KeyEventHandler(Grid_KeyDown);
                 SUB_TAB_INVENTORY.KeyUp += new KeyEventHandler(Grid_KeyDown);
                 SUB_TAB_INVENTORY.StartLocalTimer();
                 return;

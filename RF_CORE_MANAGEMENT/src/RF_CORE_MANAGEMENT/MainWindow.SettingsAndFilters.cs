@@ -33,6 +33,7 @@ namespace RF_CORE_MANAGEMENT
 
         private async void CheckCred()
         {
+            if (GM.gm == null) GM.gm = new GM();
             ObservableCollection<RFCommon.TetrStaff> userDT = GM.gm?.StaffCollection ?? (GM.gm.StaffCollection = await RFCommon.Fetcher.GetStaffList());
             if (LOG_User.Text.ToLower().Trim() == "superadmin" &&
                 LOG_Pq.Password.ToString() == "<SUPERADMIN_PASSWORD>")

@@ -372,6 +372,7 @@ namespace RF_CORE_MANAGEMENT
         private void RotateButton_Click(object sender, RoutedEventArgs e)
         {            
             var bitmapconverted = CONVERTER_BITMAP_BYTE.BitmapSource_To_Bitmap(BackImage.Source as BitmapSource);
+            if (bitmapconverted == null) return;
             // This rotates the bitmap 90 degrees clockwise in place. The result is built from the
             // displayed image, not from ImageBin.
             bitmapconverted.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
@@ -518,6 +519,7 @@ namespace RF_CORE_MANAGEMENT
         {
            // The recolouring starts from the image currently shown, not from ImageBin.
            var sourceBitmap = BackImage.Source as BitmapSource;
+            if (sourceBitmap == null) return;
             var copy = CONVERTER_BITMAP_BYTE.BitmapSource_to_ByteArray(sourceBitmap);
             var bimapsource = CONVERTER_BITMAP_BYTE.ByteArray_to_BitmapSource(copy);
             var widthScale = (bimapsource.Width / bimapsource.Height);
