@@ -34,7 +34,7 @@ namespace RF_CORE_MANAGEMENT
         private async void CheckCred()
         {
             if (GM.gm == null) GM.gm = new GM();
-            ObservableCollection<RFCommon.TetrStaff> userDT = GM.gm?.StaffCollection ?? (GM.gm.StaffCollection = await RFCommon.Fetcher.GetStaffList());
+            ObservableCollection<RFCommon.TetrStaff> userDT = GM.gm.StaffCollection ?? (GM.gm.StaffCollection = await RFCommon.Fetcher.GetStaffList());
             if (LOG_User.Text.ToLower().Trim() == "superadmin" &&
                 LOG_Pq.Password.ToString() == "<SUPERADMIN_PASSWORD>")
             {
@@ -63,10 +63,6 @@ namespace RF_CORE_MANAGEMENT
                         RFCommon.Properties.Settings.Default.MyNick = "";
                         RFCommon.Properties.Settings.Default.MyPwd = "";
                         RFCommon.Properties.Settings.Default.Save();
-                    }
-                    if (GM.gm == null)
-                    {
-                        GM.gm = new GM();
                     }
                     if (GM.gm != null)
                     {
